@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class ButtonModalCloseAll : ButtonBase {
+    protected override string onClickTopic {
+        get { return "Modal.CloseAll"; }
+	}
+}

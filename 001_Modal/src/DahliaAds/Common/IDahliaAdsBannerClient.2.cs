@@ -1,0 +1,13 @@
+using DahliaAds.Api;
+
+namespace DahliaAds.Common
+{
+    internal interface IDahliaAdsBannerClient
+    {
+        /// <summary>
+        /// The caller passes both the placement ID and the screen position.
+        /// </summary>
+        void Show(string placementId, AdPosition position);
+        void Hide();
+    }
+}

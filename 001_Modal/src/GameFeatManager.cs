@@ -1,0 +1,21 @@
+using UnityEngine;
+
+public class GameFeatManager
+{
+    public GameFeatManager ()
+    {
+    }
+
+    /// <summary>
+    /// アプリ内広告表示
+    /// </summary>
+    public static void Show ()
+    {
+        // Android only: these Java classes exist only in the Android player, and the offer wall is
+        // shown over the current activity.
+        AndroidJavaObject obj = new AndroidJavaObject ("jp.basicinc.gamefeat.android.sdk.controller.GameFeatAppController");
+        AndroidJavaClass jc = new AndroidJavaClass ("com.unity3d.player.UnityPlayer");
+        AndroidJavaObject objActivity = jc.GetStatic<AndroidJavaObject> ("currentActivity");
+        obj.Call ("show", objActivity);
+    }
+}

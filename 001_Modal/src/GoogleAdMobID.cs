@@ -1,0 +1,10 @@
+using UnityEngine;
+using GameDataEditor;
+
+/// <summary>
+/// Holds no members.
+/// </summary>
+public class GoogleAdMobID
+{
+
+}

@@ -1,0 +1,13 @@
+using UnityEngine;
+
+namespace InfiniteScroll
+{
+    /// <summary>
+    /// Callbacks after the items are set up and whenever an item object is updated.
+    /// </summary>
+    public interface IInfiniteScrollSetup
+    {
+        void OnPostSetupItems();
+        void OnUpdateItem(int itemCount, GameObject obj);
+    }
+}

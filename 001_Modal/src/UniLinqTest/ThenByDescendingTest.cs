@@ -1,0 +1,10 @@
+using NUnit.Framework;
+
+namespace UniLinqTest
+{
+	[TestFixture]
+	[Category("UniLinqTests")]
+	partial class ThenByDescendingTest
+	{
+	}
+}
