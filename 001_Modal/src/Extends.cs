@@ -24,7 +24,7 @@ public static class DictionaryExtends
 	/// </summary>
 	/// <returns>true の時のみ処理が実行される。条件を満たしていない場合は処理は実行されない。</returns>
 	/// <param name="key">key で指定した項目の値を value に渡し、条件が true の時処理を開始。</param>
-	public static bool IsMatch<TKey, TValue>(this Dictionary<TKey, TValue> self, TKey key, Predicator<TValue> predicator)
+	public static bool IsMatch<TKey, TValue>(Dictionary<TKey, TValue> self, TKey key, Predicator<TValue> predicator)
 	{
 		// A missing key gives false without calling the predicate, so a missing key and a failed
 		// check look the same.
@@ -44,15 +44,15 @@ public static class ObjectExtends
 	/// <summary>
 	/// Parses the ToString text, so a null throws, and a float value such as 1.5 fails ToInt.
 	/// </summary>
-	public static int ToInt(this object self)
+	public static int ToInt(object self)
 	{
 		return int.Parse(self.ToString());
 	}
-	public static long ToLong(this object self)
+	public static long ToLong(object self)
 	{
 		return long.Parse(self.ToString());
 	}
-	public static float ToFloat(this object self)
+	public static float ToFloat(object self)
 	{
 		// float.Parse follows the current culture, so a decimal comma or a decimal point can parse
 		// differently depending on the device.
@@ -62,15 +62,15 @@ public static class ObjectExtends
 
 public static class StringExtends
 {
-	public static int ToInt(this string self)
+	public static int ToInt(string self)
 	{
 		return int.Parse(self);
 	}
-	public static long ToLong(this string self)
+	public static long ToLong(string self)
 	{
 		return long.Parse(self);
 	}
-	public static float ToFloat(this string self)
+	public static float ToFloat(string self)
 	{
 		return float.Parse(self);
 	}

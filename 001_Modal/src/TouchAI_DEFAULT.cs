@@ -19,6 +19,25 @@ public class TouchAI_DEFAULT : ITouch {
 
     private RaycastHit2D[] hits = new RaycastHit2D[4];
 
+    /// <summary>
+    /// Looks ahead of the player once every WAIT frames: a meteo or an enemy ahead, or no ground or
+    /// cloud ahead to land on, is a touch (a jump). The look-ahead grows with the ground's speed.
+    /// </summary>
+    bool ITouch.IsTouch(out Vector2 position) {
+        position = Vector2.zero;
+        if (++waitFrame < WAIT) return false;
+        waitFrame = 0;
+        PlayerController player = RunCommon.player;
+        GroundController ground = RunCommon.ground;
+        if (player == null || ground == null || player.IsDead()) return false;
+        Vector3 origin = player.transform.position;
+        playerZ = origin.z;
+        float speed = Mathf.Max(ground.velocityX, 1.0f);
+        if (IsHitBox(origin, Vector2.right, speed * PARAM1, METEO_LAYER | ENEMY_LAYER)) return true;
+        Vector2 ahead = new Vector2(origin.x + speed * PARAM2, origin.y);
+        return player.isGrounded && !IsHitBox(ahead, Vector2.down, BOX.y, GROUND_LAYER | CLOUD_LAYER);
+    }
+
 
     private bool IsHitBox(Vector2 origin, Vector2 direction, float distance, int layer) {
         // Reads at most four hits into the shared buffer and only looks at depth playerZ.

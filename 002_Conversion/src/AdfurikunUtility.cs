@@ -56,7 +56,7 @@ public class AdfurikunUtility : MonoBehaviour
 	public void OnDestroy()
 	{
 		/* エディタでは非対応 */
-		if (Rendareltion.isEditor) {
+		if (Application.isEditor) {
 			return;
 		}
 	}
@@ -64,14 +64,14 @@ public class AdfurikunUtility : MonoBehaviour
 	/// <summary>
 	/// Forwards the game's pause and resume state to the native ad controller.
 	/// </summary>
-	public void OnRendareltionPause(bool pause)
+	public void OnApplicationPause(bool pause)
 	{
 		/* エディタでは非対応 */
-		if (Rendareltion.isEditor) {
+		if (Application.isEditor) {
 			return;
 		}
 		
-		if (RuntimePlatform.Android == Rendareltion.platform) {
+		if (RuntimePlatform.Android == Application.platform) {
 			using (AndroidJavaClass adfurikunUnityBridgeClass = new AndroidJavaClass("jp.tjkapp.adfurikunsdk.AdfurikunController")) {
 				using (AndroidJavaClass uniyPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer")) {
 					using (AndroidJavaObject unityActivity = uniyPlayer.GetStatic<AndroidJavaObject>("currentActivity")) {
@@ -86,11 +86,11 @@ public class AdfurikunUtility : MonoBehaviour
 	public void Start()
 	{
 		/* エディタでは非対応 */
-		if (Rendareltion.isEditor) {
+		if (Application.isEditor) {
 			return;
 		}
 
-		if (RuntimePlatform.Android == Rendareltion.platform) {
+		if (RuntimePlatform.Android == Application.platform) {
 			
 			//アクティビティを取得
 			using (AndroidJavaClass adfurikunUnityBridgeClass = new AndroidJavaClass("jp.tjkapp.adfurikunsdk.AdfurikunController")) {
@@ -142,7 +142,7 @@ public class AdfurikunUtility : MonoBehaviour
 			return;
 		}
 		
-		if (RuntimePlatform.Android == Rendareltion.platform) {
+		if (RuntimePlatform.Android == Application.platform) {
 			using (AndroidJavaClass adfurikunUnityBridgeClass = new AndroidJavaClass("jp.tjkapp.adfurikunsdk.AdfurikunController")) {
 				using (AndroidJavaClass uniyPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer")) {
 					using (AndroidJavaObject unityActivity = uniyPlayer.GetStatic<AndroidJavaObject>("currentActivity")) {
@@ -159,7 +159,7 @@ public class AdfurikunUtility : MonoBehaviour
 			return;
 		}
 		
-		if (RuntimePlatform.Android == Rendareltion.platform) {
+		if (RuntimePlatform.Android == Application.platform) {
 			using (AndroidJavaClass adfurikunUnityBridgeClass = new AndroidJavaClass("jp.tjkapp.adfurikunsdk.AdfurikunController")) {
 				using (AndroidJavaClass uniyPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer")) {
 					using (AndroidJavaObject unityActivity = uniyPlayer.GetStatic<AndroidJavaObject>("currentActivity")) {
@@ -180,7 +180,7 @@ public class AdfurikunUtility : MonoBehaviour
 	};
 	public void addCustomSizeAd(string appid, float x, float y, AdSize adsize, AdfurikunBannerAd.AndroidTransition transition, bool visible)
 	{
-		if (RuntimePlatform.Android == Rendareltion.platform) {
+		if (RuntimePlatform.Android == Application.platform) {
 			switch (adsize) {
 			case AdSize.BANNER:			// 320 x  50 Bannerのサイズ
 				// Converts dp to pixels with +0.5 for rounding. At density 2 this gives 640.5 x
@@ -198,7 +198,7 @@ public class AdfurikunUtility : MonoBehaviour
 
 	public void addCustomSizeAd(string appid, float x, float y, float width, float height, AdfurikunBannerAd.AndroidTransition transition, bool visible)
 	{
-		if (RuntimePlatform.Android == Rendareltion.platform) {
+		if (RuntimePlatform.Android == Application.platform) {
 			using (AndroidJavaClass adfurikunUnityBridgeClass = new AndroidJavaClass("jp.tjkapp.adfurikunsdk.AdfurikunController")) {
 				using (AndroidJavaClass uniyPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer")) {
 					using (AndroidJavaObject unityActivity = uniyPlayer.GetStatic<AndroidJavaObject>("currentActivity")) {
@@ -215,7 +215,7 @@ public class AdfurikunUtility : MonoBehaviour
 	/// </summary>
 	public void hideCustomSizeAd(int index)
 	{
-		if (RuntimePlatform.Android == Rendareltion.platform) {
+		if (RuntimePlatform.Android == Application.platform) {
 			using (AndroidJavaClass adfurikunUnityBridgeClass = new AndroidJavaClass("jp.tjkapp.adfurikunsdk.AdfurikunController")) {
 				using (AndroidJavaClass uniyPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer")) {
 					using (AndroidJavaObject unityActivity = uniyPlayer.GetStatic<AndroidJavaObject>("currentActivity")) {
@@ -229,7 +229,7 @@ public class AdfurikunUtility : MonoBehaviour
 	
 	public void showCustomSizeAd(int index)
 	{
-		if (RuntimePlatform.Android == Rendareltion.platform) {
+		if (RuntimePlatform.Android == Application.platform) {
 			using (AndroidJavaClass adfurikunUnityBridgeClass = new AndroidJavaClass("jp.tjkapp.adfurikunsdk.AdfurikunController")) {
 				using (AndroidJavaClass uniyPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer")) {
 					using (AndroidJavaObject unityActivity = uniyPlayer.GetStatic<AndroidJavaObject>("currentActivity")) {
@@ -246,7 +246,7 @@ public class AdfurikunUtility : MonoBehaviour
 	 */
 	public void cancelIntersAd()
 	{
-		if (RuntimePlatform.Android == Rendareltion.platform) {
+		if (RuntimePlatform.Android == Application.platform) {
 			using (AndroidJavaClass adfurikunUnityBridgeClass = new AndroidJavaClass("jp.tjkapp.adfurikunsdk.AdfurikunController")) {
 				using (AndroidJavaClass uniyPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer")) {
 					using (AndroidJavaObject unityActivity = uniyPlayer.GetStatic<AndroidJavaObject>("currentActivity")) {
@@ -267,7 +267,7 @@ public class AdfurikunUtility : MonoBehaviour
 		// Set before the native call so a callback arriving during the call finds the target.
 		this.intersSrcObject = intersSrcObject;
 		
-		if (RuntimePlatform.Android == Rendareltion.platform) {
+		if (RuntimePlatform.Android == Application.platform) {
 			using (AndroidJavaClass adfurikunUnityBridgeClass = new AndroidJavaClass("jp.tjkapp.adfurikunsdk.AdfurikunController")) {
 				using (AndroidJavaClass uniyPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer")) {
 					using (AndroidJavaObject unityActivity = uniyPlayer.GetStatic<AndroidJavaObject>("currentActivity")) {
@@ -387,7 +387,7 @@ public class AdfurikunUtility : MonoBehaviour
 		}
 		this.wallSrcObject = wallSrcObject;
 		
-		if (RuntimePlatform.Android == Rendareltion.platform) {
+		if (RuntimePlatform.Android == Application.platform) {
 			using (AndroidJavaClass adfurikunUnityBridgeClass = new AndroidJavaClass("jp.tjkapp.adfurikunsdk.AdfurikunController")) {
 				using (AndroidJavaClass uniyPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer")) {
 					using (AndroidJavaObject unityActivity = uniyPlayer.GetStatic<AndroidJavaObject>("currentActivity")) {
@@ -420,7 +420,7 @@ public class AdfurikunUtility : MonoBehaviour
 	 */
 	public static void doConversionReport(int no=1, int sleepsec=1)
 	{
-		if (RuntimePlatform.Android == Rendareltion.platform) {
+		if (RuntimePlatform.Android == Application.platform) {
 			using (AndroidJavaClass adfurikunUnityBridgeClass = new AndroidJavaClass("jp.tjkapp.adfurikunsdk.AdfurikunController")) {
 				using (AndroidJavaClass uniyPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer")) {
 					using (AndroidJavaObject unityActivity = uniyPlayer.GetStatic<AndroidJavaObject>("currentActivity")) {
@@ -434,7 +434,7 @@ public class AdfurikunUtility : MonoBehaviour
 
 	public static bool isReceivedRef()
 	{
-		if (RuntimePlatform.Android == Rendareltion.platform) {
+		if (RuntimePlatform.Android == Application.platform) {
 			
 			using (AndroidJavaClass adfurikunUnityBridgeClass = new AndroidJavaClass("jp.tjkapp.adfurikunsdk.AdfurikunController")) {
 				using (AndroidJavaClass uniyPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer")) {

@@ -14,7 +14,7 @@ public class LinePlugin{
 		// Escaping is needed because the message is placed in the URL path.
 		string buildMessage = string.Format(lineUrl, WWW.EscapeURL(message));
 
-		Rendareltion.OpenURL(buildMessage);
+		Application.OpenURL(buildMessage);
 
 		// Always true; opening the URL reports no success or failure.
 		return true;

@@ -4,10 +4,7 @@ using UnityEngine;
 
 namespace UniLinqTest
 {
-	[TestFixture]
-	[Category("UniLinqTests")]
-	
-	class ThenByTest
+	partial class ThenByTest
 	{
 		/// <summary>
 		/// Each assertion pairs a text primary key on one axis with a float secondary key on the

@@ -5,6 +5,9 @@ namespace DahliaAds.Common
     /// </summary>
     internal interface IDahliaAdsInterstitialClient
     {
+        /// <summary>
+        /// An interstitial takes only a placement ID, with no position.
+        /// </summary>
         void Show(string placementId);
     }
 }

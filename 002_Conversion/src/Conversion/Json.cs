@@ -1,0 +1,54 @@
+using System.Collections.Generic;
+using System.Text.Json;
+
+namespace Conversion
+{
+    /// <summary>
+    /// Decodes JSON text into Dictionary&lt;string, object&gt;, List&lt;object&gt;, string, long, double, bool or null.
+    /// </summary>
+    public static class Json
+    {
+        public static object Decode(string json)
+        {
+            if (string.IsNullOrEmpty(json)) {
+                return null;
+            }
+            try {
+                using (JsonDocument document = JsonDocument.Parse(json)) {
+                    return ToObject(document.RootElement);
+                }
+            } catch (JsonException) {
+                return null;
+            }
+        }
+
+        static object ToObject(JsonElement element)
+        {
+            switch (element.ValueKind) {
+                case JsonValueKind.Object:
+                    var dictionary = new Dictionary<string, object>();
+                    foreach (JsonProperty property in element.EnumerateObject()) {
+                        dictionary[property.Name] = ToObject(property.Value);
+                    }
+                    return dictionary;
+                case JsonValueKind.Array:
+                    var list = new List<object>();
+                    foreach (JsonElement item in element.EnumerateArray()) {
+                        list.Add(ToObject(item));
+                    }
+                    return list;
+                case JsonValueKind.String:
+                    return element.GetString();
+                case JsonValueKind.Number:
+                    long integer;
+                    return element.TryGetInt64(out integer) ? (object)integer : element.GetDouble();
+                case JsonValueKind.True:
+                    return true;
+                case JsonValueKind.False:
+                    return false;
+                default:
+                    return null;
+            }
+        }
+    }
+}

@@ -1,0 +1,207 @@
+// Stand-in for the Unity engine (UnityEngine): assets, audio, animation, rendering, physics and
+// asset bundles as plain state holders. Nothing is drawn or heard; missing art is a blank placeholder.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace UnityEngine
+{
+    public class ScriptableObject : Object
+    {
+        public static T CreateInstance<T>() where T : ScriptableObject { return (T)Activator.CreateInstance(typeof(T), true); }
+    }
+    public class TextAsset : Object
+    {
+        public string text = "";
+        public byte[] bytes { get { return System.Text.Encoding.UTF8.GetBytes(text); } }
+    }
+    public class AudioClip : Object
+    {
+        public float length = 1f;
+    }
+    public class Texture : Object
+    {
+        public int width = 1, height = 1;
+    }
+    public class Texture2D : Texture
+    {
+        public Texture2D(int width, int height) { this.width = width; this.height = height; }
+    }
+    public class Sprite : Object
+    {
+        public Texture2D texture;
+        public Rect rect = new Rect(0, 0, 1, 1);
+    }
+    public class Shader : Object { }
+    public class Material : Object
+    {
+        public Color color = Color.white;
+        public Texture mainTexture;
+        readonly Dictionary<string, Texture> textures = new Dictionary<string, Texture>();
+        public void SetTexture(string name, Texture texture) { textures[name] = texture; if (name == "_MainTex") mainTexture = texture; }
+        public Texture GetTexture(string name) { return textures.TryGetValue(name, out Texture t) ? t : null; }
+    }
+
+    public class Renderer : Component
+    {
+        public bool enabled = true;
+        public Material material = new Material();
+        public Material sharedMaterial { get { return material; } set { material = value; } }
+        public int sortingOrder;
+    }
+    public class SpriteRenderer : Renderer
+    {
+        public Sprite sprite;
+        public Color color = Color.white;
+    }
+    public class Camera : Behaviour
+    {
+        public static Camera main { get { return FindObjectOfType<Camera>(); } }
+    }
+    public class Canvas : Behaviour
+    {
+        public int sortingOrder;
+    }
+
+    /// <summary>Plays nothing; keeps what Unity's source would show.</summary>
+    public class AudioSource : Behaviour
+    {
+        public AudioClip clip;
+        public bool loop, mute, playOnAwake;
+        public float volume = 1f, pitch = 1f;
+        bool playing;
+        float endTime;
+        /// <summary>Clips started with PlayOneShot, newest last.</summary>
+        public readonly List<AudioClip> oneShots = new List<AudioClip>();
+        public bool isPlaying { get { return playing && (loop || Time.time < endTime); } }
+        public void Play() { if (clip == null) return; playing = true; endTime = Time.time + clip.length; }
+        public void Play(ulong delay) { Play(); }
+        public void PlayDelayed(float delay) { Play(); endTime += delay; }
+        public void PlayOneShot(AudioClip oneShot) { PlayOneShot(oneShot, 1f); }
+        public void PlayOneShot(AudioClip oneShot, float volumeScale) { if (oneShot != null) oneShots.Add(oneShot); }
+        public void Stop() { playing = false; }
+        public void Pause() { playing = false; }
+    }
+
+    public struct AnimatorStateInfo
+    {
+        internal string state;
+        public float normalizedTime;
+        public bool IsName(string name) { return state == name || (state != null && state.EndsWith("." + name)); }
+    }
+    public class Animator : Behaviour
+    {
+        string state = "";
+        float startTime;
+        public float speed = 1f;
+        public void Play(string stateName) { Play(stateName, -1, 0f); }
+        public void Play(string stateName, int layer) { Play(stateName, layer, 0f); }
+        public void Play(string stateName, int layer, float normalizedTime) { state = stateName; startTime = Time.time - normalizedTime; }
+        public void PlayInFixedTime(string stateName, int layer, float fixedTime) { state = stateName; startTime = Time.time - fixedTime; }
+        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layer) { return new AnimatorStateInfo { state = state, normalizedTime = Time.time - startTime }; }
+        public void SetTrigger(string name) { state = name; }
+        public void SetBool(string name, bool value) { }
+        public void SetFloat(string name, float value) { }
+        public void SetInteger(string name, int value) { }
+    }
+
+    public class Collider : Component { public bool enabled = true; public bool isTrigger; }
+    public class BoxCollider : Collider { public Vector3 size = Vector3.one, center = Vector3.zero; }
+    public class Collider2D : Behaviour
+    {
+        public bool isTrigger;
+        public Bounds bounds { get { return new Bounds(transform.position, Vector3.one); } }
+    }
+    public class BoxCollider2D : Collider2D
+    {
+        public Vector2 size = Vector2.one, offset = Vector2.zero;
+    }
+    public class CircleCollider2D : Collider2D { public float radius = 0.5f; }
+    public class Rigidbody2D : Component
+    {
+        public Vector2 velocity;
+        public float gravityScale = 1f;
+        public bool isKinematic;
+        public void AddForce(Vector2 force) { velocity += force; }
+    }
+    public class Effector2D : Behaviour { }
+    public class PlatformEffector2D : Effector2D { public int colliderMask = -1; }
+    public struct RaycastHit2D
+    {
+        public Collider2D collider { get; set; }
+        public Vector2 point { get; set; }
+        public float distance { get; set; }
+        public Transform transform { get { return collider == null ? null : collider.transform; } }
+    }
+    public struct LayerMask
+    {
+        static readonly List<string> names = new List<string> { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI" };
+        public int value;
+        public static int NameToLayer(string name)
+        {
+            int i = names.IndexOf(name);
+            if (i < 0) { names.Add(name); i = names.Count - 1; }
+            return i;
+        }
+        public static int GetMask(params string[] layerNames) { int m = 0; foreach (string n in layerNames) m |= 1 << NameToLayer(n); return m; }
+        public static implicit operator int(LayerMask m) { return m.value; }
+        public static implicit operator LayerMask(int v) { return new LayerMask { value = v }; }
+    }
+    /// <summary>No physics runs here: casts hit nothing, and a test delivers a contact as the engine would.</summary>
+    public static class Physics2D
+    {
+        public static Vector2 gravity = new Vector2(0, -9.81f);
+        public static int BoxCastNonAlloc(Vector2 origin, Vector2 size, float angle, Vector2 direction, RaycastHit2D[] results,
+            float distance = float.PositiveInfinity, int layerMask = -5, float minDepth = float.NegativeInfinity, float maxDepth = float.PositiveInfinity)
+        { return 0; }
+    }
+
+    public class AssetBundleRequest : AsyncOperation
+    {
+        public Object asset { get; internal set; }
+        public Object[] allAssets { get; internal set; }
+    }
+
+    /// <summary>A bundle holds blank placeholder assets named after its asset names.</summary>
+    public class AssetBundle : Object
+    {
+        public readonly List<string> assetNames = new List<string>();
+        static readonly List<AssetBundle> loaded = new List<AssetBundle>();
+
+        public AssetBundle() { }
+        public AssetBundle(string name, params string[] assets) { this.name = name; assetNames.AddRange(assets); loaded.Add(this); }
+        public string[] GetAllAssetNames() { return assetNames.ToArray(); }
+        public bool Contains(string assetName) { return assetNames.Any(n => Same(n, assetName)); }
+        static bool Same(string stored, string asked) { return string.Equals(System.IO.Path.GetFileNameWithoutExtension(stored), System.IO.Path.GetFileNameWithoutExtension(asked), StringComparison.OrdinalIgnoreCase); }
+
+        public T LoadAsset<T>(string assetName) where T : Object { return (T)LoadAsset(assetName, typeof(T)); }
+        public Object LoadAsset(string assetName, Type type)
+        {
+            if (!Contains(assetName)) return null;
+            var asset = (Object)Activator.CreateInstance(type == typeof(Object) ? typeof(TextAsset) : type, true);
+            asset.name = System.IO.Path.GetFileNameWithoutExtension(assetName);
+            return asset;
+        }
+        public AssetBundleRequest LoadAssetAsync<T>(string assetName) where T : Object { return new AssetBundleRequest { asset = LoadAsset(assetName, typeof(T)) }; }
+        public AssetBundleRequest LoadAssetWithSubAssetsAsync<T>(string assetName) where T : Object
+        {
+            Object a = LoadAsset(assetName, typeof(T));
+            return new AssetBundleRequest { asset = a, allAssets = a == null ? new Object[0] : new[] { a } };
+        }
+        public T[] LoadAllAssets<T>() where T : Object { return assetNames.Select(n => (T)LoadAsset(n, typeof(T))).ToArray(); }
+        /// <summary>Unity 4's names.</summary>
+        public Object Load(string assetName, Type type) { return LoadAsset(assetName, type); }
+        public Object Load(string assetName) { return LoadAsset(assetName, typeof(Object)); }
+        public Object[] LoadAll() { return assetNames.Select(n => LoadAsset(n, typeof(Object))).ToArray(); }
+        public Object[] LoadAll(Type type) { return assetNames.Select(n => LoadAsset(n, type)).ToArray(); }
+        public Object mainAsset { get { return assetNames.Count == 0 ? null : LoadAsset(assetNames[0], typeof(Object)); } }
+        public void Unload(bool unloadAllLoadedObjects) { loaded.Remove(this); destroyed = true; }
+        public static void UnloadAllAssetBundles(bool unloadAllObjects) { foreach (var b in loaded.ToList()) b.Unload(unloadAllObjects); }
+    }
+
+    public static class Caching
+    {
+        public static bool ClearCache() { return true; }
+        public static bool CleanCache() { return true; }
+    }
+}

@@ -1,0 +1,163 @@
+// Stand-in for the Unity engine's uGUI (UnityEngine.UI, UnityEngine.Events, UnityEngine.EventSystems):
+// plain state holders; a tap is the host's part invoking a Button's onClick.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine.Events
+{
+    public delegate void UnityAction();
+    public delegate void UnityAction<T0>(T0 arg0);
+    public abstract class UnityEventBase { }
+    public class UnityEvent : UnityEventBase
+    {
+        readonly List<UnityAction> listeners = new List<UnityAction>();
+        public void AddListener(UnityAction call) { listeners.Add(call); }
+        public void RemoveListener(UnityAction call) { listeners.Remove(call); }
+        public void RemoveAllListeners() { listeners.Clear(); }
+        public int listenerCount { get { return listeners.Count; } }
+        public void Invoke() { foreach (var l in listeners.ToArray()) l(); }
+    }
+    public class UnityEvent<T0> : UnityEventBase
+    {
+        readonly List<UnityAction<T0>> listeners = new List<UnityAction<T0>>();
+        public void AddListener(UnityAction<T0> call) { listeners.Add(call); }
+        public void RemoveListener(UnityAction<T0> call) { listeners.Remove(call); }
+        public void RemoveAllListeners() { listeners.Clear(); }
+        public void Invoke(T0 arg) { foreach (var l in listeners.ToArray()) l(arg); }
+    }
+}
+
+namespace UnityEngine.EventSystems
+{
+    public class UIBehaviour : MonoBehaviour
+    {
+        protected virtual void Awake() { }
+        protected virtual void OnEnable() { }
+        protected virtual void Start() { }
+        protected virtual void OnDisable() { }
+        protected virtual void OnDestroy() { }
+        public virtual bool IsActive() { return isActiveAndEnabled; }
+    }
+    public class EventSystem : UIBehaviour
+    {
+        public static EventSystem current { get { return FindObjectOfType<EventSystem>(); } }
+    }
+    public class BaseEventData
+    {
+        public BaseEventData(EventSystem eventSystem) { }
+    }
+    public class PointerEventData : BaseEventData
+    {
+        public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
+        public Vector2 position;
+        public GameObject pointerPress;
+    }
+    public interface IEventSystemHandler { }
+    public interface IPointerDownHandler : IEventSystemHandler { void OnPointerDown(PointerEventData eventData); }
+    public interface IPointerUpHandler : IEventSystemHandler { void OnPointerUp(PointerEventData eventData); }
+    public interface IPointerClickHandler : IEventSystemHandler { void OnPointerClick(PointerEventData eventData); }
+}
+
+namespace UnityEngine.UI
+{
+    using UnityEngine.EventSystems;
+
+    public class Graphic : UIBehaviour
+    {
+        public Color color = Color.white;
+        public bool raycastTarget = true;
+        public RectTransform rectTransform { get { return (RectTransform)transform; } }
+        public virtual void SetAllDirty() { }
+        public void CrossFadeAlpha(float alpha, float duration, bool ignoreTimeScale) { color = new Color(color.r, color.g, color.b, alpha); }
+    }
+    public class MaskableGraphic : Graphic { }
+
+    public class Image : MaskableGraphic
+    {
+        public enum Type { Simple, Sliced, Tiled, Filled }
+        public Sprite sprite;
+        public Sprite overrideSprite { get { return sprite; } set { sprite = value; } }
+        public Type type;
+        public float fillAmount = 1f;
+        public bool preserveAspect;
+        /// <summary>Sizes the rect to the sprite.</summary>
+        public void SetNativeSize() { if (sprite != null) rectTransform.sizeDelta = new Vector2(sprite.rect.width, sprite.rect.height); }
+    }
+    public class RawImage : MaskableGraphic { public Texture texture; }
+
+    public class Text : MaskableGraphic
+    {
+        public string text = "";
+        public int fontSize = 14;
+        public bool resizeTextForBestFit;
+        public int resizeTextMinSize = 10, resizeTextMaxSize = 40;
+        public TextAnchor alignment;
+        /// <summary>Each character counted as one font size wide and a line as one font size high.</summary>
+        public float preferredWidth
+        {
+            get { float w = 0; foreach (string l in (text ?? "").Split('\n')) w = Math.Max(w, l.Length * fontSize); return w; }
+        }
+        public float preferredHeight { get { return (text ?? "").Split('\n').Length * fontSize; } }
+    }
+    public class Outline : MonoBehaviour { public Color effectColor; }
+
+    public struct ColorBlock
+    {
+        public Color normalColor, highlightedColor, pressedColor, disabledColor;
+        public float colorMultiplier, fadeDuration;
+        public static ColorBlock defaultColorBlock
+        {
+            get { return new ColorBlock { normalColor = Color.white, highlightedColor = Color.white, pressedColor = new Color(0.78f, 0.78f, 0.78f), disabledColor = new Color(0.78f, 0.78f, 0.78f, 0.5f), colorMultiplier = 1f, fadeDuration = 0.1f }; }
+        }
+    }
+
+    public class Selectable : UIBehaviour
+    {
+        public enum Transition { None, ColorTint, SpriteSwap, Animation }
+        public bool interactable = true;
+        public Transition transition = Transition.ColorTint;
+        public ColorBlock colors = ColorBlock.defaultColorBlock;
+        public Graphic targetGraphic;
+        public Image image { get { return targetGraphic as Image; } set { targetGraphic = value; } }
+        public virtual bool IsInteractable() { return interactable; }
+    }
+
+    public class Button : Selectable
+    {
+        public class ButtonClickedEvent : Events.UnityEvent { }
+        public ButtonClickedEvent onClick = new ButtonClickedEvent();
+        /// <summary>What a tap does: the click reaches the listeners when the button is active, enabled and interactable.</summary>
+        public void Press() { if (isActiveAndEnabled && IsInteractable()) onClick.Invoke(); }
+    }
+
+    public class Toggle : Selectable
+    {
+        public class ToggleEvent : Events.UnityEvent<bool> { }
+        public bool isOn;
+        public ToggleEvent onValueChanged = new ToggleEvent();
+    }
+    public class ScrollRect : UIBehaviour
+    {
+        public RectTransform content;
+        public Vector2 normalizedPosition;
+        public float verticalNormalizedPosition, horizontalNormalizedPosition;
+        public bool vertical = true, horizontal;
+    }
+    public class LayoutGroup : UIBehaviour { }
+    public class VerticalLayoutGroup : LayoutGroup { public float spacing; }
+    public class HorizontalLayoutGroup : LayoutGroup { public float spacing; }
+    public class GridLayoutGroup : LayoutGroup { public Vector2 cellSize; public Vector2 spacing; }
+    public class ContentSizeFitter : UIBehaviour { }
+    public class CanvasScaler : UIBehaviour { }
+    public class GraphicRaycaster : UIBehaviour { }
+}
+
+namespace UnityEngine
+{
+    public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
+    public class CanvasGroup : Behaviour
+    {
+        public float alpha = 1f;
+        public bool interactable = true, blocksRaycasts = true;
+    }
+}
