@@ -1,0 +1,24 @@
+using Kuchen;
+using NUnit.Framework;
+using UnityEngine;
+
+/// <summary>
+/// Base of the tests: each starts on an empty scene with no subscriptions, as the player does.
+/// </summary>
+public abstract class SceneTest
+{
+    [SetUp]
+    public void ResetScene()
+    {
+        EngineLoop.Reset();
+        Publisher.Clear();
+        AndroidJavaObject.answers.Clear();
+        AndroidJavaObject.calls.Clear();
+    }
+
+    /// <summary>An active object at the root of the scene with the given component.</summary>
+    protected static T Make<T>(string name) where T : Component
+    {
+        return new GameObject(name).AddComponent<T>();
+    }
+}
