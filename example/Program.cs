@@ -1,6 +1,7 @@
-// The start: stands for the Unity player. It builds the first scene's objects, runs the frame loop
-// and reads typed lines for the player's input: tap <object path>, key <KeyCode>, open <view path>,
-// wait <seconds>. After each line it prints the active objects with their label texts.
+// The start: stands for the Unity player. It builds the first scene's objects (the persistent
+// GameData, with the server stand-in behind WWW), runs the frame loop and reads typed lines for
+// the player's input: tap <object path>, key <KeyCode>, open <view path>, wait <seconds>. After
+// each line it prints the active objects with their label texts.
 using System;
 using System.Linq;
 using System.Reflection;
@@ -15,6 +16,10 @@ static class Program
     static void Main()
     {
         SceneManager.SetFirstScene("Loader");
+        WWW.host = new GameServer();
+        GameObject gameData = new GameObject("GameData");
+        gameData.AddComponent<GameData>();
+        gameData.AddComponent<RequestTopicRelay>();
         new GameObject("DummyLoader").AddComponent<DummyLoader>();
         EngineLoop.Step();
         Show();

@@ -3,7 +3,8 @@ using NUnit.Framework;
 using UnityEngine;
 
 /// <summary>
-/// Base of the tests: each starts on an empty scene with no subscriptions, as the player does.
+/// Base of the tests: each starts on an empty scene with no subscriptions, as the player does, and
+/// a fresh game server stand-in.
 /// </summary>
 public abstract class SceneTest
 {
@@ -14,6 +15,7 @@ public abstract class SceneTest
         Publisher.Clear();
         AndroidJavaObject.answers.Clear();
         AndroidJavaObject.calls.Clear();
+        WWW.host = new GameServer();
     }
 
     /// <summary>An active object at the root of the scene with the given component.</summary>

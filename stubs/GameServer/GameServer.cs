@@ -1,0 +1,267 @@
+// Stand-in for the game's server: answers in process each request that the engine's WWW hands it
+// for the configured API URL (Config "Url"/"Api" followed by the API's name), from its own small
+// state; the master tables, the new player's values and its word lists come from master.json
+// beside this file. Nothing goes on the network.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Security.Cryptography;
+using System.Text;
+using System.Text.Json;
+using System.Text.RegularExpressions;
+using Api;
+using Conversion;
+using GalmeNo.API;
+using UnityEngine;
+
+public class GameServer : IWebHost
+{
+    /// <summary>The message while purchases are stopped; empty means not in maintenance.</summary>
+    public string purchaseMaintenance = string.Empty;
+
+    static string dataText;
+    readonly Dictionary<string, object> data;
+    readonly Dictionary<long, Dictionary<string, object>> players = new Dictionary<long, Dictionary<string, object>>();
+    readonly HashSet<string> usedOrders = new HashSet<string>();
+    long nextPlayerId = 100001;
+
+    /// <summary>The APIs answered before the player is known.</summary>
+    static readonly RequestApi[] open = { RequestApi.Login, RequestApi.Register, RequestApi.NgWord, RequestApi.LocalizeTerms,
+        RequestApi.MasterServer, RequestApi.LegalInfo, RequestApi.MaintenanceStatus, RequestApi.ResearchLog };
+
+    public GameServer()
+    {
+        data = Fresh();
+    }
+
+    /// <summary>A new copy of master.json's content.</summary>
+    static Dictionary<string, object> Fresh()
+    {
+        if (dataText == null)
+        {
+            for (var d = new DirectoryInfo(AppContext.BaseDirectory); d != null && dataText == null; d = d.Parent)
+            {
+                string file = Path.Combine(d.FullName, "stubs", "GameServer", "master.json");
+                if (File.Exists(file)) dataText = File.ReadAllText(file);
+            }
+        }
+        return (Dictionary<string, object>)Json.Decode(dataText);
+    }
+
+    public void Answer(WWW request)
+    {
+        string root = Config.Get("Url", "Api");
+        RequestApi api;
+        if (!request.url.StartsWith(root)) { request.error = "Cannot resolve destination host"; return; }
+        if (!Enum.TryParse(request.url.Substring(root.Length), out api)) { request.error = "404 Not Found"; return; }
+        var param = Json.Decode(Encoding.UTF8.GetString(request.postData ?? new byte[0])) as Dictionary<string, object> ?? new Dictionary<string, object>();
+        string id;
+        long playerId;
+        Dictionary<string, object> player = null;
+        if (request.requestHeaders.TryGetValue("Player-Id", out id) && long.TryParse(id, out playerId)) players.TryGetValue(playerId, out player);
+        Dictionary<string, object> reply = player == null && !open.Contains(api) ? Fail(ErrorCode.UndefinedUuId) : Handle(api, param, player);
+        if (!reply.ContainsKey("code")) reply["code"] = ErrorCode.Success;
+        request.text = JsonSerializer.Serialize(reply);
+    }
+
+    Dictionary<string, object> Handle(RequestApi api, Dictionary<string, object> param, Dictionary<string, object> player)
+    {
+        switch (api)
+        {
+            case RequestApi.Login:
+                return LoginReply(player ?? NewPlayer(string.Empty));
+            case RequestApi.Register:
+                string userName = Text(param, "userName");
+                if (HasNgWord(userName)) return Fail(ErrorCode.UserRegisterNgWordReject);
+                if (userName.Length == 0 || userName.Length > 10) return Fail(ErrorCode.UserRegisterNameLengthOver);
+                return new Dictionary<string, object> { { "player_id", NewPlayer(userName)["player_id"] } };
+            case RequestApi.NgWord:
+                return HasNgWord(Text(param, "word")) ? Fail(ErrorCode.NgWordReject) : new Dictionary<string, object>();
+            case RequestApi.LocalizeTerms:
+                return new Dictionary<string, object> { { "terms", data["terms"] } };
+            case RequestApi.MasterServer:
+                return new Dictionary<string, object> { { "master", data["master"] } };
+            case RequestApi.LegalInfo:
+                return new Dictionary<string, object>((Dictionary<string, object>)data["legal"]);
+            case RequestApi.MaintenanceStatus:
+                return new Dictionary<string, object> { { "message", Text(param, "pattern") == "1" ? purchaseMaintenance : string.Empty } };
+            case RequestApi.ResearchLog:
+                return new Dictionary<string, object>();
+            case RequestApi.ItemBuy:
+                return ItemBuy(param, User(player));
+            case RequestApi.ConsumeCoin:
+                return ConsumeCoin(param, User(player));
+            case RequestApi.DebugUpdate:
+                if (Text(param, "ptn") != "add_coin_give_plus_500") return Fail(ErrorCode.RequestParamIllegal);
+                Add(User(player), Key.CoinGive, Convert.ToInt64(((Dictionary<string, object>)param["params"])["coin"]));
+                return Coins(User(player));
+            case RequestApi.FriendSearch:
+                var found = players.Values.Where(p => Text(param, "type") == "player_id" && p["player_id"].ToString() == Text(param, "param"));
+                return new Dictionary<string, object> { { "users", found.Take(int.Parse(Text(param, "limit"))).Select(Summary).ToList() } };
+            case RequestApi.FriendRequest:
+                var others = players.Values.Where(p => p != player && UserIds(param).Contains((long)p["user_id"])).ToList();
+                foreach (var other in others) { SetFriend(player, other, true); SetFriend(other, player, true); }
+                return new Dictionary<string, object> { { "user_details", others.Select(Summary).ToList() } };
+            case RequestApi.FriendUpdate:
+                if (Text(param, "type") != "remove") return Fail(ErrorCode.RequestParamIllegal);
+                foreach (var other in players.Values.Where(p => UserIds(param).Contains((long)p["user_id"])).ToList()) { SetFriend(player, other, false); SetFriend(other, player, false); }
+                return new Dictionary<string, object>();
+            case RequestApi.FriendInquiry:
+                return new Dictionary<string, object> { { Key.Friend, User(player)[Key.Friend] } };
+            case RequestApi.GalaxyUfoPoints:
+                return new Dictionary<string, object> { { "ufo_points", player["ufo_points"] } };
+            case RequestApi.GetSupporterLevel:
+                return SupporterLevel(int.Parse(Text(param, "id")), int.Parse(Text(param, "level")));
+            case RequestApi.GetTVRelationData:
+                var tv = new Dictionary<string, object>((Dictionary<string, object>)data["tv_relation"]);
+                tv["relate_level"] = player["relate_level"];
+                return tv;
+            case RequestApi.StartTVRelation:
+                player["relate_level"] = Math.Max(1L, (long)player["relate_level"]);
+                return new Dictionary<string, object> { { "relate_level", player["relate_level"] } };
+            case RequestApi.SetTVRelationLevel:
+                long max = Convert.ToInt64(((Dictionary<string, object>)data["tv_relation"])["max_relate_level"]);
+                if (Text(param, "recognized_file").Length > 0) player["relate_level"] = Math.Min(max, (long)player["relate_level"] + 1);
+                return new Dictionary<string, object> { { "relate_level", player["relate_level"] } };
+        }
+        return Fail(ErrorCode.ApiFormatIllegal);
+    }
+
+    static Dictionary<string, object> Fail(long code)
+    {
+        return new Dictionary<string, object> { { "code", code }, { "failed_mes", "error " + code } };
+    }
+
+    static string Text(Dictionary<string, object> param, string key)
+    {
+        object value;
+        return param.TryGetValue(key, out value) && value != null ? value.ToString() : string.Empty;
+    }
+
+    static Dictionary<string, object> User(Dictionary<string, object> player)
+    {
+        return (Dictionary<string, object>)player["user"];
+    }
+
+    Dictionary<string, object> NewPlayer(string name)
+    {
+        var player = (Dictionary<string, object>)Fresh()["new_player"];
+        long id = nextPlayerId++;
+        player["player_id"] = id;
+        player["user_id"] = id - 100000;
+        player["name"] = name;
+        player["relate_level"] = 0L;
+        players[id] = player;
+        return player;
+    }
+
+    static Dictionary<string, object> LoginReply(Dictionary<string, object> player)
+    {
+        var reply = new Dictionary<string, object> { { "ralbenor_id", string.Empty } };
+        foreach (string key in new[] { "player_id", "user_id", "user", "additional", "event_mission", "ad" }) reply[key] = player[key];
+        return reply;
+    }
+
+    bool HasNgWord(string text)
+    {
+        return ((List<object>)data["ng_words"]).Any(w => text.Contains(w.ToString()));
+    }
+
+    static void Add(Dictionary<string, object> user, string key, long amount)
+    {
+        user[key] = Convert.ToInt64(user[key]) + amount;
+        user[Key.CoinSum] = Convert.ToInt64(user[Key.CoinPurchase]) + Convert.ToInt64(user[Key.CoinGive]);
+    }
+
+    static Dictionary<string, object> Coins(Dictionary<string, object> user)
+    {
+        var reply = new Dictionary<string, object>();
+        foreach (string key in new[] { Key.CoinPurchase, Key.CoinGive, Key.CoinSum, Key.Medal }) reply[key] = user[key];
+        return reply;
+    }
+
+    Dictionary<string, object> Row(string table, string column, string value)
+    {
+        return ((List<object>)((Dictionary<string, object>)data["master"])[table]).Cast<Dictionary<string, object>>()
+            .FirstOrDefault(r => r[column].ToString() == value);
+    }
+
+    /// <summary>
+    /// A receipt is the store's purchase data ({"productId", "orderId"}); its hash must be the MD5
+    /// of the receipt and the salt, and each order is granted once.
+    /// </summary>
+    Dictionary<string, object> ItemBuy(Dictionary<string, object> param, Dictionary<string, object> user)
+    {
+        string receipt = Text(param, "receipt_data");
+        string hash = string.Concat(MD5.HashData(Encoding.UTF8.GetBytes(receipt + ".RECEIPT_HASH_SALT")).Select(b => b.ToString("x2")));
+        var purchase = Json.Decode(receipt) as Dictionary<string, object>;
+        if (purchase == null || !hash.Equals(Text(param, "receipt_hash"), StringComparison.OrdinalIgnoreCase)) return Fail(ErrorCode.ReceiptItemBuyValidationFailed);
+        Dictionary<string, object> pack = Row("payment_coin", "product_id", Text(purchase, "productId"));
+        if (pack == null) return Fail(ErrorCode.ReceiptItemBuyNotFound);
+        if (!usedOrders.Add(Text(purchase, "orderId"))) return Fail(ErrorCode.ReceiptItemBuyRepugnant);
+        Add(user, Key.CoinPurchase, Convert.ToInt64(pack["coin_num"]));
+        return Coins(user);
+    }
+
+    /// <summary>
+    /// Buys coin_item "id" with coins, the given coins spent before the bought ones.
+    /// </summary>
+    Dictionary<string, object> ConsumeCoin(Dictionary<string, object> param, Dictionary<string, object> user)
+    {
+        Dictionary<string, object> item = Row("coin_item", "id", Text(param, "id"));
+        if (item == null) return Fail(ErrorCode.RequestParamIllegal);
+        long price = Convert.ToInt64(item["coin_price"]);
+        if (Convert.ToInt64(user[Key.CoinSum]) < price) return Fail(ErrorCode.RequestParamIllegal);
+        long fromGive = Math.Min(price, Convert.ToInt64(user[Key.CoinGive]));
+        Add(user, Key.CoinGive, -fromGive);
+        Add(user, Key.CoinPurchase, fromGive - price);
+        user[Key.Medal] = Convert.ToInt64(user[Key.Medal]) + Convert.ToInt64(item["num"]);
+        return Coins(user);
+    }
+
+    static List<long> UserIds(Dictionary<string, object> param)
+    {
+        return Regex.Matches(Text(param, "user_ids"), @"\d+").Select(m => long.Parse(m.Value)).ToList();
+    }
+
+    static Dictionary<string, object> Summary(Dictionary<string, object> player)
+    {
+        return new Dictionary<string, object> { { "player_id", player["player_id"] }, { "user_id", player["user_id"] },
+            { "name", player["name"] }, { "equip_card_id", User(player)[Key.EquipCardID] }, { "hi_point", 0 } };
+    }
+
+    /// <summary>
+    /// Puts the other player on the player's friend list, or takes them off; the stand-in's players
+    /// take a friend request at once.
+    /// </summary>
+    static void SetFriend(Dictionary<string, object> player, Dictionary<string, object> other, bool friends)
+    {
+        var list = (List<object>)User(player)[Key.Friend];
+        list.RemoveAll(f => ((Dictionary<string, object>)f)["friend_user_id"].Equals(other["user_id"]));
+        if (!friends) return;
+        var entry = Summary(other);
+        entry["friend_user_id"] = other["user_id"];
+        list.Add(entry);
+    }
+
+    /// <summary>
+    /// The effect parameters of a supporter at a level: each effect slot the supporter has gets
+    /// the level as its parameter, and a level costs 100 medals a level.
+    /// </summary>
+    Dictionary<string, object> SupporterLevel(int characterId, int level)
+    {
+        Dictionary<string, object> supporter = Row("supporter_base", "character_id", characterId.ToString());
+        Dictionary<string, object> effect = Row("supporter_effect", "character_id", characterId.ToString());
+        if (supporter == null || effect == null) return Fail(ErrorCode.OtomoLvNotFound);
+        int max = Convert.ToInt32(supporter["max_lv"]);
+        Func<int, Dictionary<string, object>> status = lv => {
+            var s = new Dictionary<string, object> { { "price", lv * 100 } };
+            for (int i = 1; i <= 6; i++) if (Convert.ToInt32(effect["effect" + i]) > 0) s["effect" + i + "_param"] = lv;
+            return s;
+        };
+        var reply = new Dictionary<string, object> { { "current", status(level) }, { "max", status(max) } };
+        if (level < max) reply["next"] = status(level + 1);
+        return reply;
+    }
+}
