@@ -1,5 +1,5 @@
 // The start: stands for the Unity player. It builds the first scene's objects (the persistent
-// GameData, with the server stand-in behind WWW), runs the frame loop and reads typed lines for
+// GameData, with the server stand-in behind WWW, the sound and the error modal controllers), runs the frame loop and reads typed lines for
 // the player's input: tap <object path>, key <KeyCode>, open <view path>, wait <seconds>. After
 // each line it prints the active objects with their label texts.
 using System;
@@ -20,6 +20,10 @@ static class Program
         GameObject gameData = new GameObject("GameData");
         gameData.AddComponent<GameData>();
         gameData.AddComponent<RequestTopicRelay>();
+        new GameObject("AudioController").AddComponent<AudioController>();
+        GameObject errorModal = new GameObject("ErrorModalController");
+        errorModal.AddComponent<Modal.ErrorModalController>();
+        UnityEngine.Object.DontDestroyOnLoad(errorModal);
         new GameObject("DummyLoader").AddComponent<DummyLoader>();
         EngineLoop.Step();
         Show();
@@ -63,11 +67,13 @@ static class Program
         return false;
     }
 
-    /// <summary>A tap reaches a uGUI button's onClick, else the object's OnClick message as NGUI sends it.</summary>
+    /// <summary>A tap reaches a uGUI button's onClick, else an NGUI UIEventListener's onClick, else the object's OnClick message as NGUI sends it.</summary>
     static void Tap(GameObject target)
     {
         Button button = target.GetComponent<Button>();
         if (button != null) { button.Press(); return; }
+        UIEventListener listener = target.GetComponent<UIEventListener>();
+        if (listener != null && listener.onClick != null) { listener.onClick(target); return; }
         target.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
     }
 

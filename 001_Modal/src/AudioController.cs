@@ -192,7 +192,7 @@ public class AudioController : MonoBehaviour
 		if (playingLoopSE)
 			sourceSeLoop.Stop();
 		
-		if (delayedAudioSource == playingLoopSE)
+		if (delayedAudioSource == sourceSeLoop)
 			StopCoroutine("PlayDelayedImpl");
 	}
 

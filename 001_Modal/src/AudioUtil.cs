@@ -107,7 +107,10 @@ public class AudioUtil : MonoBehaviour
 		KamenSelectSkill,
 		HiroshiRun,
 		MisaeRun,
-		KamenRun
+		KamenRun,
+		SayHitNormal,
+		GaraponRank1,
+		GaraponRank2
 	}
 
 	/// <summary>
@@ -159,6 +162,18 @@ public class AudioUtil : MonoBehaviour
 		{
 			Words.SSRare,
 			"say_hit_super_rarity"
+		},
+		{
+			Words.SayHitNormal,
+			"say_hit_normal"
+		},
+		{
+			Words.GaraponRank1,
+			"say_garapon_rank_1"
+		},
+		{
+			Words.GaraponRank2,
+			"say_garapon_rank_2"
 		},
 		{
 			Words.Special,
@@ -523,6 +538,14 @@ public class AudioUtil : MonoBehaviour
 	public static string GetRandomAudioName(Words word)
 	{
 		return GetRandomVoiceName(word);
+	}
+
+	/// <summary>
+	/// The clip name of a single-clip cue, for callers that play it themselves.
+	/// </summary>
+	public static string GetSingleVoiceName(Words word)
+	{
+		return wordsSingleMap[word];
 	}
 
 	private static string GetRandomVoiceName(Words word)

@@ -19,15 +19,13 @@ public class BattleItemBarrierController : MonoBehaviour
     
     if( other.tag != "Player" ) { return; }
 
-    ReferenceCache cache = ReferenceCache.instance;
     RunParameter runParam = RunParameter.instance;
-    AudioPlayer audio = cache.Get<AudioPlayer>("AudioPlayer");
 
     BattlePlayerController playerController = other.GetComponent<BattlePlayerController>();
 
     playerController.StartBarrierMode( runParam.barrierHP );
 
-    audio.PlaySE( "GetItem" );
+    AudioPlayer.PlaySE( "GetItem" );
 
     timer = 0;
     // Hiding the renderer doubles as the taken flag; the trigger check above ignores touches until

@@ -19,9 +19,7 @@ public class BattleItemDashController : MonoBehaviour
 
     if( other.tag != "Player" ) { return; }
 
-    ReferenceCache cache = ReferenceCache.instance;
     BattleParameter battleParam = BattleParameter.instance;
-    AudioPlayer audio = cache.Get<AudioPlayer>("AudioPlayer");
 
     BattlePlayerController playerController = other.GetComponent<BattlePlayerController>();
 
@@ -29,10 +27,10 @@ public class BattleItemDashController : MonoBehaviour
     // throws.
     playerController.SetStartDashTime( battleParam.dashDuration );  
     
-    audio.PlaySE( "GetItem" );
+    AudioPlayer.PlaySE( "GetItem" );
     // Sound plays for every player's touch here, unlike the ladder item which limits it to the
     // local player.
-    audio.PlaySingleVoice( "say_rocket" );
+    AudioPlayer.PlaySingleVOICE( "say_rocket" );
     
     timer = 0;
     renderer.enabled = false;

@@ -18,8 +18,6 @@ public class BattleItemLadderController : MonoBehaviour
 
     if( other.tag != "Player" ) { return; }
 
-    ReferenceCache cache = ReferenceCache.instance;
-    AudioPlayer audio = cache.Get<AudioPlayer>("AudioPlayer");
     BattlePlayerController playerController = other.GetComponent<BattlePlayerController>();
     BattleParameter battleParam = BattleParameter.instance;
 
@@ -28,8 +26,8 @@ public class BattleItemLadderController : MonoBehaviour
     // Only the local player hears the pickup, so remote players' touches stay silent.
     if( playerController.isMyPlayer )
     {
-      audio.PlaySE( "GetItem" );
-      audio.PlaySingleVoice( "say_ladder" );
+      AudioPlayer.PlaySE( "GetItem" );
+      AudioPlayer.PlaySingleVOICE( "say_ladder" );
     }
 
     // Timer resets on each pickup so the respawn delay always counts from this touch.

@@ -1,6 +1,5 @@
 using System;
 using GalmeNo;
-using CrayonShinchanRun.Sound;
 using Kuchen;
 using UnityEngine;
 using UnityEngine.Events;

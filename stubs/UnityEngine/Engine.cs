@@ -35,6 +35,7 @@ namespace UnityEngine
             PlayerPrefs.DeleteAll();
             Application.openedURLs.Clear();
             Application.quitRequested = false;
+            Application.systemLanguage = SystemLanguage.Japanese;
         }
 
         /// <summary>Advances the given number of frames.</summary>
@@ -466,4 +467,10 @@ namespace UnityEngine.SceneManagement
         public static void SetFirstScene(string name) { activeName = name; }
         internal static void RaiseLoaded(string name) { sceneLoaded?.Invoke(new Scene { name = name }, LoadSceneMode.Single); }
     }
+}
+
+namespace UnityEngine.Assertions
+{
+    /// <summary>Imported by scripts; no member is called.</summary>
+    public static class Assert { }
 }

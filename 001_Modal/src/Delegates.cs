@@ -1,0 +1,7 @@
+/// <summary>
+/// Callbacks that dialogs run when a button closes them.
+/// </summary>
+public delegate void ClickRetry();
+public delegate void ClickFinish();
+public delegate void ClickCloseEvent();
+public delegate void DelegateOnClickGoldShop();
