@@ -3,6 +3,7 @@ using Kuchen;
 using NUnit.Framework;
 using UnityEngine;
 using UnityEngine.SceneManagement;
+using UnityEngine.UI;
 
 [TestFixture]
 public class AudioTests : SceneTest
@@ -23,9 +24,11 @@ public class AudioTests : SceneTest
     }
 
     [Test]
-    public void SingleSeTopicPlaysThatClipOnTheSingleSeSource()
+    public void ClickAudioButtonPlaysItsClipOnTheSingleSeSource()
     {
-        Publisher.Publish("Audio.Play.Single.SE", "Select");
+        OnClickAudio button = Make<OnClickAudio>("ButtonOk");
+        button.audioName = "Select";
+        button.GetComponent<Button>().Press();
 
         Assert.That(SingleSe.isPlaying);
         Assert.That(SingleSe.clip.name, Is.EqualTo("Select"));
