@@ -135,6 +135,14 @@ public static class Util
     }
 
     /// <summary>
+    /// Opens the game's page in the store of the device: Google Play on Android, else the App Store.
+    /// </summary>
+    public static void OpenStoreURL()
+    {
+        Application.OpenURL(Config.Get("Url", Application.platform == RuntimePlatform.Android ? "GooglePlay" : "AppStore"));
+    }
+
+    /// <summary>
     /// Trims white space at both ends, full-width spaces included.
     /// </summary>
     public static string Trim(string text)
