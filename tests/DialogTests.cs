@@ -8,8 +8,6 @@ using UnityEngine.UI;
 [TestFixture]
 public class DialogTests : SceneTest
 {
-    static void Tap(GameObject go) { UIEventListener.Get(go).onClick(go); }
-
     [Test]
     public void DialogOpensUnderItsParentAboveItsPanelAndGoesOnItsCloseButton()
     {

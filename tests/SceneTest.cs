@@ -23,4 +23,20 @@ public abstract class SceneTest
     {
         return new GameObject(name).AddComponent<T>();
     }
+
+    /// <summary>The object at the path under root, made with the parts of the path that are missing.</summary>
+    protected static GameObject At(GameObject root, string path)
+    {
+        Transform t = root.transform;
+        foreach (string part in path.Split('/'))
+        {
+            Transform next = t.Find(part);
+            if (next == null) { next = new GameObject(part).transform; next.SetParent(t, false); }
+            t = next;
+        }
+        return t.gameObject;
+    }
+
+    /// <summary>A tap on an NGUI object.</summary>
+    protected static void Tap(GameObject go) { UIEventListener.Get(go).onClick(go); }
 }

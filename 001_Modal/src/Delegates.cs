@@ -4,4 +4,5 @@
 public delegate void ClickRetry();
 public delegate void ClickFinish();
 public delegate void ClickCloseEvent();
+public delegate void ClickReload();
 public delegate void DelegateOnClickGoldShop();
