@@ -1,7 +1,9 @@
 // The start: stands for the Unity player. It builds the first scene's objects (the persistent
-// GameData, with the server stand-in behind WWW, the sound and the error modal controllers), runs the frame loop and reads typed lines for
-// the player's input: tap <object path>, key <KeyCode>, open <view path>, wait <seconds>. After
-// each line it prints the active objects with their label texts.
+// GameData, with the server stand-in behind WWW, the sound and the error modal controllers, the modal
+// controller with its dim background and the temporary parameter store), runs the frame loop and
+// reads typed lines for the player's input: tap <object path>, key <KeyCode>, open <view path> (a
+// modal goes through the modal stack as "Modal.Open"), wait <seconds>. After each line it prints
+// the active objects with their label texts.
 using System;
 using System.Linq;
 using System.Reflection;
@@ -24,6 +26,14 @@ static class Program
         GameObject errorModal = new GameObject("ErrorModalController");
         errorModal.AddComponent<Modal.ErrorModalController>();
         UnityEngine.Object.DontDestroyOnLoad(errorModal);
+        GameObject modal = new GameObject("ModalController");
+        modal.AddComponent<Modal.ModalController>();
+        GameObject dim = new GameObject("Background");
+        dim.transform.SetParent(modal.transform, false);
+        dim.SetActive(false);
+        typeof(Modal.ModalBackground).GetField("background", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(modal.AddComponent<Modal.ModalBackground>(), dim);
+        UnityEngine.Object.DontDestroyOnLoad(modal);
+        UnityEngine.Object.DontDestroyOnLoad(new GameObject("TemporayParameterController").AddComponent<TemporayParameterController>().gameObject);
         new GameObject("DummyLoader").AddComponent<DummyLoader>();
         EngineLoop.Step();
         Show();
@@ -55,7 +65,8 @@ static class Program
             case "open":
                 GameObject view = Resources.Load(arg) as GameObject;
                 if (view == null) { Console.WriteLine("no view " + arg); return true; }
-                UnityEngine.Object.Instantiate(view).name = view.name;
+                if (view.GetComponent<Modal.ModalBase>() != null || view.GetComponent<Modal.ModalBaseInvalidEscapeKey>() != null) Kuchen.Publisher.Publish("Modal.Open", view.name);
+                else UnityEngine.Object.Instantiate(view).name = view.name;
                 EngineLoop.Step();
                 return true;
             case "wait":

@@ -25,6 +25,11 @@ public class MenuController : MonoBehaviour
 	public bool menuPanelRight;
 
 	/// <summary>
+	/// The ad utility of the menu's interstitial; the back key cancels the interstitial through it.
+	/// </summary>
+	public AdfurikunUtility adfurikun;
+
+	/// <summary>
 	/// The dialog step the menu is at; dialogs set it as they close.
 	/// </summary>
 	public int dialogStatus;

@@ -124,9 +124,9 @@ namespace Modal{
 				isEscapeKeyEnable = true;
 			}else {
 				// With no modal open, the back key returns to Menu, and does nothing when already
-				// on Menu. The flag stays off here.
+				// on Menu.
 				EscapeKeyExecutionLast ();
-				return;
+				isEscapeKeyEnable = true;
 			}
 
 		}
