@@ -81,7 +81,7 @@ public class GoldBuyConfirm : DialogBase
 
 	private GameObject GetModalParent()
 	{
-		if(this.isMutated) return GameObject.Find("mutateModeModalName");
+		if(this.isMutated) return GameObject.Find("MutateMode");
 		return GameObject.Find("PanelMenu");
 	}
 

@@ -73,7 +73,7 @@ public class GoldShortage : DialogBase
 		// オンラインストアへ
 		if(this.isMutated)
 		{
-			GameObject modalParent = GameObject.Find("mutateModeModalName");
+			GameObject modalParent = GameObject.Find("MutateMode");
 			GameObject child = DialogController.Open(modalParent, "Gold/GoldShop", false);
 			Util.ChangeLayersRecursively(child.transform, "NGUIPanel");
 

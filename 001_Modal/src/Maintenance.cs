@@ -38,7 +38,7 @@ public class Maintenance : ErrorBase
     /// <param name="go"></param>
     public override void OnClickRetry(GameObject go)
     {
-        // The flag is cleared once clickFinish returns, so it only blocks clicks made during that
+        // The flag is cleared once clickRetry returns, so it only blocks clicks made during that
         // call.
         if (this.clickExec) return;
         this.clickExec = true;
@@ -47,7 +47,7 @@ public class Maintenance : ErrorBase
         AudioPlayer.PlaySingleSE("Select");
 
         //リトライ処理
-        this.clickFinish();
+        this.clickRetry();
 
         this.clickExec = false;
     }

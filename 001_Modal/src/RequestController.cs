@@ -120,10 +120,46 @@ public class RequestController : MonoBehaviour
     }
 
     /// <summary>
-    /// Opens the error dialog under errorDialogParent, or at the root without one.
+    /// The dialogs of the failure codes that a retry alone cannot mend.
+    /// </summary>
+    private static readonly Dictionary<long, string> errorDialogs = new Dictionary<long, string>
+    {
+        { GalmeNo.API.ErrorCode.AppVersionUp, "Error/VersionUp" },
+        { GalmeNo.API.ErrorCode.MasterVersionUp, "Error/MasterVersionUp" },
+        { GalmeNo.API.ErrorCode.ServerMaintenacne, "Error/Maintenance" },
+    };
+
+    /// <summary>
+    /// Opens the error dialog of the failure under errorDialogParent, or at the root without one,
+    /// with the failure code and the reply. Its retry sends the request again; after a master
+    /// update, finishing goes back to Title.
     /// </summary>
     public void OpenErrorDailog()
     {
-        DialogController.Open(errorDialogParent, ErrorDialogPath, false);
+        string path;
+        if (errorType != RequestError.Type.ApiFailed || !errorDialogs.TryGetValue((long)apiFailedCode, out path))
+        {
+            path = ErrorDialogPath;
+        }
+        GameObject dialog = DialogController.Open(errorDialogParent, path, false);
+        ErrorBase errorBase = dialog.transform.Find(DialogBase.childName).GetComponent<ErrorBase>();
+        errorBase.errorCode = errorType == RequestError.Type.ApiFailed ? ((long)apiFailedCode).ToString() : string.Empty;
+        errorBase.apiResult = apiResult;
+        errorBase.clickRetry = Resend;
+        if (errorBase is MasterVersionUp)
+        {
+            errorBase.clickFinish = () => SceneLoader.LoadLevel("Title");
+        }
+        errorBase.View();
+    }
+
+    /// <summary>
+    /// Sends the same request again on a new RequestController, which shows its own error dialog.
+    /// </summary>
+    private void Resend()
+    {
+        RequestController req = Create(api, parameters);
+        req.errorDialogParent = errorDialogParent;
+        req.StartCoroutine(req.SendRequest());
     }
 }

@@ -19,6 +19,10 @@ public class GameServer : IWebHost
 {
     /// <summary>The message while purchases are stopped; empty means not in maintenance.</summary>
     public string purchaseMaintenance = string.Empty;
+    /// <summary>While not 0, every request fails with this code and failMessage, as in maintenance
+    /// (ServerMaintenacne) or when the app or the master must be updated.</summary>
+    public long failCode;
+    public string failMessage = string.Empty;
 
     static string dataText;
     readonly Dictionary<string, object> data;
@@ -60,7 +64,8 @@ public class GameServer : IWebHost
         long playerId;
         Dictionary<string, object> player = null;
         if (request.requestHeaders.TryGetValue("Player-Id", out id) && long.TryParse(id, out playerId)) players.TryGetValue(playerId, out player);
-        Dictionary<string, object> reply = player == null && !open.Contains(api) ? Fail(ErrorCode.UndefinedUuId) : Handle(api, param, player);
+        Dictionary<string, object> reply = failCode != 0 ? new Dictionary<string, object> { { "code", failCode }, { "failed_mes", failMessage } }
+            : player == null && !open.Contains(api) ? Fail(ErrorCode.UndefinedUuId) : Handle(api, param, player);
         if (!reply.ContainsKey("code")) reply["code"] = ErrorCode.Success;
         request.text = JsonSerializer.Serialize(reply);
     }
