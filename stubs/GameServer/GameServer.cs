@@ -108,7 +108,7 @@ public class GameServer : IWebHost
                 foreach (var other in players.Values.Where(p => UserIds(param).Contains((long)p["user_id"])).ToList()) { SetFriend(player, other, false); SetFriend(other, player, false); }
                 return new Dictionary<string, object>();
             case RequestApi.FriendInquiry:
-                return new Dictionary<string, object> { { Key.Friend, User(player)[Key.Friend] } };
+                return new Dictionary<string, object> { { Key.Friend, User(player)[Key.Friend] }, { "rival_list", Rivals(player) } };
             case RequestApi.GalaxyUfoPoints:
                 return new Dictionary<string, object> { { "ufo_points", player["ufo_points"] } };
             case RequestApi.GetSupporterLevel:
@@ -229,6 +229,16 @@ public class GameServer : IWebHost
     {
         return new Dictionary<string, object> { { "player_id", player["player_id"] }, { "user_id", player["user_id"] },
             { "name", player["name"] }, { "equip_card_id", User(player)[Key.EquipCardID] }, { "hi_point", 0 } };
+    }
+
+    /// <summary>
+    /// The player's friends as the rivals of a run: each runs in its equipped cosplay and stands at
+    /// its best point.
+    /// </summary>
+    static List<object> Rivals(Dictionary<string, object> player)
+    {
+        return ((List<object>)User(player)[Key.Friend]).Cast<Dictionary<string, object>>().Select(f => (object)new Dictionary<string, object> {
+            { "name", f["name"] }, { "cosplay_id", f["equip_card_id"] }, { "x", f["hi_point"] } }).ToList();
     }
 
     /// <summary>

@@ -147,13 +147,33 @@ namespace UnityEngine
         public static implicit operator int(LayerMask m) { return m.value; }
         public static implicit operator LayerMask(int v) { return new LayerMask { value = v }; }
     }
-    /// <summary>No physics runs here: casts hit nothing, and a test delivers a contact as the engine would.</summary>
+    /// <summary>
+    /// No physics runs here: a test delivers a contact as the engine would. A box cast sweeps the box
+    /// (unrotated) over the active BoxCollider2Ds whose layer is in the mask, nearest first.
+    /// </summary>
     public static class Physics2D
     {
         public static Vector2 gravity = new Vector2(0, -9.81f);
         public static int BoxCastNonAlloc(Vector2 origin, Vector2 size, float angle, Vector2 direction, RaycastHit2D[] results,
             float distance = float.PositiveInfinity, int layerMask = -5, float minDepth = float.NegativeInfinity, float maxDepth = float.PositiveInfinity)
-        { return 0; }
+        {
+            Vector2 dir = direction.normalized;
+            Vector2 end = origin + dir * Math.Min(distance, 1e6f);
+            var hits = new List<RaycastHit2D>();
+            foreach (GameObject g in EngineLoop.AllObjects().Where(g => g.activeInHierarchy && (layerMask & (1 << g.layer)) != 0))
+                foreach (BoxCollider2D box in g.GetComponents<BoxCollider2D>().Where(b => b.enabled))
+                {
+                    Vector3 p = g.transform.position;
+                    Vector2 center = (Vector2)p + box.offset, reach = (size + box.size) / 2;
+                    if (p.z < minDepth || p.z > maxDepth || center.x + reach.x < Math.Min(origin.x, end.x) || center.x - reach.x > Math.Max(origin.x, end.x)
+                        || center.y + reach.y < Math.Min(origin.y, end.y) || center.y - reach.y > Math.Max(origin.y, end.y)) continue;
+                    float along = (center.x - origin.x) * dir.x + (center.y - origin.y) * dir.y - Math.Abs(dir.x) * reach.x - Math.Abs(dir.y) * reach.y;
+                    hits.Add(new RaycastHit2D { collider = box, point = center, distance = Math.Max(0, along) });
+                }
+            hits = hits.OrderBy(h => h.distance).Take(results.Length).ToList();
+            hits.CopyTo(results);
+            return hits.Count;
+        }
     }
 
     public class AssetBundleRequest : AsyncOperation
