@@ -20,10 +20,10 @@ public class GalaxyMenuExtraSelfClear : DialogBase {
     }
 
     protected override void Start() {
-        // Closes when there is nothing new, but the code below still runs, so Show can start after
-        // the close.
+        // Closes when there is nothing new.
         if (this.clearedAchieveNoFirst >= this.clearedAchieveNo) {
             OnClickClose(this.gameObject);
+            return;
         }
 
         var next_l = transform.FindChild("BG/Parts/next_l").gameObject;

@@ -110,7 +110,7 @@ public class GameServer : IWebHost
             case RequestApi.FriendInquiry:
                 return new Dictionary<string, object> { { Key.Friend, User(player)[Key.Friend] } };
             case RequestApi.GalaxyUfoPoints:
-                return new Dictionary<string, object> { { "ufo_points", player["ufo_points"] } };
+                return new Dictionary<string, object> { { "ufo_points", data["ufo_points"] } };
             case RequestApi.GetSupporterLevel:
                 return SupporterLevel(int.Parse(Text(param, "id")), int.Parse(Text(param, "level")));
             case RequestApi.GetTVRelationData:
