@@ -331,9 +331,9 @@ public class TVRelationSceneController : MonoBehaviour
             TVRelationPlugin.TVRelationStopRecording();
         }
 
-        // RelationStop is skipped when the state is already RelationStop, so RelationStop() is not
-        // run a second time from here.
-        if (relationStatus != RelationState.RelationStop)
+        // The plugin is finalised only once InitRecording has set it up (WaitForRecording and
+        // later), and not a second time when the state is already RelationStop.
+        if (relationStatus >= RelationState.WaitForRecording && relationStatus != RelationState.RelationStop)
         {
             RelationStop();
         }

@@ -22,7 +22,6 @@ public class TvRelationError : MonoBehaviour
     /// </summary>
     private void OnClickRetry (GameObject go)
     {
-        // This name is lowercase, while TVRelationSceneController loads "Menu".
-        Application.LoadLevel("menu");
+        Application.LoadLevel("Menu");
     }
 }

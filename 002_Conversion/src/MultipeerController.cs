@@ -86,6 +86,9 @@ public class MultipeerController : MonoBehaviour
 
     private void OnDestroy()
     {
+        // An object replaced by a later BeginSession leaves the new session alone.
+        if (self != gameObject)
+            return;
         // self is cleared first so that Uninitialize skips destroying the object that is already
         // being destroyed.
         self = null;
@@ -180,8 +183,8 @@ public class MultipeerController : MonoBehaviour
 
     private static void Uninitialize()
     {
-        // Destroy is deferred to frame end, so OnDestroy runs later and calls Uninitialize again;
-        // that second pass finds multipeer null and skips Unbind.
+        // Destroy is deferred to frame end; by then self no longer holds the destroyed object, so
+        // its OnDestroy leaves the session alone.
         if (self)
             Destroy(self);
         // Unbind runs before multipeer is cleared, because it needs multipeer to reach the native

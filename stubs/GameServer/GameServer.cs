@@ -19,6 +19,8 @@ public class GameServer : IWebHost
 {
     /// <summary>The message while purchases are stopped; empty means not in maintenance.</summary>
     public string purchaseMaintenance = string.Empty;
+    /// <summary>The TV relation event (master.json's tv_relation); a test may move its dates.</summary>
+    public readonly Dictionary<string, object> tvRelation;
 
     static string dataText;
     readonly Dictionary<string, object> data;
@@ -33,6 +35,7 @@ public class GameServer : IWebHost
     public GameServer()
     {
         data = Fresh();
+        tvRelation = (Dictionary<string, object>)data["tv_relation"];
     }
 
     /// <summary>A new copy of master.json's content.</summary>
@@ -52,9 +55,12 @@ public class GameServer : IWebHost
     public void Answer(WWW request)
     {
         string root = Config.Get("Url", "Api");
-        RequestApi api;
+        RequestApi api = default(RequestApi);
+        bool named = request.url.StartsWith(root) && Enum.TryParse(request.url.Substring(root.Length), out api);
+        // The CDN's files and bundles (on the API's host in development) are blank placeholders.
+        if (!named && request.url.StartsWith(Config.Get("Url", "CDN"))) { request.assetBundle = new AssetBundle(Path.GetFileName(request.url)); return; }
         if (!request.url.StartsWith(root)) { request.error = "Cannot resolve destination host"; return; }
-        if (!Enum.TryParse(request.url.Substring(root.Length), out api)) { request.error = "404 Not Found"; return; }
+        if (!named) { request.error = "404 Not Found"; return; }
         var param = Json.Decode(Encoding.UTF8.GetString(request.postData ?? new byte[0])) as Dictionary<string, object> ?? new Dictionary<string, object>();
         string id;
         long playerId;
@@ -114,14 +120,14 @@ public class GameServer : IWebHost
             case RequestApi.GetSupporterLevel:
                 return SupporterLevel(int.Parse(Text(param, "id")), int.Parse(Text(param, "level")));
             case RequestApi.GetTVRelationData:
-                var tv = new Dictionary<string, object>((Dictionary<string, object>)data["tv_relation"]);
+                var tv = new Dictionary<string, object>(tvRelation);
                 tv["relate_level"] = player["relate_level"];
                 return tv;
             case RequestApi.StartTVRelation:
                 player["relate_level"] = Math.Max(1L, (long)player["relate_level"]);
                 return new Dictionary<string, object> { { "relate_level", player["relate_level"] } };
             case RequestApi.SetTVRelationLevel:
-                long max = Convert.ToInt64(((Dictionary<string, object>)data["tv_relation"])["max_relate_level"]);
+                long max = Convert.ToInt64(tvRelation["max_relate_level"]);
                 if (Text(param, "recognized_file").Length > 0) player["relate_level"] = Math.Min(max, (long)player["relate_level"] + 1);
                 return new Dictionary<string, object> { { "relate_level", player["relate_level"] } };
         }

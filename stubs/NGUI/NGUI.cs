@@ -153,6 +153,14 @@ public class UIButton : MonoBehaviour
     public GameObject tweenTarget;
 }
 
+/// <summary>On a tap (the OnClick message) sends functionName to target, or to its own object.</summary>
+public class UIButtonMessage : MonoBehaviour
+{
+    public GameObject target;
+    public string functionName;
+    void OnClick() { (target != null ? target : gameObject).SendMessage(functionName, gameObject, SendMessageOptions.DontRequireReceiver); }
+}
+
 public class UIInput : MonoBehaviour
 {
     public string value = "";
