@@ -15,6 +15,7 @@ public abstract class SceneTest
         Publisher.Clear();
         AndroidJavaObject.answers.Clear();
         AndroidJavaObject.calls.Clear();
+        AndroidJavaObject.created.Clear();
         WWW.host = new GameServer();
     }
 

@@ -1,6 +1,5 @@
 using UnityEngine;
 using UniLinq;
-using GameDataEditor;
 
 /// <summary>
 /// Set elsewhere when an interstitial closes; the flag is reset before loading so Menu loads only

@@ -783,7 +783,7 @@ public class FiveInterstitial : IAdInterstitial
 
 		void FiveAdListener.OnFiveAdError(FiveAdInterface f, FiveAdErrorCode errorCode)
 		{
-			AdsEndFaield(AdInterstitialManager.ShowResult.Finished, errorCode);
+			AdsEndFaield(AdInterstitialManager.ShowResult.Failed, errorCode);
 		}
 
 		void FiveAdListener.OnFiveAdClick(FiveAdInterface f)

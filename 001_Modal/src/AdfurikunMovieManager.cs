@@ -25,10 +25,19 @@ public class AdfurikunMovieManager : MonoBehaviour
 	}}
 
 	/// <summary>
-	/// Does nothing and never sets isInitialized, so adfurikun stays null and InitializeZoneId
-	/// always returns early.
+	/// Takes the SDK object named by GameData.adfurikunMovieName__ and has its messages sent to a
+	/// new child carrying this manager; without that object nothing is initialized.
 	/// </summary>
 	public static void Initialize() {
+		if (isInitialized) { return; }
+		GameObject go = GameObject.Find(GameData.adfurikunMovieName__);
+		if (go == null) { return; }
+		adfurikun = go.GetComponent<AdfurikunMovieRewardUtility>();
+		GameObject receiver = new GameObject("AdfurikunMovieManager__");
+		receiver.transform.parent = go.transform;
+		receiver.AddComponent<AdfurikunMovieManager>();
+		adfurikun.setMovieRewardSrcObject(receiver);
+		isInitialized = true;
 	}
 
 	public static void UnInitialize() {

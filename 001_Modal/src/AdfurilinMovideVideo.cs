@@ -214,9 +214,9 @@ public class AdfurilinMovideVideo : IAdVideo
     /// </summary>
     private static void AdCancel (AdVideoManager.Zone zone)
     {
-        // The callback is only cleared while an ad is ready; otherwise any pending callback stays
-        // set.
-        if (!(AdIsAvailable(zone))) {
+        // The callback is only cleared while no ad is ready, as while one plays; a ready ad has
+        // nothing to cancel.
+        if (AdIsAvailable(zone)) {
             return;
         }
         //広告再生完了要求状態かチェック

@@ -130,6 +130,24 @@ public class Config
                 {"ZoneIdRunAndroid", "resultAndroid"}
             });
 
+            d.Add("FIVE", new Dictionary<string, string>() {
+                {"AppIDAndroid", "YOUR_FIVE_ANDROID_APP_ID"},
+                {"SlotIDAndroid", "YOUR_FIVE_ANDROID_INTERSTITIAL_SLOT_ID"},
+                {"SlotIDInFeedAndroid", "YOUR_FIVE_ANDROID_IN_FEED_SLOT_ID"},
+                {"SlotIDW320H180Android", "YOUR_FIVE_ANDROID_W320_H180_SLOT_ID"}
+            });
+
+            d.Add("FOX", new Dictionary<string, string>() {
+                {"PlacementIDAndroid", "YOUR_FOX_ANDROID_INTERSTITIAL_PLACEMENT_ID"},
+                {"PlacementIDBannerAndroid", "YOUR_FOX_ANDROID_BANNER_PLACEMENT_ID"}
+            });
+
+            d.Add("AdfurikunMovieInterstitial", new Dictionary<string, string>() {
+                {"ZoneIdMenuAndroid", "YOUR_ADFURIKUN_MOVIE_INTERSTITIAL_ANDROID_MENU_ID"},
+                {"ZoneIdRunAndroid", "YOUR_ADFURIKUN_MOVIE_INTERSTITIAL_ANDROID_RUN_ID"},
+                {"ZoneIdBattleAndroid", "YOUR_ADFURIKUN_MOVIE_INTERSTITIAL_ANDROID_BATTLE_ID"}
+            });
+
             dict = d;
         }
 
@@ -237,6 +255,24 @@ public class Config
                 {"ZoneIdRuniOS", "resultIos"},
                 {"ZoneIdMenuAndroid", ""},
                 {"ZoneIdRunAndroid", "resultAndroid"}
+            });
+
+            d.Add("FIVE", new Dictionary<string, string>() {
+                {"AppIDAndroid", "YOUR_FIVE_L10N_ANDROID_APP_ID"},
+                {"SlotIDAndroid", "YOUR_FIVE_L10N_ANDROID_INTERSTITIAL_SLOT_ID"},
+                {"SlotIDInFeedAndroid", "YOUR_FIVE_L10N_ANDROID_IN_FEED_SLOT_ID"},
+                {"SlotIDW320H180Android", "YOUR_FIVE_L10N_ANDROID_W320_H180_SLOT_ID"}
+            });
+
+            d.Add("FOX", new Dictionary<string, string>() {
+                {"PlacementIDAndroid", "YOUR_FOX_L10N_ANDROID_INTERSTITIAL_PLACEMENT_ID"},
+                {"PlacementIDBannerAndroid", "YOUR_FOX_L10N_ANDROID_BANNER_PLACEMENT_ID"}
+            });
+
+            d.Add("AdfurikunMovieInterstitial", new Dictionary<string, string>() {
+                {"ZoneIdMenuAndroid", "YOUR_ADFURIKUN_MOVIE_INTERSTITIAL_L10N_ANDROID_MENU_ID"},
+                {"ZoneIdRunAndroid", "YOUR_ADFURIKUN_MOVIE_INTERSTITIAL_L10N_ANDROID_RUN_ID"},
+                {"ZoneIdBattleAndroid", "YOUR_ADFURIKUN_MOVIE_INTERSTITIAL_L10N_ANDROID_BATTLE_ID"}
             });
 
             dict = d;
@@ -401,6 +437,24 @@ public class Config
                 {"ZoneIdRuniOS", "resultIos"},
                 {"ZoneIdMenuAndroid", ""},
                 {"ZoneIdRunAndroid", "resultAndroid"}
+            });
+
+            d.Add("FIVE", new Dictionary<string, string>() {
+                {"AppIDAndroid", "YOUR_FIVE_ANDROID_APP_ID"},
+                {"SlotIDAndroid", "YOUR_FIVE_ANDROID_INTERSTITIAL_SLOT_ID"},
+                {"SlotIDInFeedAndroid", "YOUR_FIVE_ANDROID_IN_FEED_SLOT_ID"},
+                {"SlotIDW320H180Android", "YOUR_FIVE_ANDROID_W320_H180_SLOT_ID"}
+            });
+
+            d.Add("FOX", new Dictionary<string, string>() {
+                {"PlacementIDAndroid", "YOUR_FOX_ANDROID_INTERSTITIAL_PLACEMENT_ID"},
+                {"PlacementIDBannerAndroid", "YOUR_FOX_ANDROID_BANNER_PLACEMENT_ID"}
+            });
+
+            d.Add("AdfurikunMovieInterstitial", new Dictionary<string, string>() {
+                {"ZoneIdMenuAndroid", "YOUR_ADFURIKUN_MOVIE_INTERSTITIAL_ANDROID_MENU_ID"},
+                {"ZoneIdRunAndroid", "YOUR_ADFURIKUN_MOVIE_INTERSTITIAL_ANDROID_RUN_ID"},
+                {"ZoneIdBattleAndroid", "YOUR_ADFURIKUN_MOVIE_INTERSTITIAL_ANDROID_BATTLE_ID"}
             });
 
             dict = d;

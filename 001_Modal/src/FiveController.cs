@@ -200,7 +200,7 @@ public class FiveController : MonoBehaviour, FiveAdListener
 
         // Reuses an existing object with the configured name; a newly created one survives scene
         // loads.
-        GameObject self = GameObject.Find(GameData.adFiveName__);
+        self = GameObject.Find(GameData.adFiveName__);
         if (self == null)
         {
             self = new GameObject(GameData.adFiveName__);

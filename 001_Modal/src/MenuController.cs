@@ -23,6 +23,7 @@ public class MenuController : MonoBehaviour
 	/// True while the right-hand panel (friend list and the like) is shown.
 	/// </summary>
 	public bool menuPanelRight;
+	public AdfurikunUtility adfurikun;
 
 	/// <summary>
 	/// The dialog step the menu is at; dialogs set it as they close.

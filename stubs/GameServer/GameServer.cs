@@ -19,6 +19,8 @@ public class GameServer : IWebHost
 {
     /// <summary>The message while purchases are stopped; empty means not in maintenance.</summary>
     public string purchaseMaintenance = string.Empty;
+    /// <summary>The ResearchLog entries received, each the request's parameters.</summary>
+    public readonly List<Dictionary<string, object>> researchLogs = new List<Dictionary<string, object>>();
 
     static string dataText;
     readonly Dictionary<string, object> data;
@@ -87,6 +89,7 @@ public class GameServer : IWebHost
             case RequestApi.MaintenanceStatus:
                 return new Dictionary<string, object> { { "message", Text(param, "pattern") == "1" ? purchaseMaintenance : string.Empty } };
             case RequestApi.ResearchLog:
+                researchLogs.Add(param);
                 return new Dictionary<string, object>();
             case RequestApi.ItemBuy:
                 return ItemBuy(param, User(player));

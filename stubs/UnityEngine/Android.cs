@@ -14,12 +14,14 @@ namespace UnityEngine
         public static readonly Dictionary<string, Func<object[], object>> answers = new Dictionary<string, Func<object[], object>>();
         /// <summary>Every call made, as "class.method(arg, ...)".</summary>
         public static readonly List<string> calls = new List<string>();
+        /// <summary>Every object made, so a test can play the device calling back a proxy it was given.</summary>
+        public static readonly List<AndroidJavaObject> created = new List<AndroidJavaObject>();
 
         public readonly string className;
         public readonly object[] constructorArgs;
         readonly Dictionary<string, object> fields = new Dictionary<string, object>();
 
-        public AndroidJavaObject(string className, params object[] args) { this.className = className; constructorArgs = args ?? new object[0]; Record("<init>", constructorArgs); }
+        public AndroidJavaObject(string className, params object[] args) { this.className = className; constructorArgs = args ?? new object[0]; created.Add(this); Record("<init>", constructorArgs); }
 
         /// <summary>Sets the answer of a Java method for every later call.</summary>
         public static void Answer(string classAndMethod, object value) { answers[classAndMethod] = a => value; }
