@@ -25,6 +25,8 @@ public class GameServer : IWebHost
     public string failMessage = string.Empty;
     /// <summary>The TV relation event (master.json's tv_relation); a test may move its dates.</summary>
     public readonly Dictionary<string, object> tvRelation;
+    /// <summary>The ResearchLog entries received, each the request's parameters.</summary>
+    public readonly List<Dictionary<string, object>> researchLogs = new List<Dictionary<string, object>>();
 
     static string dataText;
     readonly Dictionary<string, object> data;
@@ -98,6 +100,7 @@ public class GameServer : IWebHost
             case RequestApi.MaintenanceStatus:
                 return new Dictionary<string, object> { { "message", Text(param, "pattern") == "1" ? purchaseMaintenance : string.Empty } };
             case RequestApi.ResearchLog:
+                researchLogs.Add(param);
                 return new Dictionary<string, object>();
             case RequestApi.ItemBuy:
                 return ItemBuy(param, User(player));

@@ -1,19 +1,16 @@
-// Stand-in for the Adfurikun ad SDK's inspector settings (banner, interstitial and wall ads) that
-// AdfurikunUtility hands to the native SDK: plain state holders.
-using System;
-
-[Serializable]
+// Stand-in for the Adfurikun SDK's banner, interstitial and wall settings, as the inspector holds
+// them on AdfurikunUtility; the ads themselves are the device's (jp.tjkapp.adfurikunsdk).
 public class AdfurikunBannerAd
 {
-	public enum Position { Top, Bottom }
-	public enum AndroidTransition { None, Slide }
+	public enum Position { }
+	public enum AndroidTransition { }
+
 	public string androidAppID = "";
 	public Position position;
 	public AndroidTransition transition;
-	public bool visible = true;
+	public bool visible;
 }
 
-[Serializable]
 public class AdfurikunIntersAd
 {
 	public string androidAppID = "";
@@ -24,10 +21,10 @@ public class AdfurikunIntersAd
 	public string customButtonName = "";
 }
 
-[Serializable]
 public class AdfurikunWallAd
 {
-	public enum Theme { Default }
+	public enum Theme { }
+
 	public string androidAppID = "";
 	public Theme theme;
 }
