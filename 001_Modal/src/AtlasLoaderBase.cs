@@ -5,7 +5,6 @@ using System;
 using System.Linq;
 using System.Diagnostics;
 using System.IO;
-using GameDataEditor;
 
 /// <summary>
 /// Downloads localized and character atlas bundles in priority order and swaps their textures into
@@ -81,6 +80,7 @@ public abstract class AtlasLoaderBase : MonoBehaviour
 	}
 
 	protected abstract Loader LoaderFactory(AssetBundleVersion abv);
+	protected virtual Dictionary<string, string> GetAtlasFromResources() { return null; }
 
 	private IEnumerator LoadAtlasAsync(int wait)
 	{

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using GameDataEditor;
 
 /// <summary>
 /// Maps each bundle type and abv.no to atlas prefab paths in Resources and to texture names in the

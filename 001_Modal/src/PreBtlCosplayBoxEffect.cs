@@ -362,9 +362,10 @@ public class PreBtlCosplayBoxEffect : MonoBehaviour
 	/// </summary>
 	private bool isTabBattle = GameData.battle_enable;
 	/// <summary>
-	/// The battle tab is selected first; later draws keep whichever tab the player last chose.
+	/// The battle tab is selected first when battle is enabled, else the solo tab; later draws keep
+	/// whichever tab the player last chose.
 	/// </summary>
-	private int  tabNo       = (int)tabType.BATTLE;
+	private int  tabNo       = GameData.battle_enable ? (int)tabType.BATTLE : (int)tabType.ALONE;
 
 	/// <summary>
 	/// タブをセットするメソッド

@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using Api;
-using Env;
 
 /// <summary>
 /// ダイアログの管理クラス
@@ -415,10 +414,7 @@ public class PreBtlOtomolevel : DialogBase {
 				}
 				GameObject effectObj = transform.FindChild("BG/EffectTab/BodyBattle/Effect" + cnt).gameObject;
 				effectObj.SetActive(true);
-				// The battle effect base is looked up by display slot count, not by listPair.Key,
-				// so this relies on battle effects filling keys 1, 2, 3 in order with one view
-				// each; a gap such as only effect5 set leaves key 1 absent and the lookup throws.
-				BattleEffectViewSetting(effectObj, effectView, listEffectBaseBattle[cnt], isLocked);
+				BattleEffectViewSetting(effectObj, effectView, listEffectBaseBattle[listPair.Key], isLocked);
 				cnt++;
 			}
 		}

@@ -18,7 +18,7 @@ public class PreBtlSupporterRelease : DialogBase {
         GameObject Amount = transform.FindChild ("string1_2").gameObject;
         GameObject goldAmount = transform.FindChild ("pos_gball/goldAmount").gameObject;
         Amount.GetComponent<UILabel> ().text = this.supporterBase.coin_price.ToString();
-        goldAmount.GetComponent<UILabel> ().text = string.Format ("{0:#,0}", GameData.userData.Get<string> (Api.Key.CoinSum));
+        goldAmount.GetComponent<UILabel> ().text = string.Format ("{0:#,0}", GameData.userData.Get<int> (Api.Key.CoinSum));
 
         var btnCancel = transform.FindChild("button1");
         UIEventListener.Get(btnCancel.gameObject).onClick = Close;

@@ -135,6 +135,18 @@ public static class Util
     }
 
     /// <summary>
+    /// Loads an asset bundle from the CDN and answers on the GalmeNo.Topic.AssetLoader.LoadAsync
+    /// topics of its name: Succeed with the bundle and whether it came from the cache, or Failed
+    /// with the error.
+    /// </summary>
+    public static void AssetBundleLoadAsync(AssetBundleVersion abv)
+    {
+        AssetLoader.LoadAsync(Config.Get("Url", "AssetBundle"), abv.bundle_name, abv.version, abv.checksum,
+            (bundle, fromCache) => { Kuchen.Publisher.Publish(GalmeNo.Topic.AssetLoader.LoadAsync.Succeed(abv.bundle_name), bundle, fromCache); return null; },
+            error => Kuchen.Publisher.Publish(GalmeNo.Topic.AssetLoader.LoadAsync.Failed(abv.bundle_name), error));
+    }
+
+    /// <summary>
     /// Opens the game's page in the store of the device: Google Play on Android, else the App Store.
     /// </summary>
     public static void OpenStoreURL()

@@ -1,7 +1,8 @@
 // Stand-in for the game's server: answers in process each request that the engine's WWW hands it
 // for the configured API URL (Config "Url"/"Api" followed by the API's name), from its own small
 // state; the master tables, the new player's values and its word lists come from master.json
-// beside this file. Nothing goes on the network.
+// beside this file. It is the CDN too: an asset bundle download gets a bundle of placeholder assets
+// named as master.json's asset_bundles lists them. Nothing goes on the network.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -19,6 +20,8 @@ public class GameServer : IWebHost
 {
     /// <summary>The message while purchases are stopped; empty means not in maintenance.</summary>
     public string purchaseMaintenance = string.Empty;
+    /// <summary>The asset bundles the CDN handed out, in order.</summary>
+    public readonly List<AssetBundle> bundlesServed = new List<AssetBundle>();
 
     static string dataText;
     readonly Dictionary<string, object> data;
@@ -52,6 +55,8 @@ public class GameServer : IWebHost
     public void Answer(WWW request)
     {
         string root = Config.Get("Url", "Api");
+        string cdn = Config.Get("Url", "AssetBundle") + "/";
+        if (request.url.StartsWith(cdn)) { Bundle(request, request.url.Substring(cdn.Length)); return; }
         RequestApi api;
         if (!request.url.StartsWith(root)) { request.error = "Cannot resolve destination host"; return; }
         if (!Enum.TryParse(request.url.Substring(root.Length), out api)) { request.error = "404 Not Found"; return; }
@@ -63,6 +68,14 @@ public class GameServer : IWebHost
         Dictionary<string, object> reply = player == null && !open.Contains(api) ? Fail(ErrorCode.UndefinedUuId) : Handle(api, param, player);
         if (!reply.ContainsKey("code")) reply["code"] = ErrorCode.Success;
         request.text = JsonSerializer.Serialize(reply);
+    }
+
+    void Bundle(WWW request, string name)
+    {
+        object assets;
+        if (!((Dictionary<string, object>)data["asset_bundles"]).TryGetValue(name, out assets)) { request.error = "404 Not Found"; return; }
+        request.assetBundle = new AssetBundle(name, ((List<object>)assets).Select(a => a.ToString()).ToArray());
+        bundlesServed.Add(request.assetBundle);
     }
 
     Dictionary<string, object> Handle(RequestApi api, Dictionary<string, object> param, Dictionary<string, object> player)

@@ -46,6 +46,7 @@ public class UILabel : UIWidget
 public class UISprite : UIWidget
 {
     public string spriteName;
+    public UIAtlas atlas;
 }
 
 public class UIPanel : MonoBehaviour

@@ -26,6 +26,7 @@ namespace UnityEngine
     public class Texture2D : Texture
     {
         public Texture2D(int width, int height) { this.width = width; this.height = height; }
+        Texture2D() { }
     }
     public class Sprite : Object
     {

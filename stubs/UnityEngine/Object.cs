@@ -470,6 +470,7 @@ namespace UnityEngine
             {
                 if (c is Transform || c.destroyed) continue;
                 var cc = (Component)c.CloneRaw();
+                Unserialized(cc);
                 cc.go = copy; cc.awoken = false; cc.started = false;
                 if (cc is MonoBehaviour mb) mb.coroutines = new List<Coroutine>();
                 copy.components.Add(cc);
@@ -487,6 +488,23 @@ namespace UnityEngine
                 EngineLoop.AddRoot(copy);
             }
             return copy;
+        }
+
+        /// <summary>
+        /// Unity copies only a script's serialized fields (public or [SerializeField], of a type it
+        /// stores); the others start as in a new script, their initializers run again.
+        /// </summary>
+        static void Unserialized(Component c)
+        {
+            object blank = null;
+            for (Type t = c.GetType(); t != null && t != typeof(Component) && t != typeof(Behaviour) && t != typeof(MonoBehaviour); t = t.BaseType)
+                foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                {
+                    Type ft = f.FieldType;
+                    bool stored = (f.IsPublic || f.IsDefined(typeof(SerializeField))) && !f.IsNotSerialized && !f.IsInitOnly
+                        && !typeof(Delegate).IsAssignableFrom(ft) && !(ft.IsGenericType && ft.GetGenericTypeDefinition() != typeof(List<>));
+                    if (!stored) f.SetValue(c, f.GetValue(blank = blank ?? Activator.CreateInstance(c.GetType(), true)));
+                }
         }
 
         static void Remap(Component c, Dictionary<Object, Object> map)
