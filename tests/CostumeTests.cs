@@ -11,7 +11,7 @@ public class CostumeTests : SceneTest
     static bool Shown(Component c, string path) { return c.transform.Find(path).gameObject.activeSelf; }
 
     /// <summary>The player logged in, with the master tables, as the menu scenes have them.</summary>
-    static void LogIn()
+    internal static void LogIn()
     {
         GameData gameData = Make<GameData>("GameData");
         gameData.gameObject.AddComponent<RequestTopicRelay>();
