@@ -46,6 +46,7 @@ public class UILabel : UIWidget
 public class UISprite : UIWidget
 {
     public string spriteName;
+    public UIAtlas atlas;
 }
 
 public class UIPanel : MonoBehaviour
@@ -168,7 +169,7 @@ public class UIInput : MonoBehaviour
 
 public class UIAtlas : MonoBehaviour
 {
-    public Material spriteMaterial;
+    public Material spriteMaterial = new Material();
     /// <summary>Times the atlas was told its texture changed.</summary>
     public int changes;
     public void MarkAsChanged() { changes++; }

@@ -26,6 +26,7 @@ namespace UnityEngine
     public class Texture2D : Texture
     {
         public Texture2D(int width, int height) { this.width = width; this.height = height; }
+        Texture2D() { }
     }
     public class Sprite : Object
     {
@@ -198,7 +199,8 @@ namespace UnityEngine
         public Object LoadAsset(string assetName, Type type)
         {
             if (!Contains(assetName)) return null;
-            var asset = (Object)Activator.CreateInstance(type == typeof(Object) ? typeof(TextAsset) : type, true);
+            if (type == typeof(Object)) type = assetName.EndsWith(".png") ? typeof(Texture2D) : assetName.EndsWith(".mp3") || assetName.EndsWith(".ogg") ? typeof(AudioClip) : typeof(TextAsset);
+            var asset = (Object)Activator.CreateInstance(type, true);
             asset.name = System.IO.Path.GetFileNameWithoutExtension(assetName);
             return asset;
         }
