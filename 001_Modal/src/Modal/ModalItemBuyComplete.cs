@@ -38,13 +38,13 @@ namespace Modal
 				this.imageChanger.SetItemType(ItemType.Kind.GoldBall);
 				var paymentCoinList = GameData.masterData.GetList("payment_coin");
 				var paymentCoin = (PaymentCoin)paymentCoinList.Find(d => d["id"].ToInt() == this.shopItemNo);
-				this.textResult.text = L10n.Format("きんのたま <color=ffd800>{0}</color>こを購入しました！", paymentCoin.coin_num);
+				this.textResult.text = L10n.Format("きんのたま <color=#ffd800>{0}</color>こを購入しました！", paymentCoin.coin_num);
 				break;
 			case ModalItemShop.ShopType.Medal:
 				this.imageChanger.SetItemType(ItemType.Kind.Medal);
 				var coinItemList = GameData.masterData.GetList("coin_item").FindAll(d => d["shop_id"].ToInt() == 1000);
 				var coinItem = (CoinItem)coinItemList.Find(d => d["id"].ToInt() == this.shopItemNo);
-				this.textResult.text = L10n.Format("メダル <color=ffd800>{0}</color>枚を購入しました！", coinItem.num);
+				this.textResult.text = L10n.Format("メダル <color=#ffd800>{0}</color>枚を購入しました！", coinItem.num);
 				break;
 			case ModalItemShop.ShopType.Bag:
 				this.imageChanger.SetItemType(ItemType.Kind.Bag);
