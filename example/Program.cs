@@ -34,6 +34,7 @@ static class Program
         typeof(Modal.ModalBackground).GetField("background", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(modal.AddComponent<Modal.ModalBackground>(), dim);
         UnityEngine.Object.DontDestroyOnLoad(modal);
         UnityEngine.Object.DontDestroyOnLoad(new GameObject("TemporayParameterController").AddComponent<TemporayParameterController>().gameObject);
+        UnityEngine.Object.DontDestroyOnLoad(new GameObject("ShopApiController").AddComponent<ShopApiController>().gameObject);
         new GameObject("DummyLoader").AddComponent<DummyLoader>();
         EngineLoop.Step();
         Show();
