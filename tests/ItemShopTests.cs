@@ -199,18 +199,18 @@ public class ItemShopTests : SceneTest
     [Test]
     public void LegalTextOpensItsPagesAndTheFreeItemButtonOpensTheOfferWall()
     {
-        Publisher.Publish("Modal.Open", "ModalItemLegal");
+        GameData.adData.free_item_metaps = true;
+        OpenShop(ModalItemShop.ShopType.Coin);
+        Press("ModalItemShop/ShopCoin/ButtonLegal");
         EngineLoop.Step();
         Assert.That(Application.openedURLs, Is.EqualTo(new[] { Config.Get("Url", "Api") + "legal_funds.php" }));
         Press("ModalItemLegal/ButtonAsce");
         Assert.That(Application.openedURLs.Last(), Is.EqualTo(Config.Get("Url", "Api") + "legal_commerce.php"));
         Assert.That(GameObject.Find("ModalItemLegal/ButtonAsce").GetComponent<Button>().enabled, Is.False);
         Press("ModalItemLegal/ButtonClose");
-        EngineLoop.Step();
+        EngineLoop.Step(2);
 
-        GameData.adData.free_item_metaps = true;
         int walls = MetapsSDK.walls.Count;
-        OpenShop(ModalItemShop.ShopType.Medal);
         Press("ModalItemShop/ButtonFreeItemGet");
         bool metaps = MetapsSDK.walls.Count == walls + 1 && MetapsSDK.walls.Last() == GameData.acountData.userId.ToString();
         bool caReward = AndroidJavaObject.calls.Any(c => c.Contains(".execute("));
