@@ -4,8 +4,9 @@ using Kuchen;
 using UnityEngine;
 
 /// <summary>
-/// Answers the "Request.&lt;api&gt;" topics that ShopApiController publishes: sends each through
-/// RequestController and publishes the reply as "Respose.&lt;api&gt;" (the name its subscribers use).
+/// Answers the "Request.&lt;api&gt;" topics that ShopApiController and GachaController publish:
+/// sends each through RequestController and publishes the reply as "Respose.&lt;api&gt;" (the name
+/// its subscribers use).
 /// A failed request publishes nothing; its error dialog opens at the root.
 /// </summary>
 public class RequestTopicRelay : MonoBehaviour
@@ -17,6 +18,9 @@ public class RequestTopicRelay : MonoBehaviour
         Api.RequestApi.ConsumeCoin,
         Api.RequestApi.ItemBuy,
         Api.RequestApi.MaintenanceStatus,
+        Api.RequestApi.GachaInfo,
+        Api.RequestApi.GachaDetail,
+        Api.RequestApi.GachaExec,
     };
 
     private void Awake()

@@ -135,6 +135,17 @@ public static class Util
     }
 
     /// <summary>
+    /// Loads the bundle from the asset bundle URL and tells of it on the topics of
+    /// GalmeNo.Topic.AssetLoader.LoadAsync: the bundle and whether it came from the cache, or the error.
+    /// </summary>
+    public static void AssetBundleLoadAsync(AssetBundleVersion abv)
+    {
+        AssetLoader.LoadAsync(Config.Get("Url", "AssetBundle"), abv.bundle_name, abv.version, abv.checksum,
+            (bundle, fromCache) => { Kuchen.Publisher.Publish(GalmeNo.Topic.AssetLoader.LoadAsync.Succeed(abv.bundle_name), bundle, fromCache); return null; },
+            error => Kuchen.Publisher.Publish(GalmeNo.Topic.AssetLoader.LoadAsync.Failed(abv.bundle_name), error));
+    }
+
+    /// <summary>
     /// Opens the game's page in the store of the device: Google Play on Android, else the App Store.
     /// </summary>
     public static void OpenStoreURL()

@@ -25,6 +25,8 @@ public class GameServer : IWebHost
     public string failMessage = string.Empty;
     /// <summary>The TV relation event (master.json's tv_relation); a test may move its dates.</summary>
     public readonly Dictionary<string, object> tvRelation;
+    /// <summary>The gachas (master.json's gacha); a test may move their dates.</summary>
+    public readonly List<Dictionary<string, object>> gachas;
     /// <summary>The ResearchLog entries received, each the request's parameters.</summary>
     public readonly List<Dictionary<string, object>> researchLogs = new List<Dictionary<string, object>>();
 
@@ -33,6 +35,7 @@ public class GameServer : IWebHost
     readonly Dictionary<long, Dictionary<string, object>> players = new Dictionary<long, Dictionary<string, object>>();
     readonly HashSet<string> usedOrders = new HashSet<string>();
     long nextPlayerId = 100001;
+    readonly System.Random random = new System.Random();
 
     /// <summary>The APIs answered before the player is known.</summary>
     static readonly RequestApi[] open = { RequestApi.Login, RequestApi.Register, RequestApi.NgWord, RequestApi.LocalizeTerms,
@@ -42,6 +45,7 @@ public class GameServer : IWebHost
     {
         data = Fresh();
         tvRelation = (Dictionary<string, object>)data["tv_relation"];
+        gachas = ((List<object>)data["gacha"]).Cast<Dictionary<string, object>>().ToList();
     }
 
     /// <summary>A new copy of master.json's content.</summary>
@@ -138,6 +142,14 @@ public class GameServer : IWebHost
                 long max = Convert.ToInt64(tvRelation["max_relate_level"]);
                 if (Text(param, "recognized_file").Length > 0) player["relate_level"] = Math.Min(max, (long)player["relate_level"] + 1);
                 return new Dictionary<string, object> { { "relate_level", player["relate_level"] } };
+            case RequestApi.GachaInfo:
+                var shown = gachas.FirstOrDefault(g => Text(g, "gacha_type") == Text(param, "gachaType"));
+                return shown == null ? Fail(ErrorCode.RequestParamIllegal) : new Dictionary<string, object> { { "gachaUserData", GachaUserData(shown, player) } };
+            case RequestApi.GachaDetail:
+                return new Dictionary<string, object> { { "prize", Prizes(Text(param, "gachaId")).Select(p => (object)new Dictionary<string, object> {
+                    { "itemId", p["item_id"] }, { "kind", p["kind"] }, { "itemNum", p["item_num"] }, { "recommend", p["recommend"] } }).ToList() } };
+            case RequestApi.GachaExec:
+                return GachaExec(param, player);
         }
         return Fail(ErrorCode.ApiFormatIllegal);
     }
@@ -232,6 +244,87 @@ public class GameServer : IWebHost
         Add(user, Key.CoinPurchase, fromGive - price);
         user[Key.Medal] = Convert.ToInt64(user[Key.Medal]) + Convert.ToInt64(item["num"]);
         return Coins(user);
+    }
+
+    List<Dictionary<string, object>> Prizes(string gachaId)
+    {
+        return ((List<object>)data["gacha_prize"]).Cast<Dictionary<string, object>>().Where(p => p["gacha_id"].ToString() == gachaId).ToList();
+    }
+
+    static long Drawn(Dictionary<string, object> player, Dictionary<string, object> gacha)
+    {
+        object drawn;
+        return player.TryGetValue("gacha_drawn_" + gacha["gacha_id"], out drawn) ? (long)drawn : 0;
+    }
+
+    /// <summary>
+    /// The gacha as the player sees it: the draws left of its limit, a many draw of up to
+    /// many_count of them at the single price each, and whether the player's medals (a medal gacha)
+    /// or coins pay a single and a many draw.
+    /// </summary>
+    static Dictionary<string, object> GachaUserData(Dictionary<string, object> gacha, Dictionary<string, object> player)
+    {
+        long price = Convert.ToInt64(gacha["price"]);
+        long last = Convert.ToInt64(gacha["limit_count"]) - Drawn(player, gacha);
+        long many = Math.Min(Convert.ToInt64(gacha["many_count"]), last);
+        long wallet = Convert.ToInt64(User(player)[Text(gacha, "gacha_type") == "1" ? Key.Medal : Key.CoinSum]);
+        return new Dictionary<string, object> {
+            { "gachaId", gacha["gacha_id"] }, { "gachaTitle", gacha["title"] }, { "gachaPrice", price }, { "gachaManyPrice", price * many },
+            { "gachaPurchasePrice", gacha["purchase_price"] }, { "gachaLastCount", last }, { "gachaManyLastCount", many },
+            { "isGachaPriceExec", last > 0 && wallet >= price }, { "isGachaManyPriceExec", many > 1 && wallet >= price * many },
+            { "startDate", gacha["start_date"] }, { "endDate", gacha["end_date"] } };
+    }
+
+    /// <summary>
+    /// Draws once (gachaTypeExec 0, or 2 for a purchase draw) or the many draw's count (1), each a
+    /// prize by its weight. A medal gacha takes medals; else a purchase draw takes purchased coins
+    /// and the others coins, the given ones first. A drawn costume is new at level 1 or goes up a
+    /// level, up to its max.
+    /// </summary>
+    Dictionary<string, object> GachaExec(Dictionary<string, object> param, Dictionary<string, object> player)
+    {
+        var gacha = gachas.FirstOrDefault(g => Text(g, "gacha_id") == Text(param, "gachaId"));
+        if (gacha == null) return Fail(ErrorCode.RequestParamIllegal);
+        var user = User(player);
+        var shown = GachaUserData(gacha, player);
+        string exec = Text(param, "gachaTypeExec");
+        bool medal = Text(gacha, "gacha_type") == "1";
+        long count = exec == "1" ? (long)shown["gachaManyLastCount"] : 1;
+        long price = exec == "1" ? (long)shown["gachaManyPrice"] : Convert.ToInt64(gacha[exec == "2" ? "purchase_price" : "price"]);
+        if (count < 1 || (long)shown["gachaLastCount"] < count) return Fail(medal ? ErrorCode.GachaMedalComplete : ErrorCode.GachaCoinComplete);
+        if (Convert.ToInt64(user[medal ? Key.Medal : exec == "2" ? Key.CoinPurchase : Key.CoinSum]) < price) return Fail(medal ? ErrorCode.GachaMedalMinus : ErrorCode.GachaCoinMinus);
+        if (medal)
+        {
+            user[Key.Medal] = Convert.ToInt64(user[Key.Medal]) - price;
+        }
+        else
+        {
+            long fromGive = exec == "2" ? 0 : Math.Min(price, Convert.ToInt64(user[Key.CoinGive]));
+            Add(user, Key.CoinGive, -fromGive);
+            Add(user, Key.CoinPurchase, fromGive - price);
+        }
+        var prizes = Prizes(gacha["gacha_id"].ToString());
+        var results = new List<object>();
+        for (long i = 0; i < count; i++) results.Add(Draw(user, prizes));
+        player["gacha_drawn_" + gacha["gacha_id"]] = Drawn(player, gacha) + count;
+        var reply = Coins(user);
+        reply[Key.Card] = user[Key.Card];
+        reply["gachaType"] = gacha["gacha_type"];
+        reply["gachaUserData"] = GachaUserData(gacha, player);
+        reply["gachaResult"] = results;
+        return reply;
+    }
+
+    Dictionary<string, object> Draw(Dictionary<string, object> user, List<Dictionary<string, object>> prizes)
+    {
+        long roll = random.NextInt64(prizes.Sum(p => Convert.ToInt64(p["weight"])));
+        var prize = prizes.First(p => (roll -= Convert.ToInt64(p["weight"])) < 0);
+        var cards = (List<object>)user[Key.Card];
+        var card = cards.Cast<Dictionary<string, object>>().FirstOrDefault(c => c["id"].ToString() == prize["item_id"].ToString());
+        long level = card == null ? 0 : Convert.ToInt64(card["lv"]);
+        if (card == null) cards.Add(card = new Dictionary<string, object> { { "id", prize["item_id"] } });
+        card["lv"] = Math.Min(level + 1, Convert.ToInt64(Row("cosplay_base", "card_id", prize["item_id"].ToString())["max_lv"]));
+        return new Dictionary<string, object> { { "cosplayId", prize["item_id"] }, { "level", level }, { "levelAfter", card["lv"] }, { "isNew", level == 0 } };
     }
 
     static List<long> UserIds(Dictionary<string, object> param)

@@ -9,7 +9,6 @@ using EasyMVC;
 using EasyMVC.AppCore;
 using EasyMVC.Scene;
 using EasyMVC.Scene.AppCore;
-using EasyMVC.CrayonShinchanRun;
 using EasyMVC.Service.Wap;
 using EasyMVC.UIKit;
 using GalmeNo;

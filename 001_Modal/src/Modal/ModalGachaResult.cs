@@ -10,7 +10,6 @@ using EasyMVC;
 using EasyMVC.AppCore;
 using EasyMVC.Scene;
 using EasyMVC.Scene.AppCore;
-using EasyMVC.CrayonShinchanRun;
 using EasyMVC.Service.Wap;
 using EasyMVC.UIKit;
 using GalmeNo;
@@ -88,12 +87,12 @@ namespace Modal {
 						break;
 					case CosplayBase.Rare.R:
 						// Rレアリティガラポン効果音
-						this.Publish<string>("Audio.Play.OneShot.SE", "GachaN");
+						this.Publish<string>("Audio.Play.OneShot.SE", "GachaR");
 						this.Publish<string, float>("Audio.Play.Delayed.VOICE", AudioUtil.GetSingleVoiceName(AudioUtil.Words.GaraponRank2), 1f);
 						break;
 					case CosplayBase.Rare.N:
 						// Nレアリティガラポン効果音
-						this.Publish<string>("Audio.Play.OneShot.SE", "GachaR");
+						this.Publish<string>("Audio.Play.OneShot.SE", "GachaN");
 						this.Publish<string, float>("Audio.Play.Delayed.VOICE", AudioUtil.GetSingleVoiceName(AudioUtil.Words.SayHitNormal), 1f);
 						break;
 					}
@@ -111,12 +110,12 @@ namespace Modal {
 						break;
 					case CosplayBase.Rare.R:
 						// Rレアリティガチャ効果音
-						this.Publish<string>("Audio.Play.OneShot.SE", "GachaN");
+						this.Publish<string>("Audio.Play.OneShot.SE", "GachaR");
 						this.Publish<string, float>("Audio.Play.Delayed.VOICE", AudioUtil.GetSingleVoiceName(AudioUtil.Words.Rare), 1f);
 						break;
 					case CosplayBase.Rare.N:
 						// Nレアリティガチャ効果音
-						this.Publish<string>("Audio.Play.OneShot.SE", "GachaR");
+						this.Publish<string>("Audio.Play.OneShot.SE", "GachaN");
 						this.Publish<string, float>("Audio.Play.Delayed.VOICE", AudioUtil.GetSingleVoiceName(AudioUtil.Words.Normal), 1f);
 						break;
 					}

@@ -3,7 +3,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.Assertions;
 using GalmeNo;
-using CrayonShinchanRun.Cosplay;
 
 namespace Parts{
 	/// <summary>

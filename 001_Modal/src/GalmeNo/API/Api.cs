@@ -50,6 +50,9 @@ namespace Api
         GetTVRelationData,
         StartTVRelation,
         SetTVRelationLevel,
+        GachaInfo,
+        GachaDetail,
+        GachaExec,
     }
 
     /// <summary>

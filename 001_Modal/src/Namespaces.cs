@@ -1,0 +1,3 @@
+// The game's namespaces that the gacha scripts import and take nothing from.
+namespace Cosplayers { }
+namespace Challenge { }

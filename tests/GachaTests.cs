@@ -1,0 +1,200 @@
+using System.Collections.Generic;
+using System.Linq;
+using GalmeNo;
+using Kuchen;
+using Modal;
+using NUnit.Framework;
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>Area A4: the gacha's draws, prize list, data update and character.</summary>
+[TestFixture]
+public class GachaTests : SceneTest
+{
+	AudioController audio;
+
+	/// <summary>The persistent objects of the first scenes, logged in as a new player.</summary>
+	[SetUp]
+	public void LogIn()
+	{
+		GameData gameData = Make<GameData>("GameData");
+		gameData.gameObject.AddComponent<RequestTopicRelay>();
+		Make<ModalController>("ModalController");
+		Make<TemporayParameterController>("TemporayParameterController");
+		Make<ShopApiController>("ShopApiController");
+		audio = Make<AudioController>("AudioController");
+		gameData.ReLogin(true);
+		EngineLoop.Step(4);
+	}
+
+	/// <summary>The gacha scene's controller, with its gacha loaded.</summary>
+	static void OpenGachaScene(GachaMaster.GachaType gachaType)
+	{
+		Make<GachaController>("GachaController").gachaType = gachaType;
+		EngineLoop.Step(3);
+	}
+
+	/// <summary>A draw button of the gacha scene, pressed.</summary>
+	static void PressDraw<T>(GachaController.GachaTypeExec exec) where T : MonoBehaviour
+	{
+		var go = new GameObject(typeof(T).Name);
+		go.AddComponent<Button>();
+		typeof(T).GetField("gachaTypeExec").SetValue(go.AddComponent<T>(), exec);
+		go.GetComponent<Button>().Press();
+		EngineLoop.Step();
+	}
+
+	static string TextAt(string path) { return GameObject.Find(path).GetComponent<Text>().text; }
+
+	static void Press(string path)
+	{
+		GameObject.Find(path).GetComponent<Button>().Press();
+		EngineLoop.Step(3);
+	}
+
+	/// <summary>50 medals for 450 coins at the medal shop.</summary>
+	static void ExchangeMedals()
+	{
+		Publisher.Publish("Shop.Api.Request.ModalItemBuyConfirmMedal", new Dictionary<string, object> { { "id", 2 } });
+		EngineLoop.Step(3);
+	}
+
+	[Test]
+	public void MedalDrawOnceShowsTheCostumeWithItsSoundsAndItsDetail()
+	{
+		ExchangeMedals();
+		OpenGachaScene(GachaMaster.GachaType.Medal);
+		PressDraw<PartsButtonGachaMedal>(GachaController.GachaTypeExec.Once);
+
+		Assert.That(TextAt("ModalGachaConfirmMedal/ImageBackground/Description1"), Is.EqualTo("メダルガチャを回しますか？"));
+		Assert.That(TextAt("ModalGachaConfirmMedal/ImageBackground/Description2"), Is.EqualTo("<color=#ffd605>1</color> かい メダル <color=#ffd605>10</color> 枚"));
+		Assert.That(TextAt("ModalGachaConfirmMedal/ImageBackground/Amount"), Is.EqualTo("50"));
+
+		Press("ModalGachaConfirmMedal/ImageBackground/ButtonOk");
+		EngineLoop.Run(1.5f);
+
+		Assert.That(GameData.userData.GetMedal(), Is.EqualTo(40));
+		Assert.That(GameObject.Find("ModalGachaConfirmMedal"), Is.Null);
+		GameObject card = GameObject.Find("ModalGachaResult/ResultOnce").transform.GetChild(1).gameObject;
+		Assert.That(card.transform.Find("Name").GetComponent<Text>().text, Is.EqualTo("まっかなマント"));
+		Assert.That(card.transform.Find("Rare").GetComponent<Image>().sprite.name, Is.EqualTo("rare_r"));
+		Assert.That(audio.GetComponents<AudioSource>()[1].oneShots.Last().name, Is.EqualTo("GachaR"));
+		AudioSource voice = audio.GetComponents<AudioSource>()[4];
+		Assert.That(voice.isPlaying && voice.clip.name == "say_hit_rarity");
+		Assert.That(GameData.userData.GetListValue(Api.Key.Card, "id", "1003")["lv"], Is.EqualTo(1));
+
+		Press("ModalGachaResult/ButtonDetail");
+		Assert.That(GameObject.Find("ModalGachaResult"), Is.Null);
+		Transform row = GameObject.Find("ModalGachaResultDetail/ScrollView/ResultList/0").transform;
+		Assert.That(row.Find("Name").GetComponent<Text>().text, Is.EqualTo("まっかなマント"));
+		Assert.That(row.Find("Level").GetComponent<Text>().text, Is.EqualTo("Lv.0 → Lv.1"));
+		Assert.That(row.Find("New").gameObject.activeSelf);
+		Assert.That(row.parent.Find("1").gameObject.activeSelf, Is.False, "no row past the costumes");
+		Assert.That(EngineLoop.errors, Is.Empty);
+	}
+
+	[Test]
+	public void ManyDrawWithTooFewMedalsIsRefusedAndDrawsNothing()
+	{
+		ExchangeMedals();
+		OpenGachaScene(GachaMaster.GachaType.Medal);
+		PressDraw<PartsButtonGachaMedal>(GachaController.GachaTypeExec.Many);
+		Assert.That(TextAt("ModalGachaConfirmMedal/ImageBackground/Description2"), Is.EqualTo("<color=#ffd605>10</color> かい メダル <color=#ffd605>100</color> 枚"));
+
+		Press("ModalGachaConfirmMedal/ImageBackground/ButtonOk");
+		EngineLoop.Run(1f);
+
+		Assert.That(TextAt("ModalItemShortage/Shortage"), Is.EqualTo("メダルが足りません。"));
+		Assert.That(GameObject.Find("ModalGachaResult"), Is.Null);
+		Assert.That(GameData.userData.GetMedal(), Is.EqualTo(50));
+		Assert.That(GameData.userData.GetListValue(Api.Key.Card, "id", "1003"), Is.Null);
+		Assert.That(EngineLoop.errors, Is.Empty);
+	}
+
+	[Test]
+	public void PurchaseDrawShowsAndPaysThePurchasedCoins()
+	{
+		string receipt = "{\"productId\": \"coin.pack.010\", \"orderId\": \"order-1\"}";
+		Publisher.Publish("Shop.Api.Request.ModalItemBuyConfirmCoin", new Dictionary<string, object> {
+			{ "receipt_data", receipt }, { "receipt_hash", Util.BytesToHexString(Util.CalculateMD5(receipt + ".RECEIPT_HASH_SALT")) } });
+		EngineLoop.Step(3);
+		OpenGachaScene(GachaMaster.GachaType.Coin);
+		PressDraw<PartsButtonGachaCoin>(GachaController.GachaTypeExec.Purchase);
+
+		Assert.That(GameObject.Find("ModalGachaConfirmCoin/ImageBackground/Description1"), Is.Null);
+		Assert.That(TextAt("ModalGachaConfirmCoin/ImageBackground/Description3"), Does.Contain("きんのたまガチャを回しますか？\n1にち1かい 有償きんのたま 3こ"));
+		Assert.That(TextAt("ModalGachaConfirmCoin/ImageBackground/AmountDescription"), Is.EqualTo("有償きんのたま所持数"));
+		Assert.That(TextAt("ModalGachaConfirmCoin/ImageBackground/Amount"), Is.EqualTo("10"));
+
+		Press("ModalGachaConfirmCoin/ImageBackground/ButtonOk");
+		EngineLoop.Run(1.5f);
+
+		Assert.That(GameData.userData.GetCoinPurchase(), Is.EqualTo(7));
+		Assert.That(GameData.userData.GetInt(Api.Key.CoinGive), Is.EqualTo(500));
+		Assert.That(GameObject.Find("ModalGachaResult/ButtonOk").activeSelf);
+		Assert.That(GameObject.Find("ModalGachaResult/ButtonRepeat"), Is.Null, "no repeat of a purchase draw");
+		Assert.That(EngineLoop.errors, Is.Empty);
+	}
+
+	[Test]
+	public void OutOfDateGachaOpensTheDataUpdateInsteadOfTheConfirmOrTheDetail()
+	{
+		((GameServer)WWW.host).gachas[1]["end_date"] = "2021-01-01 00:00:00";
+		OpenGachaScene(GachaMaster.GachaType.Medal);
+
+		PressDraw<PartsButtonGachaMedal>(GachaController.GachaTypeExec.Once);
+		Assert.That(GameObject.Find("ModalGachaConfirmMedal"), Is.Null);
+		Assert.That(GameObject.Find("ModalGachaDataUpdate"), Is.Not.Null);
+
+		Publisher.Publish("Modal.Open", "ModalGachaDetail");
+		EngineLoop.Step(3);
+		Assert.That(GameObject.Find("ModalGachaDetail"), Is.Null);
+		Assert.That(GameObject.Find("ModalGachaDataUpdate"), Is.Not.Null);
+		Assert.That(EngineLoop.errors, Is.Empty);
+	}
+
+	[Test]
+	public void PrizeListShowsTheServersPrizesInTheInfiniteList()
+	{
+		OpenGachaScene(GachaMaster.GachaType.Coin);
+		Publisher.Publish("Modal.Open", "ModalGachaDetail");
+		EngineLoop.Step(4);
+
+		Transform list = GameObject.Find("ModalGachaDetail/ScrollView/ResultList").transform;
+		var rows = Enumerable.Range(0, 3).Select(i => list.Find(i.ToString()).GetComponent<PartGachaDetailListIn>()).ToList();
+		Assert.That(rows.Select(r => r.prizeName.text), Is.EqualTo(new[] { "いつものふだん着", "まっかなマント", "ひみつのパジャマ" }));
+		Assert.That(rows.Select(r => r.rare.GetComponent<Image>().sprite.name), Is.EqualTo(new[] { "rare_n", "rare_r", "rare_sr" }));
+		Assert.That(rows.Select(r => r.imageBackground.sprite.name), Is.EqualTo(new[] { "list_yellow", "list_blue", "list_red" }));
+		Assert.That(rows[0].prizeNum.text, Is.EqualTo("1着"));
+		Assert.That(list.Find("3").GetComponent<PartGachaDetailListIn>().prizeName.text, Is.Null.Or.Empty, "no prize past the list");
+		Assert.That(GameObject.Find("ModalGachaDetail/UpdateDate").GetComponent<Text>().text, Is.EqualTo("2020/01/01 更新"));
+
+		// Scrolled down by two rows, the first two rows come round as the prizes after the last.
+		((RectTransform)list).anchoredPosition = new Vector2(0, 250);
+		EngineLoop.Step();
+		Assert.That(list.Find("0").GetComponent<RectTransform>().anchoredPosition.y, Is.EqualTo(-720));
+		Assert.That(EngineLoop.errors, Is.Empty);
+	}
+
+	[Test]
+	public void RandomActionsMakeTheGachaCharacterJumpAndSpin()
+	{
+		Random.InitState(7);
+		var character = new GameObject("Character");
+		Animator animator = character.AddComponent<Animator>();
+		var controller = character.AddComponent<GachaPlayerController>();
+		controller.gravityScale = 10;
+		controller.cosplayName = "c1003";
+		var publisher = Make<RandomActionPublisher>("RandomActionPublisher");
+		publisher.minWaitSeconds = 0.5f;
+
+		bool jumped = false, spun = false;
+		for (int i = 0; i < 900 && !(jumped && spun); i++) {
+			EngineLoop.Step();
+			jumped |= character.transform.position.y > 0 && animator.GetCurrentAnimatorStateInfo(0).IsName("c1003@jump");
+			spun |= character.transform.position.y == 0 && animator.GetCurrentAnimatorStateInfo(0).IsName("c1003@spin");
+		}
+		Assert.That(jumped && spun);
+		Assert.That(EngineLoop.errors, Is.Empty);
+	}
+}
