@@ -52,26 +52,32 @@ public class GachaTests : SceneTest
 		EngineLoop.Step(3);
 	}
 
-	/// <summary>50 medals for 450 coins at the medal shop.</summary>
-	static void ExchangeMedals()
+	/// <summary>The confirm's OK, and time for the draw's result to show.</summary>
+	static void PressOk(string confirm)
+	{
+		Press(confirm + "/ImageBackground/ButtonOk");
+		EngineLoop.Run(1.5f);
+	}
+
+	/// <summary>The medal draw's confirm, opened by its button with 50 medals (450 coins at the medal shop).</summary>
+	static void OpenMedalConfirm(GachaController.GachaTypeExec exec)
 	{
 		Publisher.Publish("Shop.Api.Request.ModalItemBuyConfirmMedal", new Dictionary<string, object> { { "id", 2 } });
 		EngineLoop.Step(3);
+		OpenGachaScene(GachaMaster.GachaType.Medal);
+		PressDraw<PartsButtonGachaMedal>(exec);
 	}
 
 	[Test]
 	public void MedalDrawOnceShowsTheCostumeWithItsSoundsAndItsDetail()
 	{
-		ExchangeMedals();
-		OpenGachaScene(GachaMaster.GachaType.Medal);
-		PressDraw<PartsButtonGachaMedal>(GachaController.GachaTypeExec.Once);
+		OpenMedalConfirm(GachaController.GachaTypeExec.Once);
 
 		Assert.That(TextAt("ModalGachaConfirmMedal/ImageBackground/Description1"), Is.EqualTo("メダルガチャを回しますか？"));
 		Assert.That(TextAt("ModalGachaConfirmMedal/ImageBackground/Description2"), Is.EqualTo("<color=#ffd605>1</color> かい メダル <color=#ffd605>10</color> 枚"));
 		Assert.That(TextAt("ModalGachaConfirmMedal/ImageBackground/Amount"), Is.EqualTo("50"));
 
-		Press("ModalGachaConfirmMedal/ImageBackground/ButtonOk");
-		EngineLoop.Run(1.5f);
+		PressOk("ModalGachaConfirmMedal");
 
 		Assert.That(GameData.userData.GetMedal(), Is.EqualTo(40));
 		Assert.That(GameObject.Find("ModalGachaConfirmMedal"), Is.Null);
@@ -96,13 +102,10 @@ public class GachaTests : SceneTest
 	[Test]
 	public void ManyDrawWithTooFewMedalsIsRefusedAndDrawsNothing()
 	{
-		ExchangeMedals();
-		OpenGachaScene(GachaMaster.GachaType.Medal);
-		PressDraw<PartsButtonGachaMedal>(GachaController.GachaTypeExec.Many);
+		OpenMedalConfirm(GachaController.GachaTypeExec.Many);
 		Assert.That(TextAt("ModalGachaConfirmMedal/ImageBackground/Description2"), Is.EqualTo("<color=#ffd605>10</color> かい メダル <color=#ffd605>100</color> 枚"));
 
-		Press("ModalGachaConfirmMedal/ImageBackground/ButtonOk");
-		EngineLoop.Run(1f);
+		PressOk("ModalGachaConfirmMedal");
 
 		Assert.That(TextAt("ModalItemShortage/Shortage"), Is.EqualTo("メダルが足りません。"));
 		Assert.That(GameObject.Find("ModalGachaResult"), Is.Null);
@@ -126,8 +129,7 @@ public class GachaTests : SceneTest
 		Assert.That(TextAt("ModalGachaConfirmCoin/ImageBackground/AmountDescription"), Is.EqualTo("有償きんのたま所持数"));
 		Assert.That(TextAt("ModalGachaConfirmCoin/ImageBackground/Amount"), Is.EqualTo("10"));
 
-		Press("ModalGachaConfirmCoin/ImageBackground/ButtonOk");
-		EngineLoop.Run(1.5f);
+		PressOk("ModalGachaConfirmCoin");
 
 		Assert.That(GameData.userData.GetCoinPurchase(), Is.EqualTo(7));
 		Assert.That(GameData.userData.GetInt(Api.Key.CoinGive), Is.EqualTo(500));
@@ -156,6 +158,8 @@ public class GachaTests : SceneTest
 	[Test]
 	public void PrizeListShowsTheServersPrizesInTheInfiniteList()
 	{
+		AssetLoader.UnloadAll();
+		AssetLoader.ClearDiskCache();
 		OpenGachaScene(GachaMaster.GachaType.Coin);
 		Publisher.Publish("Modal.Open", "ModalGachaDetail");
 		EngineLoop.Step(4);
@@ -166,6 +170,8 @@ public class GachaTests : SceneTest
 		Assert.That(rows.Select(r => r.rare.GetComponent<Image>().sprite.name), Is.EqualTo(new[] { "rare_n", "rare_r", "rare_sr" }));
 		Assert.That(rows.Select(r => r.imageBackground.sprite.name), Is.EqualTo(new[] { "list_yellow", "list_blue", "list_red" }));
 		Assert.That(rows[0].prizeNum.text, Is.EqualTo("1着"));
+		EngineLoop.Step(2);
+		Assert.That(AssetLoader.Cached("cosplay_1", 2), "the rows' icons come from the costumes' bundle");
 		Assert.That(list.Find("3").GetComponent<PartGachaDetailListIn>().prizeName.text, Is.Null.Or.Empty, "no prize past the list");
 		Assert.That(GameObject.Find("ModalGachaDetail/UpdateDate").GetComponent<Text>().text, Is.EqualTo("2020/01/01 更新"));
 
