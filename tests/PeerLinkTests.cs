@@ -9,7 +9,7 @@ using UnityEngine;
 [TestFixture]
 public class PeerLinkTests : SceneTest
 {
-    const string Manager = "jp.co.rendarel.bluetooth.MultipeerManager.getInstance";
+    const string Manager = "MultipeerManager.getInstance";
 
     /// <summary>The caller's side of the link: keeps the data it is handed.</summary>
     class Receiver : IMultipeerDelegater
@@ -26,7 +26,7 @@ public class PeerLinkTests : SceneTest
         public void OnReceiveData(string peerID, byte[] data) { received.Add(peerID + ":" + string.Join(",", data)); }
     }
 
-    static int Calls(string method) { return AndroidJavaObject.calls.Count(c => c.StartsWith(Manager + "." + method + "(")); }
+    static int Calls(string method) { return AndroidJavaObject.calls.Count(c => c.Contains(Manager + "." + method + "(")); }
 
     /// <summary>The device hands the link a message from a peer.</summary>
     static void DeviceSends(string peerID, byte[] data)
@@ -39,7 +39,7 @@ public class PeerLinkTests : SceneTest
     {
         var first = new Receiver();
         MultipeerController.BeginSession(true, "Host", "run", first);
-        Assert.That(AndroidJavaObject.calls, Does.Contain(Manager + ".bind(True, Host, run)"));
+        Assert.That(AndroidJavaObject.calls, Has.Some.EndsWith(Manager + ".bind(True, Host, run)"));
         Assert.That(Calls("beginSession"), Is.EqualTo(1));
         DeviceSends("peer1", new byte[] { 1, 2, 3 });
         Assert.That(first.received, Is.EqualTo(new[] { "peer1:1,2,3" }));

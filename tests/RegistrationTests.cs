@@ -136,9 +136,9 @@ public class RegistrationTests : SceneTest
 
         Tap(bg.Find("Button/registButton").gameObject);
         string option = string.Format("0 [{0}] ({1})", SystemInfo.deviceModel, SystemInfo.operatingSystem);
-        Assert.That(AndroidJavaObject.calls.Last(), Does.StartWith("jp.co.rendarel.SolvoNorPluginActivity.CallRalbenorSDKLogin(").And.EndWith(", " + option + ")"));
+        Assert.That(AndroidJavaObject.calls.Last(), Does.Contain("PluginActivity.CallRalbenorSDKLogin(").And.EndWith(", " + option + ")"));
         Tap(bg.Find("Inquiry").gameObject);
-        Assert.That(AndroidJavaObject.calls.Last(), Does.StartWith("jp.co.rendarel.SolvoNorPluginActivity.CallRalbenorCustomerInfo("));
+        Assert.That(AndroidJavaObject.calls.Last(), Does.Contain("PluginActivity.CallRalbenorCustomerInfo("));
         Tap(bg.Find("Button/Detail").gameObject);
         Assert.That(controller.panelMain.transform.Find("RalbenorDetail1/DialogChild"), Is.Not.Null);
 

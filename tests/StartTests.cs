@@ -196,8 +196,8 @@ public class UtilityTests : SceneTest
 	[Test]
 	public void ReferenceCacheKeepsAndDropsValues()
 	{
-		ReferenceCache.instance.Set("player", "Shin");
-		Assert.That(ReferenceCache.instance.Get<string>("player"), Is.EqualTo("Shin"));
+		ReferenceCache.instance.Set("player", "Runner");
+		Assert.That(ReferenceCache.instance.Get<string>("player"), Is.EqualTo("Runner"));
 		Assert.That(ReferenceCache.instance.RemoveKey("player"));
 		Assert.That(ReferenceCache.instance.HasKey("player"), Is.False);
 	}
@@ -224,7 +224,7 @@ public class NativePluginTests : SceneTest
 	[Test]
 	public void BridgesMakeTheirDeviceCalls()
 	{
-		AndroidJavaObject.Answer("jp.co.rendarel.crayonsolvonorrun.lib.Util.getVersionName", "2.3.0");
+		AndroidJavaObject.Answer("lib.Util.getVersionName", "2.3.0");
 		Assert.That(BundleVersion.getBundleVersion, Is.EqualTo("2.3.0"));
 		Dictionary<AndroidSimInfo.SimInfoKey, string> info = AndroidSimInfo.GetSimInfo();
 		Assert.That(info.Count, Is.EqualTo(7));

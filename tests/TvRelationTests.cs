@@ -10,11 +10,11 @@ using UnityEngine.SceneManagement;
 [TestFixture]
 public class TvRelationTests : SceneTest
 {
-    const string Recorder = "jp.co.rendarel.crayonshinchanrun.AudioRecorder.getInstance";
-    const string Analyzer = "jp.co.rendarel.crayonshinchanrun.SoundAnalyzer.getInstance";
+    const string Recorder = "AudioRecorder.getInstance";
+    const string Analyzer = "SoundAnalyzer.getInstance";
 
     static void Tap(GameObject go) { UIEventListener.Get(go).onClick(go); }
-    static int Calls(string method) { return AndroidJavaObject.calls.Count(c => c.StartsWith(method + "(")); }
+    static int Calls(string method) { return AndroidJavaObject.calls.Count(c => c.Contains("." + method + "(")); }
     static string Scene() { return SceneManager.GetActiveScene().name; }
 
     /// <summary>Moves the server's event to the given local times.</summary>

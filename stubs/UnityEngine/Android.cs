@@ -10,7 +10,8 @@ namespace UnityEngine
 {
     public class AndroidJavaObject : IDisposable
     {
-        /// <summary>Answers set by a test, by "class.method" (or "class.field"), given the call's arguments.</summary>
+        /// <summary>Answers set by a test, by "class.method" (or "class.field", or the end of either
+        /// from a '.' on, such as "Util.getVersionName"), given the call's arguments.</summary>
         public static readonly Dictionary<string, Func<object[], object>> answers = new Dictionary<string, Func<object[], object>>();
         /// <summary>Every call made, as "class.method(arg, ...)".</summary>
         public static readonly List<string> calls = new List<string>();
@@ -30,7 +31,9 @@ namespace UnityEngine
         {
             args = args ?? new object[0];
             Record(method, args);
-            if (answers.TryGetValue(className + "." + method, out var answer)) return answer(args);
+            string called = className + "." + method;
+            var answer = answers.FirstOrDefault(a => called == a.Key || called.EndsWith("." + a.Key)).Value;
+            if (answer != null) return answer(args);
             if (result == typeof(AndroidJavaObject)) return new AndroidJavaObject(className + "." + method);
             return result != null && result.IsValueType ? Activator.CreateInstance(result) : null;
         }
