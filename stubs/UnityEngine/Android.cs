@@ -70,8 +70,4 @@ namespace UnityEngine
         }
     }
 
-    public static class AndroidJNI
-    {
-        public static void AttachCurrentThread() { }
-    }
 }

@@ -33,7 +33,6 @@ namespace UnityEngine
         public Texture2D texture;
         public Rect rect = new Rect(0, 0, 1, 1);
     }
-    public class Shader : Object { }
     public class Material : Object
     {
         public Color color = Color.white;
@@ -47,17 +46,12 @@ namespace UnityEngine
     {
         public bool enabled = true;
         public Material material = new Material();
-        public Material sharedMaterial { get { return material; } set { material = value; } }
         public int sortingOrder;
     }
     public class SpriteRenderer : Renderer
     {
         public Sprite sprite;
         public Color color = Color.white;
-    }
-    public class Camera : Behaviour
-    {
-        public static Camera main { get { return FindObjectOfType<Camera>(); } }
     }
     public class Canvas : Behaviour
     {
@@ -81,7 +75,6 @@ namespace UnityEngine
         public void PlayOneShot(AudioClip oneShot) { PlayOneShot(oneShot, 1f); }
         public void PlayOneShot(AudioClip oneShot, float volumeScale) { if (oneShot != null) oneShots.Add(oneShot); }
         public void Stop() { playing = false; }
-        public void Pause() { playing = false; }
     }
 
     public struct AnimatorStateInfo
@@ -101,9 +94,6 @@ namespace UnityEngine
         public void PlayInFixedTime(string stateName, int layer, float fixedTime) { state = stateName; startTime = Time.time - fixedTime; }
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layer) { return new AnimatorStateInfo { state = state, normalizedTime = Time.time - startTime }; }
         public void SetTrigger(string name) { state = name; }
-        public void SetBool(string name, bool value) { }
-        public void SetFloat(string name, float value) { }
-        public void SetInteger(string name, int value) { }
     }
 
     public class Collider : Component { public bool enabled = true; public bool isTrigger; }
@@ -117,7 +107,6 @@ namespace UnityEngine
     {
         public Vector2 size = Vector2.one, offset = Vector2.zero;
     }
-    public class CircleCollider2D : Collider2D { public float radius = 0.5f; }
     public class Rigidbody2D : Component
     {
         public Vector2 velocity;
@@ -125,8 +114,7 @@ namespace UnityEngine
         public bool isKinematic;
         public void AddForce(Vector2 force) { velocity += force; }
     }
-    public class Effector2D : Behaviour { }
-    public class PlatformEffector2D : Effector2D { public int colliderMask = -1; }
+    public class PlatformEffector2D : Behaviour { public int colliderMask = -1; }
     public struct RaycastHit2D
     {
         public Collider2D collider { get; set; }
@@ -210,7 +198,6 @@ namespace UnityEngine
             Object a = LoadAsset(assetName, typeof(T));
             return new AssetBundleRequest { asset = a, allAssets = a == null ? new Object[0] : new[] { a } };
         }
-        public T[] LoadAllAssets<T>() where T : Object { return assetNames.Select(n => (T)LoadAsset(n, typeof(T))).ToArray(); }
         /// <summary>Unity 4's names.</summary>
         public Object Load(string assetName, Type type) { return LoadAsset(assetName, type); }
         public Object Load(string assetName) { return LoadAsset(assetName, typeof(Object)); }
@@ -218,12 +205,10 @@ namespace UnityEngine
         public Object[] LoadAll(Type type) { return assetNames.Select(n => LoadAsset(n, type)).ToArray(); }
         public Object mainAsset { get { return assetNames.Count == 0 ? null : LoadAsset(assetNames[0], typeof(Object)); } }
         public void Unload(bool unloadAllLoadedObjects) { loaded.Remove(this); destroyed = true; }
-        public static void UnloadAllAssetBundles(bool unloadAllObjects) { foreach (var b in loaded.ToList()) b.Unload(unloadAllObjects); }
     }
 
     public static class Caching
     {
         public static bool ClearCache() { return true; }
-        public static bool CleanCache() { return true; }
     }
 }

@@ -224,8 +224,6 @@ namespace UnityEngine
         internal float seconds;
         public WaitForSeconds(float seconds) { this.seconds = seconds; }
     }
-    public sealed class WaitForEndOfFrame : YieldInstruction { }
-    public sealed class WaitForFixedUpdate : YieldInstruction { }
     public abstract class CustomYieldInstruction : IEnumerator
     {
         public abstract bool keepWaiting { get; }
@@ -255,7 +253,7 @@ namespace UnityEngine
     public sealed class Coroutine : YieldInstruction
     {
         internal readonly IEnumerator root;
-        internal string methodName, invokeName;
+        internal string methodName;
         internal bool done;
         readonly MonoBehaviour owner;
         readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
@@ -318,10 +316,7 @@ namespace UnityEngine
         public static float time, deltaTime = 1f / 30f, timeScale = 1f;
         public static int frameCount;
         public static float unscaledDeltaTime { get { return deltaTime; } }
-        public static float unscaledTime { get { return time; } }
         public static float realtimeSinceStartup { get { return time; } }
-        public static float timeSinceLevelLoad { get { return time; } }
-        public static float fixedDeltaTime { get { return deltaTime; } }
     }
 
     public enum KeyCode { None = 0, Backspace = 8, Return = 13, Escape = 27, Space = 32, Menu = 319, Mouse0 = 323 }
@@ -351,8 +346,6 @@ namespace UnityEngine
         public static bool GetKeyUp(KeyCode key) { return up.Contains(key); }
         public static bool GetKey(KeyCode key) { return held.Contains(key) || down.Contains(key); }
         public static bool GetMouseButton(int button) { return GetKey(KeyCode.Mouse0 + button); }
-        public static bool GetMouseButtonDown(int button) { return GetKeyDown(KeyCode.Mouse0 + button); }
-        public static bool GetMouseButtonUp(int button) { return GetKeyUp(KeyCode.Mouse0 + button); }
         public static int touchCount { get { return touches.Count; } }
         public static Touch GetTouch(int index) { return touches[index]; }
         internal static void EndFrame() { down.Clear(); up.Clear(); }
@@ -361,7 +354,6 @@ namespace UnityEngine
 
     public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13 }
     public enum SystemLanguage { Japanese = 22, English = 10, Spanish = 34, Unknown = 42 }
-    public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
 
     /// <summary>The player application: Android, paths in a temp folder, opened URLs recorded.</summary>
     public static class Application
@@ -370,10 +362,8 @@ namespace UnityEngine
         public static RuntimePlatform platform = RuntimePlatform.Android;
         public static bool isEditor { get { return false; } }
         public static bool isPlaying { get { return true; } }
-        public static bool isMobilePlatform { get { return true; } }
         public static string version = "1.0.0";
         public static SystemLanguage systemLanguage = SystemLanguage.Japanese;
-        public static NetworkReachability internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
         public static readonly List<string> openedURLs = new List<string>();
         public static bool quitRequested;
         public static string persistentDataPath { get { return Dir("persistent"); } }
@@ -383,21 +373,17 @@ namespace UnityEngine
         public static void Quit() { quitRequested = true; }
         /// <summary>Unity 4's scene load.</summary>
         public static void LoadLevel(string name) { SceneManagement.SceneManager.LoadScene(name); }
-        public static string loadedLevelName { get { return SceneManagement.SceneManager.GetActiveScene().name; } }
     }
 
     public static class SystemInfo
     {
         public static string deviceModel = "StandIn Device";
         public static string operatingSystem = "Android OS 8.0.0 / API-26";
-        public static string deviceUniqueIdentifier = "standin-device-id";
     }
 
     public static class Screen
     {
         public static int width = 1280, height = 720;
-        public static bool fullScreen = true;
-        public static int sleepTimeout;
     }
 
     public static class Handheld
@@ -450,7 +436,6 @@ namespace UnityEngine.SceneManagement
     public struct Scene
     {
         public string name { get; internal set; }
-        public bool isLoaded { get { return true; } }
     }
     public enum LoadSceneMode { Single, Additive }
 
@@ -462,7 +447,6 @@ namespace UnityEngine.SceneManagement
         public static Scene GetActiveScene() { return new Scene { name = activeName }; }
         public static void LoadScene(string name) { EngineLoop.pendingScene = name; }
         public static void LoadScene(string name, LoadSceneMode mode) { EngineLoop.pendingScene = name; }
-        public static AsyncOperation LoadSceneAsync(string name) { LoadScene(name); return new AsyncOperation(); }
         /// <summary>Names the first scene, as the player does when it starts.</summary>
         public static void SetFirstScene(string name) { activeName = name; }
         internal static void RaiseLoaded(string name) { sceneLoaded?.Invoke(new Scene { name = name }, LoadSceneMode.Single); }

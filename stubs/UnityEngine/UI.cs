@@ -6,7 +6,6 @@ using System.Collections.Generic;
 namespace UnityEngine.Events
 {
     public delegate void UnityAction();
-    public delegate void UnityAction<T0>(T0 arg0);
     public abstract class UnityEventBase { }
     public class UnityEvent : UnityEventBase
     {
@@ -14,16 +13,7 @@ namespace UnityEngine.Events
         public void AddListener(UnityAction call) { listeners.Add(call); }
         public void RemoveListener(UnityAction call) { listeners.Remove(call); }
         public void RemoveAllListeners() { listeners.Clear(); }
-        public int listenerCount { get { return listeners.Count; } }
         public void Invoke() { foreach (var l in listeners.ToArray()) l(); }
-    }
-    public class UnityEvent<T0> : UnityEventBase
-    {
-        readonly List<UnityAction<T0>> listeners = new List<UnityAction<T0>>();
-        public void AddListener(UnityAction<T0> call) { listeners.Add(call); }
-        public void RemoveListener(UnityAction<T0> call) { listeners.Remove(call); }
-        public void RemoveAllListeners() { listeners.Clear(); }
-        public void Invoke(T0 arg) { foreach (var l in listeners.ToArray()) l(arg); }
     }
 }
 
@@ -40,7 +30,6 @@ namespace UnityEngine.EventSystems
     }
     public class EventSystem : UIBehaviour
     {
-        public static EventSystem current { get { return FindObjectOfType<EventSystem>(); } }
     }
     public class BaseEventData
     {
@@ -55,7 +44,6 @@ namespace UnityEngine.EventSystems
     public interface IEventSystemHandler { }
     public interface IPointerDownHandler : IEventSystemHandler { void OnPointerDown(PointerEventData eventData); }
     public interface IPointerUpHandler : IEventSystemHandler { void OnPointerUp(PointerEventData eventData); }
-    public interface IPointerClickHandler : IEventSystemHandler { void OnPointerClick(PointerEventData eventData); }
 }
 
 namespace UnityEngine.UI
@@ -67,8 +55,6 @@ namespace UnityEngine.UI
         public Color color = Color.white;
         public bool raycastTarget = true;
         public RectTransform rectTransform { get { return (RectTransform)transform; } }
-        public virtual void SetAllDirty() { }
-        public void CrossFadeAlpha(float alpha, float duration, bool ignoreTimeScale) { color = new Color(color.r, color.g, color.b, alpha); }
     }
     public class MaskableGraphic : Graphic { }
 
@@ -76,22 +62,15 @@ namespace UnityEngine.UI
     {
         public enum Type { Simple, Sliced, Tiled, Filled }
         public Sprite sprite;
-        public Sprite overrideSprite { get { return sprite; } set { sprite = value; } }
         public Type type;
-        public float fillAmount = 1f;
-        public bool preserveAspect;
         /// <summary>Sizes the rect to the sprite.</summary>
         public void SetNativeSize() { if (sprite != null) rectTransform.sizeDelta = new Vector2(sprite.rect.width, sprite.rect.height); }
     }
-    public class RawImage : MaskableGraphic { public Texture texture; }
 
     public class Text : MaskableGraphic
     {
         public string text = "";
         public int fontSize = 14;
-        public bool resizeTextForBestFit;
-        public int resizeTextMinSize = 10, resizeTextMaxSize = 40;
-        public TextAnchor alignment;
         /// <summary>Each character counted as one font size wide and a line as one font size high.</summary>
         public float preferredWidth
         {
@@ -99,7 +78,6 @@ namespace UnityEngine.UI
         }
         public float preferredHeight { get { return (text ?? "").Split('\n').Length * fontSize; } }
     }
-    public class Outline : MonoBehaviour { public Color effectColor; }
 
     public struct ColorBlock
     {
@@ -128,36 +106,5 @@ namespace UnityEngine.UI
         public ButtonClickedEvent onClick = new ButtonClickedEvent();
         /// <summary>What a tap does: the click reaches the listeners when the button is active, enabled and interactable.</summary>
         public void Press() { if (isActiveAndEnabled && IsInteractable()) onClick.Invoke(); }
-    }
-
-    public class Toggle : Selectable
-    {
-        public class ToggleEvent : Events.UnityEvent<bool> { }
-        public bool isOn;
-        public ToggleEvent onValueChanged = new ToggleEvent();
-    }
-    public class ScrollRect : UIBehaviour
-    {
-        public RectTransform content;
-        public Vector2 normalizedPosition;
-        public float verticalNormalizedPosition, horizontalNormalizedPosition;
-        public bool vertical = true, horizontal;
-    }
-    public class LayoutGroup : UIBehaviour { }
-    public class VerticalLayoutGroup : LayoutGroup { public float spacing; }
-    public class HorizontalLayoutGroup : LayoutGroup { public float spacing; }
-    public class GridLayoutGroup : LayoutGroup { public Vector2 cellSize; public Vector2 spacing; }
-    public class ContentSizeFitter : UIBehaviour { }
-    public class CanvasScaler : UIBehaviour { }
-    public class GraphicRaycaster : UIBehaviour { }
-}
-
-namespace UnityEngine
-{
-    public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
-    public class CanvasGroup : Behaviour
-    {
-        public float alpha = 1f;
-        public bool interactable = true, blocksRaycasts = true;
     }
 }

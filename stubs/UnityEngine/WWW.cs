@@ -12,22 +12,6 @@ namespace UnityEngine
         void Answer(WWW request);
     }
 
-    public class WWWForm
-    {
-        public readonly Dictionary<string, string> fields = new Dictionary<string, string>();
-        public void AddField(string name, string value) { fields[name] = value; }
-        public void AddField(string name, int value) { fields[name] = value.ToString(); }
-        public byte[] data
-        {
-            get
-            {
-                var parts = new List<string>();
-                foreach (var f in fields) parts.Add(WWW.EscapeURL(f.Key) + "=" + WWW.EscapeURL(f.Value));
-                return Encoding.UTF8.GetBytes(string.Join("&", parts));
-            }
-        }
-        public Dictionary<string, string> headers { get { return new Dictionary<string, string> { { "Content-Type", "application/x-www-form-urlencoded" } }; } }
-    }
 
     public class WWW : CustomYieldInstruction, IDisposable
     {
@@ -37,25 +21,18 @@ namespace UnityEngine
         public readonly string url;
         public readonly byte[] postData;
         public readonly Dictionary<string, string> requestHeaders;
-        public readonly Dictionary<string, string> formFields;
         public string error;
         public byte[] bytes = new byte[0];
         public AssetBundle assetBundle;
-        public Dictionary<string, string> responseHeaders = new Dictionary<string, string>();
         public bool isDone { get; private set; }
-        public float progress { get { return isDone ? 1f : 0f; } }
         public string text { get { return Encoding.UTF8.GetString(bytes); } set { bytes = Encoding.UTF8.GetBytes(value); } }
         public override bool keepWaiting { get { return !isDone; } }
 
-        public WWW(string url) : this(url, null, null, null) { }
-        public WWW(string url, WWWForm form) : this(url, form.data, form.headers, form.fields) { }
-        public WWW(string url, byte[] postData) : this(url, postData, null, null) { }
-        public WWW(string url, byte[] postData, Dictionary<string, string> headers) : this(url, postData, headers, null) { }
-        WWW(string url, byte[] postData, Dictionary<string, string> headers, Dictionary<string, string> form)
+        public WWW(string url) : this(url, null, null) { }
+        public WWW(string url, byte[] postData, Dictionary<string, string> headers)
         {
             this.url = url; this.postData = postData;
             requestHeaders = headers ?? new Dictionary<string, string>();
-            formFields = form ?? new Dictionary<string, string>();
             if (host == null) error = "Cannot resolve destination host";
             else
             {
@@ -81,7 +58,6 @@ namespace UnityEngine
             }
             return sb.ToString();
         }
-        public static string UnEscapeURL(string s) { return Uri.UnescapeDataString((s ?? "").Replace('+', ' ')); }
         public void Dispose() { }
     }
 }
