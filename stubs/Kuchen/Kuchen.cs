@@ -102,7 +102,6 @@ namespace Kuchen
         public static ISubscribeEvent Subscribe(this MonoBehaviour self, string topic, Action callback) { return Publisher.Add(self, topic, a => callback()); }
         public static ISubscribeEvent Subscribe<T>(this MonoBehaviour self, string topic, Action<T> callback) { return Publisher.Add(self, topic, a => callback(Publisher.Arg<T>(a, 0))); }
         public static ISubscribeEvent Subscribe<T1, T2>(this MonoBehaviour self, string topic, Action<T1, T2> callback) { return Publisher.Add(self, topic, a => callback(Publisher.Arg<T1>(a, 0), Publisher.Arg<T2>(a, 1))); }
-        public static ISubscribeEvent SubscribeAndStartCoroutine(this MonoBehaviour self, string topic, Func<IEnumerator> callback) { return Publisher.Add(self, topic, a => self.StartCoroutine(callback())); }
         public static ISubscribeEvent SubscribeAndStartCoroutine<T>(this MonoBehaviour self, string topic, Func<T, IEnumerator> callback) { return Publisher.Add(self, topic, a => self.StartCoroutine(callback(Publisher.Arg<T>(a, 0)))); }
         public static ISubscribeEvent SubscribeAndStartCoroutine<T1, T2>(this MonoBehaviour self, string topic, Func<T1, T2, IEnumerator> callback) { return Publisher.Add(self, topic, a => self.StartCoroutine(callback(Publisher.Arg<T1>(a, 0), Publisher.Arg<T2>(a, 1)))); }
         public static void Unsubscribe(this MonoBehaviour self, string topic) { Unsubscribe((UnityEngine.Object)self, topic); }
@@ -115,10 +114,6 @@ namespace Kuchen
 
         public static ISubscribeEvent Subscribe(this GameObject self, string topic, Action callback) { return Publisher.Add(self, topic, a => callback()); }
         public static ISubscribeEvent Subscribe<T>(this GameObject self, string topic, Action<T> callback) { return Publisher.Add(self, topic, a => callback(Publisher.Arg<T>(a, 0))); }
-        public static ISubscribeEvent Subscribe<T1, T2>(this GameObject self, string topic, Action<T1, T2> callback) { return Publisher.Add(self, topic, a => callback(Publisher.Arg<T1>(a, 0), Publisher.Arg<T2>(a, 1))); }
-        public static void Unsubscribe(this GameObject self, string topic) { Unsubscribe((UnityEngine.Object)self, topic); }
-        public static void Mute(this GameObject self, string topic) { SetMute(self, topic, true); }
-        public static void Unmute(this GameObject self, string topic) { SetMute(self, topic, false); }
         public static void Publish(this GameObject self, string topic) { Publisher.Publish(topic); }
         public static void Publish<T>(this GameObject self, string topic, T arg) { Publisher.Publish(topic, arg); }
         public static void Publish<T1, T2>(this GameObject self, string topic, T1 arg1, T2 arg2) { Publisher.Publish(topic, arg1, arg2); }
