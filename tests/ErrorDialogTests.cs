@@ -11,8 +11,6 @@ public class ErrorDialogTests : SceneTest
     GameObject panel;
     GameServer server;
 
-    static void Tap(GameObject go) { UIEventListener.Get(go).onClick(go); }
-
     [SetUp]
     public void MenuScene()
     {

@@ -6,8 +6,6 @@ using UnityEngine;
 [TestFixture]
 public class GalaxyTests : SceneTest
 {
-    static void Tap(GameObject go) { UIEventListener.Get(go).onClick(go); }
-
     static string Text(Transform root, string path) { return root.Find(path).GetComponent<UILabel>().text; }
 
     /// <summary>A logged-in player with the master tables, and the panel the dialogs open in.</summary>

@@ -10,8 +10,6 @@ public class GoldShopTests : SceneTest
 {
     GameObject panel;
 
-    static void Tap(GameObject go) { UIEventListener.Get(go).onClick(go); }
-
     static string Text(GameObject dialog, string path)
     {
         return dialog.transform.Find(DialogBase.childName + "/" + path).GetComponent<UILabel>().text;

@@ -21,8 +21,6 @@ public class SceneFlowTests : SceneTest
 		EngineLoop.Step();
 	}
 
-	static void Tap(GameObject go) { UIEventListener.Get(go).onClick(go); }
-
 	[Test]
 	public void SceneChangerLoadsItsSceneAndClearsTheAssetAndAudioCaches()
 	{

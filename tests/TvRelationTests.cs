@@ -13,7 +13,6 @@ public class TvRelationTests : SceneTest
     const string Recorder = "AudioRecorder.getInstance";
     const string Analyzer = "SoundAnalyzer.getInstance";
 
-    static void Tap(GameObject go) { UIEventListener.Get(go).onClick(go); }
     static int Calls(string method) { return AndroidJavaObject.calls.Count(c => c.Contains("." + method + "(")); }
     static string Scene() { return SceneManager.GetActiveScene().name; }
 
