@@ -170,9 +170,7 @@ public class UIInput : MonoBehaviour
 public class UIAtlas : MonoBehaviour
 {
     public Material spriteMaterial = new Material();
-    /// <summary>Times the atlas was told its texture changed.</summary>
-    public int changes;
-    public void MarkAsChanged() { changes++; }
+    public void MarkAsChanged() { }
 }
 
 /// <summary>Scales its object from `from` to `to` over `duration` seconds while enabled.</summary>

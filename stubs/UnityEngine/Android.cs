@@ -46,8 +46,6 @@ namespace UnityEngine
         public T Get<T>(string fieldName) { return fields.TryGetValue(fieldName, out object v) ? (T)v : (T)Invoke(fieldName, null, typeof(T)); }
         public void Set<T>(string fieldName, T value) { fields[fieldName] = value; }
         public T GetStatic<T>(string fieldName) { return (T)Invoke(fieldName, null, typeof(T)); }
-        public void SetStatic<T>(string fieldName, T value) { Answer(className + "." + fieldName, value); }
-        public IntPtr GetRawObject() { return IntPtr.Zero; }
         public void Dispose() { }
     }
 

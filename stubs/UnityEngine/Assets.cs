@@ -37,33 +37,27 @@ namespace UnityEngine
     {
         public Color color = Color.white;
         public Texture mainTexture;
-        readonly Dictionary<string, Texture> textures = new Dictionary<string, Texture>();
-        public void SetTexture(string name, Texture texture) { textures[name] = texture; if (name == "_MainTex") mainTexture = texture; }
-        public Texture GetTexture(string name) { return textures.TryGetValue(name, out Texture t) ? t : null; }
+        public void SetTexture(string name, Texture texture) { if (name == "_MainTex") mainTexture = texture; }
     }
 
     public class Renderer : Component
     {
         public bool enabled = true;
         public Material material = new Material();
-        public int sortingOrder;
     }
     public class SpriteRenderer : Renderer
     {
         public Sprite sprite;
         public Color color = Color.white;
     }
-    public class Canvas : Behaviour
-    {
-        public int sortingOrder;
-    }
+    public class Canvas : Behaviour { }
 
     /// <summary>Plays nothing; keeps what Unity's source would show.</summary>
     public class AudioSource : Behaviour
     {
         public AudioClip clip;
-        public bool loop, mute, playOnAwake;
-        public float volume = 1f, pitch = 1f;
+        public bool loop, mute;
+        public float volume = 1f;
         bool playing;
         float endTime;
         /// <summary>Clips started with PlayOneShot, newest last.</summary>
@@ -111,8 +105,6 @@ namespace UnityEngine
     {
         public Vector2 velocity;
         public float gravityScale = 1f;
-        public bool isKinematic;
-        public void AddForce(Vector2 force) { velocity += force; }
     }
     public class PlatformEffector2D : Behaviour { public int colliderMask = -1; }
     public struct RaycastHit2D

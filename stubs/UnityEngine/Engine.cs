@@ -210,12 +210,6 @@ namespace UnityEngine
             errors.Add(e);
             Debug.LogException(e);
         }
-
-        /// <summary>Sends OnApplicationPause to every live script, as the device does when the app goes to the background.</summary>
-        public static void Pause(bool paused)
-        {
-            foreach (Component c in live.ToList()) if (!c.destroyed && c is MonoBehaviour) Call(c, "OnApplicationPause", paused);
-        }
     }
 
     public class YieldInstruction { }
@@ -246,8 +240,6 @@ namespace UnityEngine
     public class AsyncOperation : YieldInstruction
     {
         public bool isDone { get; internal set; } = true;
-        public float progress { get { return isDone ? 1f : 0f; } }
-        public bool allowSceneActivation = true;
     }
 
     public sealed class Coroutine : YieldInstruction
@@ -313,7 +305,7 @@ namespace UnityEngine
 
     public static class Time
     {
-        public static float time, deltaTime = 1f / 30f, timeScale = 1f;
+        public static float time, deltaTime = 1f / 30f;
         public static int frameCount;
         public static float unscaledDeltaTime { get { return deltaTime; } }
         public static float realtimeSinceStartup { get { return time; } }
@@ -325,8 +317,6 @@ namespace UnityEngine
     {
         public TouchPhase phase { get; set; }
         public Vector2 position { get; set; }
-        public int fingerId { get; set; }
-        public Vector2 deltaPosition { get; set; }
     }
 
     /// <summary>Keys and touches that the host's part sets; a key press lasts one frame.</summary>
@@ -388,8 +378,7 @@ namespace UnityEngine
 
     public static class Handheld
     {
-        public static int vibrations;
-        public static void Vibrate() { vibrations++; }
+        public static void Vibrate() { }
     }
 
     /// <summary>Kept in memory for the run.</summary>
@@ -397,11 +386,8 @@ namespace UnityEngine
     {
         static readonly Dictionary<string, object> values = new Dictionary<string, object>();
         public static void SetString(string key, string value) { values[key] = value; }
-        public static void SetInt(string key, int value) { values[key] = value; }
-        public static void SetFloat(string key, float value) { values[key] = value; }
         public static string GetString(string key, string defaultValue = "") { return values.TryGetValue(key, out object v) && v is string s ? s : defaultValue; }
         public static int GetInt(string key, int defaultValue = 0) { return values.TryGetValue(key, out object v) && v is int i ? i : defaultValue; }
-        public static float GetFloat(string key, float defaultValue = 0) { return values.TryGetValue(key, out object v) && v is float f ? f : defaultValue; }
         public static bool HasKey(string key) { return values.ContainsKey(key); }
         public static void DeleteKey(string key) { values.Remove(key); }
         public static void DeleteAll() { values.Clear(); }
@@ -416,12 +402,10 @@ namespace UnityEngine
         public static bool isDebugBuild = true;
         public static void Log(object message) { Write("", message); }
         public static void Log(object message, Object context) { Write("", message); }
-        public static void LogFormat(string format, params object[] args) { Write("", string.Format(format, args)); }
         public static void LogWarning(object message) { Write("Warning: ", message); }
         public static void LogWarning(object message, Object context) { Write("Warning: ", message); }
         public static void LogError(object message) { Write("Error: ", message); }
         public static void LogError(object message, Object context) { Write("Error: ", message); }
-        public static void LogErrorFormat(string format, params object[] args) { Write("Error: ", string.Format(format, args)); }
         public static void LogException(Exception e) { Write("Exception: ", e); }
         public static void LogException(Exception e, Object context) { Write("Exception: ", e); }
         public static void Break() { }
