@@ -5,7 +5,7 @@ using UnityEngine;
 [TestFixture]
 public class CostumeTests : SceneTest
 {
-    static void Tap(Transform t) { UIEventListener.Get(t.gameObject).onClick(t.gameObject); }
+    static void Tap(Transform t) { Tap(t.gameObject); }
     static string Text(Component c, string path) { return c.transform.Find(path).GetComponent<UILabel>().text; }
     static string Sprite(Component c, string path) { return c.transform.Find(path).GetComponent<UISprite>().spriteName; }
     static bool Shown(Component c, string path) { return c.transform.Find(path).gameObject.activeSelf; }
@@ -86,6 +86,12 @@ public class CostumeTests : SceneTest
         Assert.That(GameData.userData.Get<int>(Api.Key.MutateCardID), Is.EqualTo(1000));
         Assert.That(Shown(detail, "BG/ButtonCosplay/On") && !Shown(detail, "BG/ButtonCosplay/Off"));
         Assert.That(Sprite(box, "Background"), Is.EqualTo("costumebox_selected"));
+
+        Tap(detail.transform.Find("BG/ButtonMutateDetail"));
+        Transform mutate = detail.transform.Find("MutateDetail");
+        Tap(mutate.Find("DialogChild/BG/ButtonClose"));
+        EngineLoop.Step();
+        Assert.That(mutate == null);
 
         Tap(detail.transform.Find("BG/ButtonClose"));
         EngineLoop.Step();
@@ -175,6 +181,7 @@ public class CostumeTests : SceneTest
         Assert.That(Text(level, "BG/EffectTab/BodyAlone/Effect1/MaxLevelScore"), Is.EqualTo("40%"));
         Assert.That(Shown(level, "BG/EffectTab/BodyBattle"));
         Assert.That(Text(level, "BG/EffectTab/BodyBattle/Effect1/Text"), Is.EqualTo("バトルでダッシュが長くなる"));
+        Assert.That(Shown(level, "BG/EffectTab/BodyBattle/Effect1/Image") && Shown(level, "BG/EffectTab/BodyBattle/Effect1/Text"));
 
         Tap(level.transform.Find("BG/ButtonClose"));
         EngineLoop.Step();

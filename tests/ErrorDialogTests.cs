@@ -70,9 +70,8 @@ public class ErrorDialogTests : SceneTest
         Assert.That(error == null);
         Assert.That(GameData.masterData.GetList("payment_coin"), Is.Not.Empty);
 
-        // Its close button is bound in the editor; a tap calls OnClickClose.
         error = FailedRequest<ErrorApiFaild>(GalmeNo.API.ErrorCode.InternalServerError);
-        error.OnClickClose(error.gameObject);
+        Tap(error.transform.Find("ButtonClose").gameObject);
         EngineLoop.Step();
         Assert.That(error == null);
         Assert.That(SceneManager.GetActiveScene().name, Is.EqualTo("Menu"));
@@ -105,6 +104,9 @@ public class ErrorDialogTests : SceneTest
         Tap(maintenance.transform.Find("BG/ButtonNews").gameObject);
         Transform news = maintenance.transform.Find("Info");
         Assert.That(news.GetComponent<UIPanel>().depth, Is.EqualTo(301));
+        Tap(news.Find("DialogChild/ButtonClose").gameObject);
+        EngineLoop.Step();
+        Assert.That(news == null);
 
         Tap(maintenance.transform.Find("BG/ButtonRetry").gameObject);
         EngineLoop.Step(2);
@@ -129,8 +131,7 @@ public class ErrorDialogTests : SceneTest
         MasterVersionUp masterVersionUp = FailedRequest<MasterVersionUp>(GalmeNo.API.ErrorCode.MasterVersionUp);
         Assert.That(masterVersionUp.transform.Find("InfoBG/InnerBG/Label").GetComponent<UILabel>().text, Is.EqualTo("データが更新されました。\nタイトル画面に戻ります。"));
 
-        // Its button is bound in the editor; a tap calls this.
-        masterVersionUp.OnClickReturnTitle();
+        Tap(masterVersionUp.transform.Find("InfoBG/ButtonReturnTitle").gameObject);
         EngineLoop.Step();
         Assert.That(SceneManager.GetActiveScene().name, Is.EqualTo("Title"));
     }

@@ -173,6 +173,7 @@ public class GachaTests : SceneTest
 		EngineLoop.Step(2);
 		Assert.That(AssetLoader.Cached("cosplay_1", 2), "the rows' icons come from the costumes' bundle");
 		Assert.That(list.Find("3").GetComponent<PartGachaDetailListIn>().prizeName.text, Is.Null.Or.Empty, "no prize past the list");
+		Assert.That(list.Find("3/New").gameObject.activeSelf, Is.False);
 		Assert.That(GameObject.Find("ModalGachaDetail/UpdateDate").GetComponent<Text>().text, Is.EqualTo("2020/01/01 更新"));
 
 		// Scrolled down by two rows, the first two rows come round as the prizes after the last.

@@ -89,18 +89,27 @@ public class GoldShopTests : SceneTest
     }
 
     [Test]
-    public void TabButtonsOpenTheMedalBagAndSetShops()
+    public void TabButtonsOpenTheMedalBagAndSetShopsWhoseCloseButtonsCloseThem()
     {
         GameData.userData.additionalStore["isStarterSet"] = true;
-        // The tab buttons are bound in the editor; a tap calls these methods.
-        OpenShop().OnClickMedalButton();
-        OpenShop().OnClickBagButton();
-        GoldShop shop = OpenShop();
-        Assert.That(shop.transform.Find("setButton").gameObject.activeSelf);
-        shop.OnClickSetButton();
+        foreach (string tab in new[] { "medalButton", "bagButton", "setButton" })
+        {
+            GoldShop shop = OpenShop();
+            Assert.That(shop.transform.Find(tab).gameObject.activeSelf);
+            Tap(shop.transform.Find(tab).gameObject);
+        }
         EngineLoop.Step();
-
         Assert.That(panel.transform.Cast<Transform>().Select(t => t.name), Is.EquivalentTo(new[] { "MedalShop", "BagShop", "SetShop" }));
+
+        GoldShop legal = OpenShop();
+        Tap(legal.transform.Find("legalButton").gameObject);
+        Transform houritu = legal.transform.Find("Houritu");
+        Assert.That(houritu, Is.Not.Null);
+        foreach (Transform close in panel.GetComponentsInChildren<Transform>().Where(t => t.name == "ButtonClose").ToList())
+            Tap(close.gameObject);
+        EngineLoop.Step();
+        Assert.That(panel.transform.Cast<Transform>().Select(t => t.name), Is.EqualTo(new[] { "GoldShop" }));
+        Assert.That(houritu == null);
     }
 
     [Test]
@@ -126,8 +135,9 @@ public class GoldShopTests : SceneTest
         Assert.That(Text(confirm.transform.parent.gameObject, "string1_1"), Is.EqualTo("きんのたま [ffd800]50[-]こを購入しますか？"));
         Assert.That(Text(confirm.transform.parent.gameObject, "pos_gball/goldAmount"), Is.EqualTo("500"));
 
-        confirm.OnClickButton1();
+        Tap(confirm.transform.Find("button1").gameObject);
         EngineLoop.Run(0.2f);
+        Assert.That(confirm == null);
         Tap(shop.transform.Find("button1").gameObject);
         EngineLoop.Step(3);
         Assert.That(Find(shop.gameObject, "AgeVerification"), Is.Null, "answered once, the check lets the player on");
@@ -139,7 +149,7 @@ public class GoldShopTests : SceneTest
     {
         GoldBuyConfirm confirm = BuyPack(OpenShop(), 1);
 
-        confirm.OnClickButton2();
+        Tap(confirm.transform.Find("button2").gameObject);
         EngineLoop.Step(4);
 
         Assert.That(Text(panel.transform.Find("Common").gameObject, "Label"), Is.EqualTo(UtilLanguage.GetTextPurchaseFailed(PurchaseController.Unpaid)));
@@ -156,7 +166,7 @@ public class GoldShopTests : SceneTest
         GoldBuyConfirm confirm = BuyPack(OpenShop(), 3);
 
         PurchaseController.SucceedNextPurchase("order-1");
-        confirm.OnClickButton2();
+        Tap(confirm.transform.Find("button2").gameObject);
         EngineLoop.Step(6);
 
         Assert.That(GameData.userData.GetCoinFull(), Is.EqualTo(600));
@@ -193,8 +203,7 @@ public class GoldShopTests : SceneTest
         Assert.That(Text(shortage, "string1"), Is.EqualTo("きんのたまが足りません。"));
         Assert.That(script.transform.Find("button2").gameObject.activeSelf);
 
-        // Bound in the editor; a tap on button2 calls it.
-        script.OnClickButton2();
+        Tap(script.transform.Find("button2").gameObject);
         EngineLoop.Step();
 
         Assert.That(shortage == null);
@@ -205,9 +214,14 @@ public class GoldShopTests : SceneTest
         shortage = DialogController.Open(panel, "Gold/GoldShortage", false);
         script = shortage.transform.Find(DialogBase.childName).GetComponent<GoldShortage>();
         script.isMutated = true;
-        script.OnClickButton2();
+        Tap(script.transform.Find("button2").gameObject);
         EngineLoop.Step();
         Assert.That(mutateMode.transform.Find("GoldShop/DialogChild").GetComponent<GoldShop>().isMutated);
         Assert.That(mutateMode.transform.Find("GoldShop/DialogChild/medalButton").gameObject.activeSelf, Is.False);
+
+        shortage = DialogController.Open(panel, "Gold/GoldShortage", false);
+        Tap(shortage.transform.Find("DialogChild/button1").gameObject);
+        EngineLoop.Step();
+        Assert.That(shortage == null);
     }
 }

@@ -120,6 +120,19 @@ public class ItemShopTests : SceneTest
         Assert.That(GameObject.Find("ModalItemShopCoin").transform.Find("ModalItemShop(Clone)/ShopCoin").gameObject.activeSelf);
     }
 
+    [Test]
+    public void NotEnoughBagsLeadsToTheShopOnItsBagPanel()
+    {
+        Publisher.Publish("Topic.Temp.Set", "ModalItemShortage", ModalItemShortage.ShortageKind.Bag);
+        Publisher.Publish("Modal.Open", "ModalItemShortage");
+        EngineLoop.Step(2);
+        Assert.That(Text("ModalItemShortage/TextShortage"), Is.EqualTo("バッグが足りません。"));
+
+        Press("ModalItemShortage/ButtonOk");
+        EngineLoop.Step(2);
+        Assert.That(GameObject.Find("ModalItemShopBag").transform.Find("ModalItemShop(Clone)/ShopBag").gameObject.activeSelf);
+    }
+
     /// <summary>Taps a coin pack and waits for the maintenance answer; the age check opens.</summary>
     static void TapCoinPack(int button)
     {

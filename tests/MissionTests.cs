@@ -43,7 +43,7 @@ public class MissionTests : SceneTest
         Assert.That(Text(sheet, "RewardNum"), Is.EqualTo("1着"));
         Assert.That(sheet.Find("Get").gameObject.activeSelf && sheet.GetComponent<TweenScale>().enabled);
 
-        daily.GetComponent<DailyMissionClearController>().OnClickButton1();
+        Tap(daily.Find("button1").gameObject);
         EngineLoop.Step();
         Assert.That(daily == null);
         Assert.That(panel.transform.Find("EventMissionScore"), Is.Not.Null);
@@ -91,11 +91,16 @@ public class MissionTests : SceneTest
         Assert.That(Text(grid, "ExtraRenderer10/Reward/RewardNum"), Is.EqualTo("5こ"));
         Assert.That(Text(grid, "ExtraRenderer10/LabelCleared"), Is.EqualTo("[573317][D71E1E]3[-]こクリア達成！[-]"));
         Assert.That(clear.Find("Badge").gameObject.activeSelf && !clear.Find("BadgeExtra").gameObject.activeSelf);
+
+        Tap(clear.Find("button1").gameObject);
+        EngineLoop.Step();
+        Assert.That(clear == null);
     }
 
     [Test]
-    public void EventMissionClearOpensTheScoreDialogWhichListsTheScores()
+    public void EventMissionClearOpensTheScoreDialogWhichListsTheScoresThenTheNextDialog()
     {
+        RunDialogController.Push("Common");
         RefCache.Set("runResultIntersBG", new GameObject("IntersBG"));
         RefCache.Set("runEventMissionIsScore", true.ToString());
         RefCache.Set("runEventMissionCurrentScore", new Dictionary<string, object> { { "3", 120 }, { "5", 8 } });
@@ -103,12 +108,16 @@ public class MissionTests : SceneTest
         GameObject panel = Make<UIPanel>("PanelRunResult").gameObject;
         Transform clear = Open(panel, "RunDialog/EventMissionClear");
 
-        clear.GetComponent<EventMissionClearController>().OnClickButton2();
+        Tap(clear.Find("button2").gameObject);
         EngineLoop.Step();
 
         Assert.That(clear == null);
         Transform rows = panel.transform.Find("EventMissionScore/DialogChild/ScrollView/GridList");
         Assert.That(rows.Cast<Transform>().Select(t => t.GetComponent<UISprite>().spriteName + " " + Sprite(t, "ImgIcon") + " " + Text(t, "Label")),
             Is.EqualTo(new[] { "list_bg_1 mission_3_jp 120", "list_bg_2 mission_5_jp 8" }));
+
+        Tap(rows.parent.parent.Find("button1").gameObject);
+        EngineLoop.Step();
+        Assert.That(panel.transform.Cast<Transform>().Select(t => t.name), Is.EqualTo(new[] { "Common" }));
     }
 }

@@ -140,7 +140,10 @@ public class RegistrationTests : SceneTest
         Tap(bg.Find("Inquiry").gameObject);
         Assert.That(AndroidJavaObject.calls.Last(), Does.Contain("PluginActivity.CallRalbenorCustomerInfo("));
         Tap(bg.Find("Button/Detail").gameObject);
-        Assert.That(controller.panelMain.transform.Find("RalbenorDetail1/DialogChild"), Is.Not.Null);
+        Transform detail = controller.panelMain.transform.Find("RalbenorDetail1");
+        Tap(detail.Find("DialogChild/BG/ButtonClose").gameObject);
+        EngineLoop.Step();
+        Assert.That(detail == null);
 
         GameData.ralbenorId = "RB0001";
         controller.OnClickRalbenorLoginButton();

@@ -38,6 +38,11 @@ public abstract class SceneTest
         return t.gameObject;
     }
 
-    /// <summary>A tap on an NGUI object.</summary>
-    protected static void Tap(GameObject go) { UIEventListener.Get(go).onClick(go); }
+    /// <summary>A tap on an NGUI object: its listener's onClick, else the OnClick message (a UIButtonMessage's).</summary>
+    protected static void Tap(GameObject go)
+    {
+        UIEventListener listener = go.GetComponent<UIEventListener>();
+        if (listener != null && listener.onClick != null) listener.onClick(go);
+        else go.SendMessage("OnClick");
+    }
 }
