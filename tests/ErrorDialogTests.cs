@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using NUnit.Framework;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -106,8 +107,17 @@ public class ErrorDialogTests : SceneTest
         Transform news = maintenance.transform.Find("Info");
         Assert.That(news.GetComponent<UIPanel>().depth, Is.EqualTo(301));
 
+        // Retried while still in maintenance, it closes and one new dialog opens; recovered, that closes.
+        server.failCode = GalmeNo.API.ErrorCode.ServerMaintenacne;
         Tap(maintenance.transform.Find("BG/ButtonRetry").gameObject);
         EngineLoop.Step(2);
+        Assert.That(maintenance == null);
+        maintenance = panel.GetComponentsInChildren<Maintenance>().Single();
+        server.failCode = 0;
+        Tap(maintenance.transform.Find("BG/ButtonRetry").gameObject);
+        EngineLoop.Step(2);
+        Assert.That(maintenance == null);
+        Assert.That(panel.GetComponentsInChildren<Maintenance>(), Is.Empty);
         Assert.That(GameData.masterData.GetList("payment_coin"), Is.Not.Empty);
     }
 

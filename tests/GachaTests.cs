@@ -100,6 +100,34 @@ public class GachaTests : SceneTest
 	}
 
 	[Test]
+	public void DrawFailedThenRetriedShowsTheResult()
+	{
+		OpenMedalConfirm(GachaController.GachaTypeExec.Once);
+		FailRequests();
+		Press("ModalGachaConfirmMedal/ImageBackground/ButtonOk");
+		RetryRecovered();
+		EngineLoop.Run(1.5f);
+
+		Assert.That(GameObject.Find("ModalGachaConfirmMedal"), Is.Null);
+		Assert.That(GameObject.Find("ModalGachaResult/ResultOnce"), Is.Not.Null);
+		Assert.That(GameData.userData.GetMedal(), Is.EqualTo(40));
+		Assert.That(EngineLoop.errors, Is.Empty);
+	}
+
+	[Test]
+	public void GachaInfoFailedAtTheStartIsLoadedByRetryAndDraws()
+	{
+		FailRequests();
+		OpenGachaScene(GachaMaster.GachaType.Medal);
+		RetryRecovered();
+		EngineLoop.Step(3);
+
+		PressDraw<PartsButtonGachaMedal>(GachaController.GachaTypeExec.Once);
+		Assert.That(GameObject.Find("ModalGachaConfirmMedal"), Is.Not.Null);
+		Assert.That(EngineLoop.errors, Is.Empty);
+	}
+
+	[Test]
 	public void ManyDrawWithTooFewMedalsIsRefusedAndDrawsNothing()
 	{
 		OpenMedalConfirm(GachaController.GachaTypeExec.Many);

@@ -103,6 +103,24 @@ public class ItemShopTests : SceneTest
     }
 
     [Test]
+    public void MedalItemBuyFailedThenRetriedShowsTheComplete()
+    {
+        OpenShop(ModalItemShop.ShopType.Medal);
+        Press("ModalItemShop/ShopMedal/Button1");
+        EngineLoop.Step(3);
+        FailRequests();
+        Press("ModalItemBuyConfirm/Main/ButtonOk");
+        EngineLoop.Step(3);
+        RetryRecovered();
+        EngineLoop.Run(1);
+
+        Assert.That(GameObject.Find("ErrorApiFaild"), Is.Null);
+        Assert.That(GameObject.Find("ModalItemBuyConfirm"), Is.Null);
+        Assert.That(Text("ModalItemBuyComplete/TextAmount"), Is.EqualTo("400"));
+        Assert.That(GameData.userData.GetMedal(), Is.EqualTo(10));
+    }
+
+    [Test]
     public void NotEnoughCoinsOpensTheShortageWhoseButtonLeadsToTheCoinShop()
     {
         GameData.userData.Set(Api.Key.CoinSum, 99);
@@ -156,6 +174,20 @@ public class ItemShopTests : SceneTest
         Assert.That(Shown("ModalItemAgeVerification/CalcError"));
         Assert.That(GameObject.Find("ModalItemBuyConfirm"), Is.Null);
         Assert.That(GamePlayerPrefs.KeyExists("AgeVerifyCulc"), Is.False);
+    }
+
+    [Test]
+    public void MaintenanceCheckFailedThenRetriedOpensTheAgeCheck()
+    {
+        OpenShop(ModalItemShop.ShopType.Coin);
+        FailRequests();
+        Press("ModalItemShop/ShopCoin/Button1");
+        EngineLoop.Run(1);
+        Assert.That(GameObject.Find("ModalItemAgeVerification"), Is.Null);
+
+        RetryRecovered();
+        EngineLoop.Run(1);
+        Assert.That(Shown("ModalItemAgeVerification/Top"));
     }
 
     [Test]

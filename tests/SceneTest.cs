@@ -40,4 +40,14 @@ public abstract class SceneTest
 
     /// <summary>A tap on an NGUI object.</summary>
     protected static void Tap(GameObject go) { UIEventListener.Get(go).onClick(go); }
+
+    /// <summary>Makes every request fail with a server error.</summary>
+    protected static void FailRequests() { ((GameServer)WWW.host).failCode = GalmeNo.API.ErrorCode.InternalServerError; }
+
+    /// <summary>The server recovers, and the Retry of the error dialog at the root is tapped.</summary>
+    protected static void RetryRecovered()
+    {
+        ((GameServer)WWW.host).failCode = 0;
+        Tap(GameObject.Find("ErrorApiFaild/" + DialogBase.childName + "/ButtonRetry"));
+    }
 }

@@ -48,6 +48,7 @@ public class Maintenance : ErrorBase
 
         //リトライ処理
         this.clickRetry();
+        this.Close(go);
 
         this.clickExec = false;
     }

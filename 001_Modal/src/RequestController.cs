@@ -39,6 +39,8 @@ public class RequestController : MonoBehaviour
 
     private Api.RequestApi api;
     private Dictionary<string, object> parameters;
+    private GameObject errorDialog;
+    private bool retry;
 
     public static RequestController Create(Api.RequestApi api, Dictionary<string, string> parameters = null)
     {
@@ -72,10 +74,12 @@ public class RequestController : MonoBehaviour
     /// <summary>
     /// A reply naming the player keeps the id for later requests, and a reply holding master
     /// tables replaces GameData.masterData. A failure opens the error dialog when its kind's flag
-    /// is on.
+    /// is on, and the request waits while it is open: its Retry sends the request again here.
     /// </summary>
     public IEnumerator SendRequest()
     {
+        error = false;
+        retry = false;
         var headers = new Dictionary<string, string> { { "Content-Type", "application/json" } };
         if (GamePlayerPrefs.KeyExists(GamePlayerPrefs.PlayerId))
         {
@@ -106,6 +110,11 @@ public class RequestController : MonoBehaviour
                 GameData.masterData.Load((Dictionary<string, object>)apiResult["master"]);
             }
         }
+        yield return new WaitWhile(() => error && errorDialog != null && !retry);
+        if (retry)
+        {
+            yield return SendRequest();
+        }
         Destroy(gameObject);
     }
 
@@ -131,8 +140,9 @@ public class RequestController : MonoBehaviour
 
     /// <summary>
     /// Opens the error dialog of the failure under errorDialogParent, or at the root without one,
-    /// with the failure code and the reply. Its retry sends the request again; after a master
-    /// update, finishing goes back to Title.
+    /// with the failure code and the reply. Its retry sends the request again if SendRequest still
+    /// waits on this dialog, else only closes it; after a master update, finishing goes back to
+    /// Title.
     /// </summary>
     public void OpenErrorDailog()
     {
@@ -141,25 +151,15 @@ public class RequestController : MonoBehaviour
         {
             path = ErrorDialogPath;
         }
-        GameObject dialog = DialogController.Open(errorDialogParent, path, false);
-        ErrorBase errorBase = dialog.transform.Find(DialogBase.childName).GetComponent<ErrorBase>();
+        errorDialog = DialogController.Open(errorDialogParent, path, false);
+        ErrorBase errorBase = errorDialog.transform.Find(DialogBase.childName).GetComponent<ErrorBase>();
         errorBase.errorCode = errorType == RequestError.Type.ApiFailed ? ((long)apiFailedCode).ToString() : string.Empty;
         errorBase.apiResult = apiResult;
-        errorBase.clickRetry = Resend;
+        errorBase.clickRetry = () => retry = true;
         if (errorBase is MasterVersionUp)
         {
             errorBase.clickFinish = () => SceneLoader.LoadLevel("Title");
         }
         errorBase.View();
-    }
-
-    /// <summary>
-    /// Sends the same request again on a new RequestController, which shows its own error dialog.
-    /// </summary>
-    private void Resend()
-    {
-        RequestController req = Create(api, parameters);
-        req.errorDialogParent = errorDialogParent;
-        req.StartCoroutine(req.SendRequest());
     }
 }

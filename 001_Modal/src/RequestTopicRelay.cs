@@ -7,7 +7,8 @@ using UnityEngine;
 /// Answers the "Request.&lt;api&gt;" topics that ShopApiController and GachaController publish:
 /// sends each through RequestController and publishes the reply as "Respose.&lt;api&gt;" (the name
 /// its subscribers use).
-/// A failed request publishes nothing; its error dialog opens at the root.
+/// A failed request's error dialog opens at the root; a Retry there that succeeds publishes the
+/// reply.
 /// </summary>
 public class RequestTopicRelay : MonoBehaviour
 {
