@@ -45,4 +45,14 @@ public abstract class SceneTest
         if (listener != null && listener.onClick != null) listener.onClick(go);
         else go.SendMessage("OnClick");
     }
+
+    /// <summary>Makes every request fail with a server error.</summary>
+    protected static void FailRequests() { ((GameServer)WWW.host).failCode = GalmeNo.API.ErrorCode.InternalServerError; }
+
+    /// <summary>The server recovers, and the Retry of the error dialog at the root is tapped.</summary>
+    protected static void RetryRecovered()
+    {
+        ((GameServer)WWW.host).failCode = 0;
+        Tap(GameObject.Find("ErrorApiFaild/" + DialogBase.childName + "/ButtonRetry"));
+    }
 }
