@@ -182,4 +182,18 @@ public class CostumeTests : SceneTest
         Assert.That(panel.transform.childCount, Is.EqualTo(0));
         Assert.That(EngineLoop.errors, Is.Empty);
     }
+
+    [Test]
+    public void SupporterLevelDialogOpensOnTheSoloTabWhenBattleIsOff()
+    {
+        LogIn();
+        GameData.battle_enable = false;
+        PreBtlOtomolevel level = Dialog<PreBtlOtomolevel>(Make<UIPanel>("PanelMain").gameObject, "PreBattle/PreBtlOtomolevel");
+        level.supporterBase = Supporter(1);
+        level.DrawStart();
+        EngineLoop.Step(3);
+
+        Assert.That(Shown(level, "BG/EffectTab/BodyAlone") && !Shown(level, "BG/EffectTab/BodyBattle"));
+        Assert.That(EngineLoop.errors, Is.Empty);
+    }
 }

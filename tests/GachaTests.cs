@@ -183,6 +183,27 @@ public class GachaTests : SceneTest
 	}
 
 	[Test]
+	public void TabsAreNamedFromTheServersGachasAndATappedTabShowsItsGacha()
+	{
+		var types = new[] { GachaMaster.GachaType.Coin, GachaMaster.GachaType.Medal, GachaMaster.GachaType.Event };
+		List<PartsGachaTab> tabs = types.Select((type, i) => {
+			PartsGachaTab tab = Make<Button>("Tab" + type).gameObject.AddComponent<PartsGachaTab>();
+			tab.gameObject.AddComponent<ButtonTab>().tabNo = (ButtonTab.TabNo)i;
+			tab.gachaType = type;
+			tab.textTabName = At(tab.gameObject, "Name").AddComponent<Text>();
+			return tab;
+		}).ToList();
+		OpenGachaScene(GachaMaster.GachaType.Coin);
+		Assert.That(tabs.Select(t => t.gameObject.activeSelf ? t.textTabName.text : "hidden"), Is.EqualTo(new[] { "きんのたまガチャ", "メダルガチャ", "hidden" }));
+
+		tabs[1].GetComponent<Button>().Press();
+		EngineLoop.Step(3);
+		PressDraw<PartsButtonGachaMedal>(GachaController.GachaTypeExec.Once);
+		Assert.That(TextAt("ModalGachaConfirmMedal/ImageBackground/Description1"), Is.EqualTo("メダルガチャを回しますか？"));
+		Assert.That(EngineLoop.errors, Is.Empty);
+	}
+
+	[Test]
 	public void RandomActionsMakeTheGachaCharacterJumpAndSpin()
 	{
 		Random.InitState(7);

@@ -91,6 +91,7 @@ public class MissionTests : SceneTest
         Assert.That(Text(grid, "ExtraRenderer10/Reward/RewardNum"), Is.EqualTo("5こ"));
         Assert.That(Text(grid, "ExtraRenderer10/LabelCleared"), Is.EqualTo("[573317][D71E1E]3[-]こクリア達成！[-]"));
         Assert.That(clear.Find("Badge").gameObject.activeSelf && !clear.Find("BadgeExtra").gameObject.activeSelf);
+        Assert.That(grid.GetComponent<BoxCollider>().size.y, Is.EqualTo(8 * 135f), "the drag collider covers every row");
     }
 
     [Test]
@@ -110,5 +111,20 @@ public class MissionTests : SceneTest
         Transform rows = panel.transform.Find("EventMissionScore/DialogChild/ScrollView/GridList");
         Assert.That(rows.Cast<Transform>().Select(t => t.GetComponent<UISprite>().spriteName + " " + Sprite(t, "ImgIcon") + " " + Text(t, "Label")),
             Is.EqualTo(new[] { "list_bg_1 mission_3_jp 120", "list_bg_2 mission_5_jp 8" }));
+    }
+
+    [Test]
+    public void EventMissionClearsSecondButtonWithoutTheScoreLeavesTheFirstWorking()
+    {
+        RefCache.Set("runResultIntersBG", new GameObject("IntersBG"));
+        RefCache.Set("runEventMissionIsScore", false.ToString());
+        GameData.userData.eventMissionData = new GameData.EventMissionData();
+        Transform clear = Open(Make<UIPanel>("PanelRunResult").gameObject, "RunDialog/EventMissionClear");
+
+        clear.GetComponent<EventMissionClearController>().OnClickButton2();
+        clear.GetComponent<EventMissionClearController>().OnClickButton1();
+        EngineLoop.Step();
+
+        Assert.That(clear == null);
     }
 }

@@ -79,6 +79,10 @@ public class RunStageTests : SceneTest
         Assert.That(bound.transform.position.y, Is.EqualTo(0f));
         EngineLoop.Run(0.3f);
         Assert.That(bound.transform.position.y, Is.GreaterThan(0.5f));
+        Contact(bound, player);
+        float y = bound.transform.position.y;
+        EngineLoop.Run(0.2f);
+        Assert.That(bound.transform.position.y, Is.EqualTo(y), "a stamped eggplant stops bounding");
     }
 
     [Test]

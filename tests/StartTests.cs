@@ -65,6 +65,17 @@ public class AnimationTests : SceneTest
 	}
 
 	[Test]
+	public void UWTweenOnAnElasticCurveDipsBelowItsStartHalfway()
+	{
+		GameObject go;
+		UWTweenPosition tween = MakeInactive<UWTweenPosition>(out go);
+		tween.to = new Vector3(10, 0, 0); tween.easeType = Easing.Type.InElastic;
+		go.SetActive(true);
+		EngineLoop.Run(0.55f);
+		Assert.That(go.transform.localPosition.x, Is.LessThan(0));
+	}
+
+	[Test]
 	public void UWTweenPingPongComesBack()
 	{
 		GameObject go;
@@ -107,10 +118,9 @@ public class AnimationTests : SceneTest
 		Assert.That(t.localPosition.x, Is.GreaterThan(0).And.LessThan(4));
 		tween.Update(0.5f);
 		Assert.That(t.localPosition, Is.EqualTo(new Vector3(4, 0, 0)));
-		tween.Update(1f);
-		Assert.That(t.localPosition, Is.EqualTo(new Vector3(4, 2, 0)));
-		Assert.That(tween.isFinished, Is.False);
-		tween.Update(0.1f);
+		tween.Update(0.75f);
+		tween.Update(0.5f);
+		Assert.That(t.localPosition, Is.EqualTo(new Vector3(4, 2, 0)), "an update past the last step ends at its end");
 		Assert.That(tween.isFinished);
 	}
 

@@ -13,6 +13,7 @@ public class AdfurikunMovieManager : MonoBehaviour
 	private static bool isPrepared;
 
 	private static AdfurikunMovieRewardUtility adfurikun;
+	private static GameObject receiver;
 	private static System.Action<VideoAdsManager.AdType, VideoAdsManager.ShowResult> showResultCallback = null;
 
 	private static bool isTest { get { return System.Convert.ToBoolean(Config.Get("VideoAds", "TestMode")); } }
@@ -33,7 +34,7 @@ public class AdfurikunMovieManager : MonoBehaviour
 		GameObject go = GameObject.Find(GameData.adfurikunMovieName__);
 		if (go == null) { return; }
 		adfurikun = go.GetComponent<AdfurikunMovieRewardUtility>();
-		GameObject receiver = new GameObject("AdfurikunMovieManager__");
+		receiver = new GameObject("AdfurikunMovieManager__");
 		receiver.transform.parent = go.transform;
 		receiver.AddComponent<AdfurikunMovieManager>();
 		adfurikun.setMovieRewardSrcObject(receiver);
@@ -96,6 +97,8 @@ public class AdfurikunMovieManager : MonoBehaviour
 
 	private static void Show(VideoAdsManager.Zone zone__) {
 		if (!IsAvailable (zone__)) { return; }
+		// The SDK object is shared with AdfurilinMovideVideo: this play's messages come here.
+		adfurikun.setMovieRewardSrcObject(receiver);
 		adfurikun.playMovieReward(GetZoneId(zone__)); 
 		// Cleared at once so a second show can't start before the SDK reports the next
 		// PREPARE_SUCCESS.

@@ -332,6 +332,6 @@ public class Easing
 
 		t--;
 
-		return -Mathf.Pow(2, 10 * t) * Mathf.Sin((t - s) * (2 * Mathf.PI) / 4);
+		return -Mathf.Pow(2, 10 * t) * Mathf.Sin((t - s) * (2 * Mathf.PI) / 0.3f);
 	}
 }

@@ -64,16 +64,6 @@ public class EggPlantController : EnemyController
 
         // Every bounce motion on the enemy is stopped so it does not keep moving while it plays
         // the dead animation.
-        if (this.GetComponent<EnemyBoundMotion>() != null)
-        {
-            this.GetComponent<EnemyBoundMotion>().EnemyDead();
-        }
-
-        if (this.GetComponent<EnemyBoundScaleMotion>() != null)
-        {
-            this.GetComponent<EnemyBoundScaleMotion>().EnemyDead();
-        }
-
         if (this.GetComponent<EggPlantBoundMotion>() != null)
         {
             this.GetComponent<EggPlantBoundMotion>().EnemyDead();

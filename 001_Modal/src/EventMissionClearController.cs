@@ -47,11 +47,11 @@ public class EventMissionClearController : MonoBehaviour {
         // override the badge state set earlier.
         InitializeHideBG();
         InitializeBadge();
-        int listCount1 = InitializeEventMissionBingo();
-        int listCount2 = InitializeEventMissionClear();
+        InitializeEventMissionBingo();
+        InitializeEventMissionClear();
         InitializeExtraMission();
-        // The extra rows are not counted, so the collider covers only bingo and cleared rows.
-        InitializeSlideList(listCount1 + listCount2);
+        // The collider covers every row of the grid.
+        InitializeSlideList(transform.Find("ScrollView/Grid").childCount);
 
         if (!isSkipVoice) {
             if (Time.frameCount % 2 == 0) {
@@ -90,9 +90,9 @@ public class EventMissionClearController : MonoBehaviour {
 
     public void OnClickButton2() {
         if (trigger) return;
-        trigger = true;
 
         if (isEventMissionScore) {
+            trigger = true;
             // Entering the score screen from here sets the ad flag off, so the score dialog
             // neither hides nor shows the banner.
             RefCache.Set(UsingAdKey, false.ToString());

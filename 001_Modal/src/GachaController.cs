@@ -1,3 +1,4 @@
+using System.Collections;
 using System.Collections.Generic;
 using Kuchen;
 using UnityEngine;
@@ -6,7 +7,8 @@ using UnityEngine;
 /// The gacha scene's controller. It loads the scene's gacha of its type from the server, answers
 /// the draw buttons with the coin or medal confirm (its payload kept as "ModalGachaConfirm"), and
 /// draws through the server when a confirm hands the draw on; the result goes to ModalGachaResult
-/// as "GachaTypeResult". The requests go through the request topic relay.
+/// as "GachaTypeResult". The requests go through the request topic relay. Each PartsGachaTab is
+/// named from the server's gacha of its type, and a tapped tab shows the gacha of its type.
 /// </summary>
 public class GachaController : MonoBehaviour
 {
@@ -20,6 +22,7 @@ public class GachaController : MonoBehaviour
 
 	GachaUserData gachaUserData;
 	GachaTypeExec gachaTypeExec;
+	PartsGachaTab[] tabs;
 
 	void Awake() {
 		this.Subscribe<Dictionary<string, object>>("Respose.GachaInfo", SetGachaUserData);
@@ -37,10 +40,28 @@ public class GachaController : MonoBehaviour
 		});
 		this.Subscribe<Dictionary<string, object>>("Gacha.Api.Request.GachaExec", Exec);
 		this.Subscribe<Dictionary<string, object>>("Respose.GachaExec", ViewResult);
+		tabs = FindObjectsOfType<PartsGachaTab>();
+		foreach (PartsGachaTab tab in tabs) {
+			StartCoroutine(NameTab(tab));
+		}
+		this.Subscribe<ButtonTab.TabNo>("Tab", (tabNo) => {
+			gachaType = System.Array.Find(tabs, tab => tab.GetComponent<ButtonTab>().tabNo == tabNo).gachaType;
+			Start();
+		});
 	}
 
 	void Start() {
 		this.Publish("Request.GachaInfo", new Dictionary<string, object> { { "gachaType", (int)gachaType } });
+	}
+
+	/// <summary>
+	/// A type with no gacha on the server gets an empty name, which hides its tab.
+	/// </summary>
+	IEnumerator NameTab(PartsGachaTab tab) {
+		RequestController req = RequestController.Create(Api.RequestApi.GachaInfo, new Dictionary<string, object> { { "gachaType", (int)tab.gachaType } });
+		req.openErrorDialogApi = false;
+		yield return StartCoroutine(req.SendRequest());
+		tab.SetTabName(req.error ? string.Empty : new GachaUserData((Dictionary<string, object>)req.apiResult["gachaUserData"]).gachaTitle);
 	}
 
 	/// <summary>

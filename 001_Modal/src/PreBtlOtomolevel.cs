@@ -225,10 +225,10 @@ public class PreBtlOtomolevel : DialogBase {
 			if (isLocked && !this.unlockCondition) {
 				isTabRelease = true;
 			}
-			// Called with tabNo still 0, so the guard does not return and the battle tab becomes
-			// the opening tab; the tab flags above must be set before this call because
-			// SetTabPosition reads them.
-			OnClickTabBattle(gameObject);
+			// Called with tabNo still 0, so the guard does not return and the battle tab, or the
+			// solo tab when battle is off, becomes the opening tab; the tab flags above must be set
+			// before this call because SetTabPosition reads them.
+			if (GameData.battle_enable) OnClickTabBattle(gameObject); else OnClickTabAlone(gameObject);
 		}
 
 		if (viewLevelUp == true) {

@@ -232,9 +232,14 @@ public class Tween
 						loopCount--;
 					}
 
-					// Returns before Apply because currentIndex is now past the end of the list.
+					// The last segment is applied at its end (an endless elapsed time gives the end even
+					// for a zero duration), then currentIndex stays past the end of the list.
 					if (loopCount == 0)
 					{
+						currentIndex--;
+						elapsed = float.PositiveInfinity;
+						Apply();
+						currentIndex++;
 						return;
 					}
 
