@@ -91,6 +91,7 @@ public class MissionTests : SceneTest
         Assert.That(Text(grid, "ExtraRenderer10/Reward/RewardNum"), Is.EqualTo("5こ"));
         Assert.That(Text(grid, "ExtraRenderer10/LabelCleared"), Is.EqualTo("[573317][D71E1E]3[-]こクリア達成！[-]"));
         Assert.That(clear.Find("Badge").gameObject.activeSelf && !clear.Find("BadgeExtra").gameObject.activeSelf);
+        Assert.That(grid.GetComponent<BoxCollider>().size.y, Is.EqualTo(8 * 135f), "the drag collider covers every row");
 
         Tap(clear.Find("button1").gameObject);
         EngineLoop.Step();
@@ -119,5 +120,20 @@ public class MissionTests : SceneTest
         Tap(rows.parent.parent.Find("button1").gameObject);
         EngineLoop.Step();
         Assert.That(panel.transform.Cast<Transform>().Select(t => t.name), Is.EqualTo(new[] { "Common" }));
+    }
+
+    [Test]
+    public void EventMissionClearsSecondButtonWithoutTheScoreLeavesTheFirstWorking()
+    {
+        RefCache.Set("runResultIntersBG", new GameObject("IntersBG"));
+        RefCache.Set("runEventMissionIsScore", false.ToString());
+        GameData.userData.eventMissionData = new GameData.EventMissionData();
+        Transform clear = Open(Make<UIPanel>("PanelRunResult").gameObject, "RunDialog/EventMissionClear");
+
+        Tap(clear.Find("button2").gameObject);
+        Tap(clear.Find("button1").gameObject);
+        EngineLoop.Step();
+
+        Assert.That(clear == null);
     }
 }
