@@ -117,10 +117,13 @@ public class GachaTests : SceneTest
 	[Test]
 	public void PurchaseDrawShowsAndPaysThePurchasedCoins()
 	{
-		string receipt = "{\"productId\": \"coin.pack.010\", \"orderId\": \"order-1\"}";
-		Publisher.Publish("Shop.Api.Request.ModalItemBuyConfirmCoin", new Dictionary<string, object> {
-			{ "receipt_data", receipt }, { "receipt_hash", Util.BytesToHexString(Util.CalculateMD5(receipt + ".RECEIPT_HASH_SALT")) } });
-		EngineLoop.Step(3);
+		// 10 coins bought and paid at the shop's confirm, as the age check opens it.
+		Publisher.Publish("Topic.Temp.Set", "ModalItemBuyConfirm", new Dictionary<string, object> { { "shopType", (int)ModalItemShop.ShopType.Coin }, { "shopItemNo", 1 } });
+		Publisher.Publish("Modal.Open", "ModalItemBuyConfirm");
+		EngineLoop.Step(2);
+		PurchaseController.SucceedNextPurchase("order-1");
+		Press("ModalItemBuyConfirm/Main/ButtonOk");
+		EngineLoop.Step(5);
 		OpenGachaScene(GachaMaster.GachaType.Coin);
 		PressDraw<PartsButtonGachaCoin>(GachaController.GachaTypeExec.Purchase);
 

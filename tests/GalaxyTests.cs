@@ -79,20 +79,20 @@ public class GalaxyTests : SceneTest
     }
 
     [Test]
-    public void ExtraRewardDialogWithNothingReachedClosesOnce()
+    public void RewardDialogsOfAFreshPlayerCloseOnceWithNothingReached()
     {
         GameObject panel = LogIn();
-        GameData.userData.additionalStore = new Dictionary<string, object> {
-            { "galaxyExtraClearedCount", 0 }, { "galaxyExtraClearedCountFirst", 0 },
-        };
         int closed = 0;
 
+        Transform self = Open(panel, "EventUfo/UfoRewardSelfClear");
+        self.GetComponent<GalaxyMenuRewardSelfClear>().closeFunc = () => closed++;
         Transform extra = Open(panel, "EventUfo/UfoExtraSelfClear");
         extra.GetComponent<GalaxyMenuExtraSelfClear>().closeFunc = () => closed++;
         EngineLoop.Step(3);
 
-        Assert.That(closed, Is.EqualTo(1));
-        Assert.That(extra == null);
+        Assert.That(closed, Is.EqualTo(2));
+        Assert.That(self == null && extra == null);
+        Assert.That(EngineLoop.errors, Is.Empty);
     }
 
     [Test]

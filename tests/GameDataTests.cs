@@ -21,10 +21,6 @@ public class GameDataTests : SceneTest
     {
         Assert.That(Config.GetInt("Screen", "FixedWidth"), Is.EqualTo(1136));
         Assert.That(Config.Get("Url", "AssetBundle"), Is.EqualTo(Config.Get("Url", "CDN") + "unity/assetbundle"));
-        Config.ApiUrlSet("3");
-        Assert.That(Config.Get("Url", "Api"), Does.EndWith("-dev3.dev.example/"));
-        Config.ApiUrlSet("12");
-        Assert.That(Config.Get("Url", "Api"), Does.EndWith("-dev1.dev.example/"));
         Assert.Throws<KeyNotFoundException>(() => Config.Get("Url", "Nothing"));
         Assert.Throws<KeyNotFoundException>(() => Config.Get("Nothing", "Api"));
         Assert.Throws<FormatException>(() => Config.GetInt("Application", "BattleEnable"));
@@ -62,7 +58,7 @@ public class GameDataTests : SceneTest
         EngineLoop.Step(2);
 
         List<PaymentCoin> coins = GameData.masterData.GetList("payment_coin").ConvertAll(r => (PaymentCoin)r);
-        Assert.That(coins.Select(c => c.coin_num), Is.EqualTo(new[] { 10, 50, 100 }));
+        Assert.That(coins.Select(c => c.coin_num), Is.EqualTo(new[] { 10, 50, 100, 500, 1000 }));
         Assert.That(coins[0].product_id, Is.EqualTo("coin.pack.010"));
         AssetBundleVersion abv = GameData.masterData.GetAssetBundleVersion("cosplay_1");
         Assert.That(abv.type_id, Is.EqualTo(AssetBundleVersion.TYPE.CosplayImage));

@@ -64,6 +64,12 @@ public class GoldShopTests : SceneTest
         Assert.That(Text(dialog, "button1/label"), Is.EqualTo("きんのたま 10こ"));
         Assert.That(Text(dialog, "button1/price"), Is.EqualTo("¥120"));
         Assert.That(Text(dialog, "button3/label"), Is.EqualTo("きんのたま 100こ"));
+        Assert.That(Text(dialog, "button5/price"), Is.EqualTo("¥12,000"));
+        // A new player's coin bonus: on packs 4 and 5, for three days.
+        Assert.That(Text(dialog, "button5/description"), Is.EqualTo("(+150こ)"));
+        Assert.That(shop.transform.Find("button5/addition").gameObject.activeSelf);
+        Assert.That(shop.transform.Find("button1/addition").gameObject.activeSelf, Is.False);
+        Assert.That(Text(dialog, "Remaintime/Label"), Does.Match("^7[12]:[0-5][0-9]:[0-5][0-9]$"));
         Assert.That(shop.transform.Find("medalButton").gameObject.activeSelf);
         Assert.That(shop.transform.Find("setButton").gameObject.activeSelf, Is.False, "no starter set on sale");
         Assert.That(shop.transform.Find("BG/InnerOnLabel").gameObject.activeSelf, Is.False);
@@ -166,20 +172,6 @@ public class GoldShopTests : SceneTest
         Assert.That(AndroidJavaObject.calls.Any(c => c.Contains("CallAlertViewWithTitle") && c.EndsWith(text["title"] + ", " + text["body"] + ")")));
         Assert.That(confirm == null);
         Assert.That(panel.transform.Find("StoreTransactionBack"), Is.Null);
-    }
-
-    [Test]
-    public void DebugBuyShowsGoldBuyCompleteWithTheAmount()
-    {
-        GoldBuyConfirm confirm = BuyPack(OpenShop(), 2);
-        GameObject debug = confirm.transform.Find("buttonDebug").gameObject;
-        Assert.That(debug.activeSelf);
-
-        Tap(debug);
-        EngineLoop.Step(4);
-
-        Assert.That(GameData.userData.GetCoinFull(), Is.EqualTo(550));
-        Assert.That(Text(panel.transform.Find("GoldBuyComplete").gameObject, "Label"), Is.EqualTo("きんのたま [ffd800]50[-]こを購入しました。"));
     }
 
     [Test]

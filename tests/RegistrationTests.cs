@@ -163,9 +163,11 @@ public class RegistrationTests : SceneTest
         Assert.That(player.text + account.text, Is.Empty);
         Assert.That(noRevision == null);
 
+        RequestController register = RequestController.Create(Api.RequestApi.Register, new Dictionary<string, string> { { "userName", "たろう" } });
+        gameData.StartCoroutine(register.SendRequest());
+        EngineLoop.Step(2);
         gameData.ReLogin(false);
         EngineLoop.Step(4);
-        GameData.ralbenorId = "RB0001";
         Revision.version = "r1234";
         UILabel revision = Make<UILabel>("Revision");
         revision.gameObject.AddComponent<RevisionLabal>();

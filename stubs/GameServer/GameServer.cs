@@ -105,7 +105,9 @@ public class GameServer : IWebHost
                 string userName = Text(param, "userName");
                 if (HasNgWord(userName)) return Fail(ErrorCode.UserRegisterNgWordReject);
                 if (userName.Length == 0 || userName.Length > 10) return Fail(ErrorCode.UserRegisterNameLengthOver);
-                return new Dictionary<string, object> { { "player_id", NewPlayer(userName)["player_id"] } };
+                var registered = NewPlayer(userName);
+                registered["ralbenor_id"] = string.Format("RB{0:D4}", registered["user_id"]);
+                return new Dictionary<string, object> { { "player_id", registered["player_id"] } };
             case RequestApi.NgWord:
                 return HasNgWord(Text(param, "word")) ? Fail(ErrorCode.NgWordReject) : new Dictionary<string, object>();
             case RequestApi.LocalizeTerms:
@@ -123,10 +125,6 @@ public class GameServer : IWebHost
                 return ItemBuy(param, User(player));
             case RequestApi.ConsumeCoin:
                 return ConsumeCoin(param, User(player));
-            case RequestApi.DebugUpdate:
-                if (Text(param, "ptn") != "add_coin_give_plus_500") return Fail(ErrorCode.RequestParamIllegal);
-                Add(User(player), Key.CoinGive, Convert.ToInt64(((Dictionary<string, object>)param["params"])["coin"]));
-                return Coins(User(player));
             case RequestApi.FriendSearch:
                 var found = players.Values.Where(p => Text(param, "type") == "player_id" && p["player_id"].ToString() == Text(param, "param"));
                 return new Dictionary<string, object> { { "users", found.Take(int.Parse(Text(param, "limit"))).Select(Summary).ToList() } };
@@ -191,14 +189,17 @@ public class GameServer : IWebHost
         player["user_id"] = id - 100000;
         player["name"] = name;
         player["relate_level"] = 0L;
+        player["ralbenor_id"] = string.Empty;
+        // The coin bonus of master.json runs three days from the player's start.
+        ((Dictionary<string, object>)player["additional"])["CoinAdditionLimit"] = DateTimeOffset.UtcNow.ToUnixTimeSeconds() + 3 * 24 * 3600;
         players[id] = player;
         return player;
     }
 
     static Dictionary<string, object> LoginReply(Dictionary<string, object> player)
     {
-        var reply = new Dictionary<string, object> { { "ralbenor_id", string.Empty } };
-        foreach (string key in new[] { "player_id", "user_id", "user", "additional", "event_mission", "ad" }) reply[key] = player[key];
+        var reply = new Dictionary<string, object>();
+        foreach (string key in new[] { "player_id", "user_id", "ralbenor_id", "user", "additional", "event_mission", "ad" }) reply[key] = player[key];
         return reply;
     }
 

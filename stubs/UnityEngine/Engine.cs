@@ -399,7 +399,7 @@ namespace UnityEngine
     /// <summary>Writes to the console.</summary>
     public static class Debug
     {
-        public static bool isDebugBuild = true;
+        public static bool isDebugBuild = false;
         public static void Log(object message) { Write("", message); }
         public static void Log(object message, Object context) { Write("", message); }
         public static void LogWarning(object message) { Write("Warning: ", message); }
