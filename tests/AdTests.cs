@@ -6,7 +6,7 @@ using NUnit.Framework;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
-/// <summary>Area A9: ad waterfalls, ad scenes, offer walls and analytics on the SDK and device stand-ins.</summary>
+/// <summary>Ad waterfalls, ad scenes, offer walls and analytics on the SDK and device stand-ins.</summary>
 [TestFixture]
 public class AdTests : SceneTest
 {

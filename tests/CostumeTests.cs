@@ -5,7 +5,6 @@ using UnityEngine;
 [TestFixture]
 public class CostumeTests : SceneTest
 {
-    static void Tap(Transform t) { UIEventListener.Get(t.gameObject).onClick(t.gameObject); }
     static string Text(Component c, string path) { return c.transform.Find(path).GetComponent<UILabel>().text; }
     static string Sprite(Component c, string path) { return c.transform.Find(path).GetComponent<UISprite>().spriteName; }
     static bool Shown(Component c, string path) { return c.transform.Find(path).gameObject.activeSelf; }
@@ -80,14 +79,14 @@ public class CostumeTests : SceneTest
         Assert.That(Shown(detail, "BG/ButtonCosplay/Off") && !Shown(detail, "BG/ButtonCosplay/On"));
         Assert.That(Sprite(box, "Background"), Is.EqualTo("costumebox2"));
 
-        Tap(detail.transform.Find("BG/ButtonCosplay"));
+        Tap(detail.transform.Find("BG/ButtonCosplay").gameObject);
         Assert.That(GameData.userData.Get<int>(Api.Key.EquipCardID), Is.EqualTo(1001));
         Assert.That(GameData.userData.Get<int>(Api.Key.EquipCardLevel), Is.EqualTo(5));
         Assert.That(GameData.userData.Get<int>(Api.Key.MutateCardID), Is.EqualTo(1000));
         Assert.That(Shown(detail, "BG/ButtonCosplay/On") && !Shown(detail, "BG/ButtonCosplay/Off"));
         Assert.That(Sprite(box, "Background"), Is.EqualTo("costumebox_selected"));
 
-        Tap(detail.transform.Find("BG/ButtonClose"));
+        Tap(detail.transform.Find("BG/ButtonClose").gameObject);
         EngineLoop.Step();
         Assert.That(closed);
         Assert.That(panel.transform.childCount, Is.EqualTo(0));
@@ -105,7 +104,7 @@ public class CostumeTests : SceneTest
         Assert.That(Text(effects, "EffectTab/BodyBattle/Effect1/TextFull"), Is.EqualTo("バトルでダッシュが長くなる"));
         Assert.That(Shown(effects, "EffectTab/BodyBattle/Effect2"), Is.False);
 
-        Tap(effects.transform.Find("EffectTab/TabAlone"));
+        Tap(effects.transform.Find("EffectTab/TabAlone").gameObject);
         Assert.That(Shown(effects, "EffectTab/BodyAlone") && !Shown(effects, "EffectTab/BodyBattle"));
         Assert.That(Text(effects, "EffectTab/BodyAlone/Effect1/Before") + " " + Text(effects, "EffectTab/BodyAlone/Effect1/After"), Is.EqualTo("13% 15%"));
         Assert.That(Text(effects, "EffectTab/BodyAlone/Effect1/MaxLevelScore"), Is.EqualTo("43%"));
@@ -141,7 +140,7 @@ public class CostumeTests : SceneTest
         release.clickUnLock = (supporter, unlockCondition, parent) => freed = supporter;
         release.Draw();
         Assert.That(Text(release, "string1_2") + " " + Text(release, "pos_gball/goldAmount"), Is.EqualTo("300 1,200"));
-        Tap(release.transform.Find("button2"));
+        Tap(release.transform.Find("button2").gameObject);
         Assert.That(freed.character_id, Is.EqualTo(2));
         Assert.That(release.transform.Find("GoldShortage"), Is.Null);
 
@@ -150,7 +149,7 @@ public class CostumeTests : SceneTest
         dear.supporterBase = Supporter(3);
         dear.clickUnLock = (supporter, unlockCondition, parent) => freed = supporter;
         dear.Draw();
-        Tap(dear.transform.Find("button2"));
+        Tap(dear.transform.Find("button2").gameObject);
         Assert.That(freed, Is.Null);
         Assert.That(dear.transform.Find("GoldShortage"), Is.Not.Null);
         Assert.That(EngineLoop.errors, Is.Empty);
@@ -176,7 +175,7 @@ public class CostumeTests : SceneTest
         Assert.That(Shown(level, "BG/EffectTab/BodyBattle"));
         Assert.That(Text(level, "BG/EffectTab/BodyBattle/Effect1/Text"), Is.EqualTo("バトルでダッシュが長くなる"));
 
-        Tap(level.transform.Find("BG/ButtonClose"));
+        Tap(level.transform.Find("BG/ButtonClose").gameObject);
         EngineLoop.Step();
         Assert.That(reloaded);
         Assert.That(panel.transform.childCount, Is.EqualTo(0));

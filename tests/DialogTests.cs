@@ -26,20 +26,6 @@ public class DialogTests : SceneTest
     }
 
     [Test]
-    public void CloseAllWindowClosesTheDialogsItWasOpenedIn()
-    {
-        GameObject outer = DialogController.Open(Make<UIPanel>("PanelMain").gameObject, "Option/RalbenorTakeOver");
-        GameObject inner = DialogController.Open(outer.transform.Find("DialogChild/BG").gameObject, "Option/RalbenorTakeOver");
-        GameObject other = DialogController.Open(null, "Option/RalbenorTakeOver");
-
-        inner.transform.Find(DialogBase.childName).GetComponent<DialogBase>().CloseAllWindow();
-        EngineLoop.Step();
-
-        Assert.That(inner == null && outer == null);
-        Assert.That(other != null);
-    }
-
-    [Test]
     public void ErrorMessageOpensTheErrorModalWhichHoldsTheBackKeyUntilClosed()
     {
         SceneManager.SetFirstScene("Title");

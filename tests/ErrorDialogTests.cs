@@ -4,7 +4,7 @@ using NUnit.Framework;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
-/// <summary>Area A6: the error, maintenance, version and cache dialogs, and the error log.</summary>
+/// <summary>The error, maintenance, version and cache dialogs, and the error log.</summary>
 [TestFixture]
 public class ErrorDialogTests : SceneTest
 {

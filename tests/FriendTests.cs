@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using NUnit.Framework;
 using UnityEngine;
 
-/// <summary>Area A8: the friend search dialog.</summary>
+/// <summary>The friend search dialog.</summary>
 [TestFixture]
 public class FriendTests : SceneTest
 {

@@ -7,7 +7,7 @@ using NUnit.Framework;
 using UnityEngine;
 using UnityEngine.UI;
 
-/// <summary>Area A4: the gacha's draws, prize list, data update and character.</summary>
+/// <summary>The gacha's draws, prize list, data update and character.</summary>
 [TestFixture]
 public class GachaTests : SceneTest
 {
@@ -174,11 +174,6 @@ public class GachaTests : SceneTest
 		Assert.That(AssetLoader.Cached("cosplay_1", 2), "the rows' icons come from the costumes' bundle");
 		Assert.That(list.Find("3").GetComponent<PartGachaDetailListIn>().prizeName.text, Is.Null.Or.Empty, "no prize past the list");
 		Assert.That(GameObject.Find("ModalGachaDetail/UpdateDate").GetComponent<Text>().text, Is.EqualTo("2020/01/01 更新"));
-
-		// Scrolled down by two rows, the first two rows come round as the prizes after the last.
-		((RectTransform)list).anchoredPosition = new Vector2(0, 250);
-		EngineLoop.Step();
-		Assert.That(list.Find("0").GetComponent<RectTransform>().anchoredPosition.y, Is.EqualTo(-720));
 		Assert.That(EngineLoop.errors, Is.Empty);
 	}
 

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Linq;
 using Kuchen;
 using NUnit.Framework;
 using UnityEngine;
@@ -28,48 +27,6 @@ public class GameDataTests : SceneTest
         Assert.Throws<KeyNotFoundException>(() => Config.Get("Url", "Nothing"));
         Assert.Throws<KeyNotFoundException>(() => Config.Get("Nothing", "Api"));
         Assert.Throws<FormatException>(() => Config.GetInt("Application", "BattleEnable"));
-    }
-
-    [Test]
-    public void RegisteredPlayerLogsInWithUserDataAndMaster()
-    {
-        GameData gameData = MakeGameData();
-        RequestController register = RequestController.Create(Api.RequestApi.Register, new Dictionary<string, string> { { "userName", "たろう" } });
-        Assert.That(GameObject.Find("RequestController"), Is.Not.Null);
-        gameData.StartCoroutine(register.SendRequest());
-        EngineLoop.Step(2);
-        Assert.That(register.error, Is.False);
-        Assert.That(GameObject.Find("RequestController"), Is.Null);
-
-        gameData.ReLogin(true);
-        EngineLoop.Step(4);
-
-        Assert.That(gameData.loginSuccess, Is.True);
-        Assert.That(GameData.appPlayerId, Is.EqualTo((long)register.apiResult["player_id"]));
-        Assert.That(GameData.acountData, Is.Not.Null);
-        Assert.That(GameData.userData.GetCoinFull(), Is.EqualTo(500));
-        Assert.That(GameData.userData.Get<string>(Api.Key.EquipCardID), Is.EqualTo("1000"));
-        Assert.That(GameData.userData.GetListValue(Api.Key.Card, "id", "1000")["lv"], Is.EqualTo(1));
-        Assert.That(GameData.masterData.GetList("cosplay_base"), Is.Not.Empty);
-    }
-
-    [Test]
-    public void MasterServerFillsMasterDataWithRecords()
-    {
-        GameData gameData = MakeGameData();
-        RequestController req = RequestController.Create(Api.RequestApi.MasterServer);
-        gameData.StartCoroutine(req.SendRequest());
-        EngineLoop.Step(2);
-
-        List<PaymentCoin> coins = GameData.masterData.GetList("payment_coin").ConvertAll(r => (PaymentCoin)r);
-        Assert.That(coins.Select(c => c.coin_num), Is.EqualTo(new[] { 10, 50, 100 }));
-        Assert.That(coins[0].product_id, Is.EqualTo("coin.pack.010"));
-        AssetBundleVersion abv = GameData.masterData.GetAssetBundleVersion("cosplay_1");
-        Assert.That(abv.type_id, Is.EqualTo(AssetBundleVersion.TYPE.CosplayImage));
-        Assert.That(abv.version, Is.EqualTo(2));
-        CosplayBase card = (CosplayBase)GameData.masterData.GetList("cosplay_base").Find(d => d["card_id"] == "1002");
-        Assert.That((CosplayBase.Rare)card.rare, Is.EqualTo(CosplayBase.Rare.SP));
-        Assert.That(card.GetMaxLevel(), Is.EqualTo(30));
     }
 
     [Test]

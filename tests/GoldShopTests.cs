@@ -4,7 +4,7 @@ using NUnit.Framework;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
-/// <summary>Area A5: the gold shop, the age check, buying a coin pack and the not-enough-coins dialog.</summary>
+/// <summary>The gold shop, the age check, buying a coin pack and the not-enough-coins dialog.</summary>
 [TestFixture]
 public class GoldShopTests : SceneTest
 {

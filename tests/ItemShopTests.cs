@@ -7,7 +7,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
-/// <summary>Area A3: the item shop modals, the age check, buying medals and coins, the legal texts.</summary>
+/// <summary>The item shop modals, the age check, buying medals and coins, the legal texts.</summary>
 [TestFixture]
 public class ItemShopTests : SceneTest
 {

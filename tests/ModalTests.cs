@@ -7,7 +7,7 @@ using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
-/// <summary>Area A2: the modal stack, the back key and the topic buttons.</summary>
+/// <summary>The modal stack, the back key and the topic buttons.</summary>
 [TestFixture]
 public class ModalTests : SceneTest
 {
@@ -102,7 +102,7 @@ public class ModalTests : SceneTest
 	}
 }
 
-/// <summary>Area A2: the topic buttons.</summary>
+/// <summary>The topic buttons.</summary>
 [TestFixture]
 public class ButtonTests : SceneTest
 {

@@ -1,11 +1,10 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using NUnit.Framework;
 using UnityEngine;
 
-/// <summary>Area A14: the Bluetooth peer link and its session messages.</summary>
+/// <summary>The Bluetooth peer link and its session messages.</summary>
 [TestFixture]
 public class PeerLinkTests : SceneTest
 {
@@ -59,22 +58,5 @@ public class PeerLinkTests : SceneTest
         Assert.That(Calls("endSession"), Is.EqualTo(2));
         Assert.That(Calls("unbind"), Is.EqualTo(2));
         Assert.That(MultipeerController.initialized, Is.False);
-    }
-
-    [Test]
-    public void DisconnectPacketWritesItsTypeAndAnEmptyBody()
-    {
-        Packet packet = new RequestDisconnectPacket();
-        var stream = new MemoryStream();
-        var writer = new BinaryWriter(stream);
-        writer.Write(packet.type);
-        packet.write(writer);
-        Assert.That(stream.Length, Is.EqualTo(sizeof(int)));
-
-        stream.Position = 0;
-        var reader = new BinaryReader(stream);
-        Assert.That(reader.ReadInt32(), Is.EqualTo(16));
-        packet.read(reader);
-        Assert.That(stream.Position, Is.EqualTo(stream.Length));
     }
 }

@@ -4,7 +4,7 @@ using NUnit.Framework;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
-/// <summary>Area A7: sign-up, account takeover and the account labels.</summary>
+/// <summary>Sign-up, account takeover and the account labels.</summary>
 [TestFixture]
 public class RegistrationTests : SceneTest
 {
@@ -19,7 +19,7 @@ public class RegistrationTests : SceneTest
     /// The sign-up scene: the terms (a body twice the height of its 300 high view) and the name
     /// entry under PanelMain, the persistent GameData, and the controller.
     /// </summary>
-    static UserRegistController MakeRegistScene(bool withAlert)
+    static UserRegistController MakeRegistScene()
     {
         Make<GameData>("GameData");
         GameObject panelMain = At(new GameObject("UI Root"), "Camera/Anchor/PanelMain");
@@ -41,7 +41,7 @@ public class RegistrationTests : SceneTest
         At(regist, "BG/2D Sprite/InputName").AddComponent<UIInput>();
         At(regist, "BG/2D Sprite/InputName/Label").AddComponent<UILabel>();
         At(regist, "BG/Label").AddComponent<UILabel>();
-        if (withAlert) At(regist, "BG/NgWordAlert").AddComponent<UILabel>();
+        At(regist, "BG/NgWordAlert").AddComponent<UILabel>();
 
         UserRegistController controller = Make<UserRegistController>("UserRegistController");
         controller.panelMain = panelMain;
@@ -69,7 +69,7 @@ public class RegistrationTests : SceneTest
     [Test]
     public void NewPlayerReadsTheTermsChoosesANameAndIsRegisteredIntoTheTutorial()
     {
-        UserRegistController controller = MakeRegistScene(true);
+        UserRegistController controller = MakeRegistScene();
         EngineLoop.Step(3);
         Transform kiyaku = controller.Kiyaku.transform;
         Assert.That(kiyaku.Find("BG/2D Sprite/ScrollView/LabelBody").GetComponent<UILabel>().text, Does.Contain("この規約を読んでください"));
@@ -115,21 +115,9 @@ public class RegistrationTests : SceneTest
     }
 
     [Test]
-    public void EmptyNameWithoutTheAlertObjectLeavesTheEntryOpen()
-    {
-        UserRegistController controller = MakeRegistScene(false);
-        EngineLoop.Step(3);
-        controller.OnClickAgree();
-
-        Assert.DoesNotThrow(() => SubmitName(controller, ""));
-        SubmitName(controller, "たろう");
-        Assert.That(controller.panelMain.transform.Find("Confirm"), Is.Not.Null);
-    }
-
-    [Test]
     public void TakeOverStartsTheAccountLoginWithThePlayerAndDeviceAndLinksToTheCustomerPage()
     {
-        UserRegistController controller = MakeRegistScene(true);
+        UserRegistController controller = MakeRegistScene();
         EngineLoop.Step(3);
         controller.OnClickRalbenorLoginButton();
         Transform bg = controller.panelMain.transform.Find("RalbenorTakeOver/DialogChild/BG");

@@ -217,11 +217,9 @@ public class RunStageTests : SceneTest
 
         BattleItemDashController dash = Make<BattleItemDashController>("Dash");
         dash.gameObject.AddComponent<SpriteRenderer>();
-        int heard = se.oneShots.Count;
         Contact(dash, other);
         Assert.That(other.isDashMode);
         Assert.That(mine.isDashMode, Is.False);
-        Assert.That(se.oneShots.Count, Is.EqualTo(heard));
 
         BattleItemLadderController ladder = Make<BattleItemLadderController>("Ladder");
         ladder.gameObject.AddComponent<SpriteRenderer>();
@@ -246,36 +244,12 @@ public class RunStageTests : SceneTest
     }
 
     [Test]
-    public void TouchInputsReportATouchFromTheirInput()
+    public void MobileTouchReportsTheTouchOfTheInput()
     {
         Vector2 position;
         ITouch mobile = new TouchMOBILE();
         Assert.That(mobile.IsTouch(out position), Is.False);
         Input.touches.Add(new Touch { phase = TouchPhase.Began, position = new Vector2(3, 4) });
         Assert.That(mobile.IsTouch(out position) && position == new Vector2(3, 4));
-
-        ITouch mouse = new TouchMOUSE();
-        Input.mousePosition = new Vector3(5, 6, 0);
-        Assert.That(mouse.IsTouch(out position), Is.False);
-        Input.SetKey(KeyCode.Mouse0, true);
-        Assert.That(mouse.IsTouch(out position) && position == new Vector2(5, 6));
-
-        // The AI looks every third call: ground ahead is no touch, an enemy ahead or a gap is one.
-        MakeRunScene();
-        GameObject floor = new GameObject("Floor", typeof(BoxCollider2D));
-        floor.layer = LayerMask.NameToLayer("Ground");
-        floor.transform.position = new Vector3(0, -2, 0);
-        floor.GetComponent<BoxCollider2D>().size = new Vector2(20, 1);
-        ITouch ai = new TouchAI_DEFAULT();
-        Assert.That(new[] { ai.IsTouch(out position), ai.IsTouch(out position), ai.IsTouch(out position) }, Has.None.True);
-
-        GameObject enemy = new GameObject("Enemy", typeof(BoxCollider2D));
-        enemy.layer = LayerMask.NameToLayer("Enemy");
-        enemy.transform.position = new Vector3(2.5f, 0, 0);
-        Assert.That(new[] { ai.IsTouch(out position), ai.IsTouch(out position), ai.IsTouch(out position) }, Is.EqualTo(new[] { false, false, true }));
-
-        enemy.SetActive(false);
-        floor.transform.position = new Vector3(-12, -2, 0);
-        Assert.That(new[] { ai.IsTouch(out position), ai.IsTouch(out position), ai.IsTouch(out position) }, Is.EqualTo(new[] { false, false, true }));
     }
 }

@@ -5,7 +5,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
-/// <summary>Area A1: scene changes, the back key of each scene and the temporary parameters.</summary>
+/// <summary>Scene changes, the back key of each scene and the temporary parameters.</summary>
 [TestFixture]
 public class SceneFlowTests : SceneTest
 {

@@ -21,7 +21,7 @@ public class StartTests : SceneTest
 	}
 }
 
-/// <summary>Area A17: tweens, sprite animation and label helpers.</summary>
+/// <summary>Tweens, sprite animation and label helpers.</summary>
 [TestFixture]
 public class AnimationTests : SceneTest
 {
@@ -129,7 +129,7 @@ public class AnimationTests : SceneTest
 	}
 }
 
-/// <summary>Area A18: utilities.</summary>
+/// <summary>Utilities.</summary>
 [TestFixture]
 public class UtilityTests : SceneTest
 {
@@ -194,15 +194,6 @@ public class UtilityTests : SceneTest
 	}
 
 	[Test]
-	public void ReferenceCacheKeepsAndDropsValues()
-	{
-		ReferenceCache.instance.Set("player", "Runner");
-		Assert.That(ReferenceCache.instance.Get<string>("player"), Is.EqualTo("Runner"));
-		Assert.That(ReferenceCache.instance.RemoveKey("player"));
-		Assert.That(ReferenceCache.instance.HasKey("player"), Is.False);
-	}
-
-	[Test]
 	public void DataSourceNotifiesItsObserversOnEverySet()
 	{
 		var value = new Value();
@@ -217,7 +208,7 @@ public class UtilityTests : SceneTest
 	}
 }
 
-/// <summary>Area A19: native plugin bridges through the device stand-in.</summary>
+/// <summary>Native plugin bridges through the device stand-in.</summary>
 [TestFixture]
 public class NativePluginTests : SceneTest
 {

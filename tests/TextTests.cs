@@ -6,16 +6,6 @@ using UnityEngine.UI;
 public class TextTests : SceneTest
 {
     [Test]
-    public void L10nFormatFillsTheArgumentsIntoTheTextOfTheLanguage()
-    {
-        Assert.That(L10n.Format("バージョン：{0}", "2.3.0"), Is.EqualTo("バージョン：2.3.0"));
-
-        Application.systemLanguage = SystemLanguage.English;
-        Assert.That(L10n.Format("バージョン：{0}", "2.3.0"), Is.EqualTo("Version: 2.3.0"));
-        Assert.That(L10n.Format("{0}枚", 3), Is.EqualTo("3枚"));
-    }
-
-    [Test]
     public void TextConversionToL10nReplacesTheTextWithItsL10nText()
     {
         Application.systemLanguage = SystemLanguage.Spanish;

@@ -6,7 +6,7 @@ using NUnit.Framework;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
-/// <summary>Area A14: the TV relation scene and its dialogs.</summary>
+/// <summary>The TV relation scene and its dialogs.</summary>
 [TestFixture]
 public class TvRelationTests : SceneTest
 {

@@ -9,11 +9,11 @@ using UnityEngine;
 /// </summary>
 public static class AssetLoader
 {
-	private static readonly Dictionary<string, AssetBundle> loaded = new Dictionary<string, AssetBundle>();
+	private static Dictionary<string, AssetBundle> loaded = new Dictionary<string, AssetBundle>();
 	/// <summary>
 	/// Bundle name to the version held in the download cache.
 	/// </summary>
-	private static readonly Dictionary<string, int> cached = new Dictionary<string, int>();
+	private static Dictionary<string, int> cached = new Dictionary<string, int>();
 
 	/// <summary>
 	/// ok gets the bundle and whether it came from the cache; the loader waits for the routine it

@@ -27,12 +27,10 @@ public class BattleItemDashController : MonoBehaviour
     // throws.
     playerController.SetStartDashTime( battleParam.dashDuration );  
     
-    // Only the local player hears the pickup, as with the ladder item.
-    if( playerController.isMyPlayer )
-    {
-      AudioPlayer.PlaySE( "GetItem" );
-      AudioPlayer.PlaySingleVOICE( "say_rocket" );
-    }
+    AudioPlayer.PlaySE( "GetItem" );
+    // Sound plays for every player's touch here, unlike the ladder item which limits it to the
+    // local player.
+    AudioPlayer.PlaySingleVOICE( "say_rocket" );
     
     timer = 0;
     renderer.enabled = false;

@@ -8,13 +8,13 @@ using GoogleMobileAds.Api;
 /// </summary>
 public static class GoogleMobileAdsController
 {
-    private static readonly Dictionary<AdInterstitialManager.Zone, string> adUnitIds = new Dictionary<AdInterstitialManager.Zone, string> () {
+    private static Dictionary<AdInterstitialManager.Zone, string> adUnitIds = new Dictionary<AdInterstitialManager.Zone, string> () {
         { AdInterstitialManager.Zone.Menu, "YOUR_ADMOB_ANDROID_MENU_INTERSTITIAL_ID" },
         { AdInterstitialManager.Zone.Run, "YOUR_ADMOB_ANDROID_RUN_INTERSTITIAL_ID" },
         { AdInterstitialManager.Zone.Battle, "YOUR_ADMOB_ANDROID_BATTLE_INTERSTITIAL_ID" },
     };
 
-    private static readonly Dictionary<AdInterstitialManager.Zone, InterstitialAd> interstitials = new Dictionary<AdInterstitialManager.Zone, InterstitialAd> ();
+    private static Dictionary<AdInterstitialManager.Zone, InterstitialAd> interstitials = new Dictionary<AdInterstitialManager.Zone, InterstitialAd> ();
     private static Action<AdInterstitialManager.ShowResult> showResultCallback;
 
     /// <summary>

@@ -122,7 +122,7 @@ public class RequestController : MonoBehaviour
     /// <summary>
     /// The dialogs of the failure codes that a retry alone cannot mend.
     /// </summary>
-    private static readonly Dictionary<long, string> errorDialogs = new Dictionary<long, string>
+    private static Dictionary<long, string> errorDialogs = new Dictionary<long, string>
     {
         { GalmeNo.API.ErrorCode.AppVersionUp, "Error/VersionUp" },
         { GalmeNo.API.ErrorCode.MasterVersionUp, "Error/MasterVersionUp" },

@@ -11,7 +11,7 @@ using UnityEngine;
 /// </summary>
 public class RequestTopicRelay : MonoBehaviour
 {
-    private static readonly Api.RequestApi[] apis =
+    private static Api.RequestApi[] apis =
     {
         Api.RequestApi.MasterServer,
         Api.RequestApi.LegalInfo,

@@ -9,7 +9,7 @@ using UnityEngine;
 public class UpdateProxy : MonoBehaviour
 {
 	private static UpdateProxy self;
-	private static readonly List<Action> actions = new List<Action>();
+	private static List<Action> actions = new List<Action>();
 
 	public static void Add(Action action)
 	{

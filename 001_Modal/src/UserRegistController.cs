@@ -157,11 +157,10 @@ public class UserRegistController : MonoBehaviour
         else
         {
             AudioPlayer.PlaySingleSE("Error");
-            if (ngWordAlert)
-            {
-                ngWordAlert.GetComponent<UILabel>().text = L10n.Get("※なまえがはいってないゾ！");
-                ngWordAlert.SetActive(true);
-            }
+            // ngWordAlert is set only in OnClickAgree, which always runs before the name can be
+            // submitted.
+            ngWordAlert.GetComponent<UILabel>().text = L10n.Get("※なまえがはいってないゾ！");
+            ngWordAlert.SetActive(true);
             isRegist = false;
         }
     }

@@ -9,7 +9,6 @@ public delegate void FacebookDelegate(FBResult result);
 public class FBResult
 {
     public string Text { get; set; }
-    public string Error { get; set; }
 }
 
 public static class FB

@@ -9,6 +9,5 @@ namespace UniLinq
     {
         public static IOrderedEnumerable<T> OrderBy<T, TKey>(this IEnumerable<T> source, Func<T, TKey> keySelector) { return System.Linq.Enumerable.OrderBy(source, keySelector); }
         public static IOrderedEnumerable<T> ThenBy<T, TKey>(this IOrderedEnumerable<T> source, Func<T, TKey> keySelector) { return System.Linq.Enumerable.ThenBy(source, keySelector); }
-        public static IOrderedEnumerable<T> ThenByDescending<T, TKey>(this IOrderedEnumerable<T> source, Func<T, TKey> keySelector) { return System.Linq.Enumerable.ThenByDescending(source, keySelector); }
     }
 }

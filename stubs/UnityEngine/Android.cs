@@ -20,7 +20,6 @@ namespace UnityEngine
 
         public readonly string className;
         public readonly object[] constructorArgs;
-        readonly Dictionary<string, object> fields = new Dictionary<string, object>();
 
         public AndroidJavaObject(string className, params object[] args) { this.className = className; constructorArgs = args ?? new object[0]; created.Add(this); Record("<init>", constructorArgs); }
 
@@ -43,8 +42,7 @@ namespace UnityEngine
         public T Call<T>(string methodName, params object[] args) { return (T)Invoke(methodName, args, typeof(T)); }
         public void CallStatic(string methodName, params object[] args) { Invoke(methodName, args, null); }
         public T CallStatic<T>(string methodName, params object[] args) { return (T)Invoke(methodName, args, typeof(T)); }
-        public T Get<T>(string fieldName) { return fields.TryGetValue(fieldName, out object v) ? (T)v : (T)Invoke(fieldName, null, typeof(T)); }
-        public void Set<T>(string fieldName, T value) { fields[fieldName] = value; }
+        public T Get<T>(string fieldName) { return (T)Invoke(fieldName, null, typeof(T)); }
         public T GetStatic<T>(string fieldName) { return (T)Invoke(fieldName, null, typeof(T)); }
         public void Dispose() { }
     }
@@ -57,8 +55,7 @@ namespace UnityEngine
     /// <summary>A C# object that Java calls back: the device calls Invoke, which runs the method of that name.</summary>
     public class AndroidJavaProxy
     {
-        public readonly string javaInterface;
-        public AndroidJavaProxy(string javaInterface) { this.javaInterface = javaInterface; }
+        public AndroidJavaProxy(string javaInterface) { }
         public virtual AndroidJavaObject Invoke(string methodName, object[] args)
         {
             MethodInfo m = GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)

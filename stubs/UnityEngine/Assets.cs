@@ -6,14 +6,10 @@ using System.Linq;
 
 namespace UnityEngine
 {
-    public class ScriptableObject : Object
-    {
-        public static T CreateInstance<T>() where T : ScriptableObject { return (T)Activator.CreateInstance(typeof(T), true); }
-    }
+    public class ScriptableObject : Object { }
     public class TextAsset : Object
     {
         public string text = "";
-        public byte[] bytes { get { return System.Text.Encoding.UTF8.GetBytes(text); } }
     }
     public class AudioClip : Object
     {
@@ -30,7 +26,6 @@ namespace UnityEngine
     }
     public class Sprite : Object
     {
-        public Texture2D texture;
         public Rect rect = new Rect(0, 0, 1, 1);
     }
     public class Material : Object
@@ -45,18 +40,14 @@ namespace UnityEngine
         public bool enabled = true;
         public Material material = new Material();
     }
-    public class SpriteRenderer : Renderer
-    {
-        public Sprite sprite;
-        public Color color = Color.white;
-    }
+    public class SpriteRenderer : Renderer { }
     public class Canvas : Behaviour { }
 
     /// <summary>Plays nothing; keeps what Unity's source would show.</summary>
     public class AudioSource : Behaviour
     {
         public AudioClip clip;
-        public bool loop, mute;
+        public bool loop;
         public float volume = 1f;
         bool playing;
         float endTime;
@@ -64,9 +55,6 @@ namespace UnityEngine
         public readonly List<AudioClip> oneShots = new List<AudioClip>();
         public bool isPlaying { get { return playing && (loop || Time.time < endTime); } }
         public void Play() { if (clip == null) return; playing = true; endTime = Time.time + clip.length; }
-        public void Play(ulong delay) { Play(); }
-        public void PlayDelayed(float delay) { Play(); endTime += delay; }
-        public void PlayOneShot(AudioClip oneShot) { PlayOneShot(oneShot, 1f); }
         public void PlayOneShot(AudioClip oneShot, float volumeScale) { if (oneShot != null) oneShots.Add(oneShot); }
         public void Stop() { playing = false; }
     }
@@ -74,29 +62,20 @@ namespace UnityEngine
     public struct AnimatorStateInfo
     {
         internal string state;
-        public float normalizedTime;
         public bool IsName(string name) { return state == name || (state != null && state.EndsWith("." + name)); }
     }
     public class Animator : Behaviour
     {
         string state = "";
-        float startTime;
-        public float speed = 1f;
-        public void Play(string stateName) { Play(stateName, -1, 0f); }
-        public void Play(string stateName, int layer) { Play(stateName, layer, 0f); }
-        public void Play(string stateName, int layer, float normalizedTime) { state = stateName; startTime = Time.time - normalizedTime; }
-        public void PlayInFixedTime(string stateName, int layer, float fixedTime) { state = stateName; startTime = Time.time - fixedTime; }
-        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layer) { return new AnimatorStateInfo { state = state, normalizedTime = Time.time - startTime }; }
+        public void Play(string stateName) { state = stateName; }
+        public void PlayInFixedTime(string stateName, int layer, float fixedTime) { state = stateName; }
+        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layer) { return new AnimatorStateInfo { state = state }; }
         public void SetTrigger(string name) { state = name; }
     }
 
-    public class Collider : Component { public bool enabled = true; public bool isTrigger; }
+    public class Collider : Component { }
     public class BoxCollider : Collider { public Vector3 size = Vector3.one, center = Vector3.zero; }
-    public class Collider2D : Behaviour
-    {
-        public bool isTrigger;
-        public Bounds bounds { get { return new Bounds(transform.position, Vector3.one); } }
-    }
+    public class Collider2D : Behaviour { }
     public class BoxCollider2D : Collider2D
     {
         public Vector2 size = Vector2.one, offset = Vector2.zero;
@@ -104,7 +83,6 @@ namespace UnityEngine
     public class Rigidbody2D : Component
     {
         public Vector2 velocity;
-        public float gravityScale = 1f;
     }
     public class PlatformEffector2D : Behaviour { public int colliderMask = -1; }
     public struct RaycastHit2D
@@ -112,12 +90,10 @@ namespace UnityEngine
         public Collider2D collider { get; set; }
         public Vector2 point { get; set; }
         public float distance { get; set; }
-        public Transform transform { get { return collider == null ? null : collider.transform; } }
     }
     public struct LayerMask
     {
         static readonly List<string> names = new List<string> { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI" };
-        public int value;
         public static int NameToLayer(string name)
         {
             int i = names.IndexOf(name);
@@ -125,8 +101,6 @@ namespace UnityEngine
             return i;
         }
         public static int GetMask(params string[] layerNames) { int m = 0; foreach (string n in layerNames) m |= 1 << NameToLayer(n); return m; }
-        public static implicit operator int(LayerMask m) { return m.value; }
-        public static implicit operator LayerMask(int v) { return new LayerMask { value = v }; }
     }
     /// <summary>
     /// No physics runs here: a test delivers a contact as the engine would. A box cast sweeps the box
@@ -192,9 +166,7 @@ namespace UnityEngine
         }
         /// <summary>Unity 4's names.</summary>
         public Object Load(string assetName, Type type) { return LoadAsset(assetName, type); }
-        public Object Load(string assetName) { return LoadAsset(assetName, typeof(Object)); }
         public Object[] LoadAll() { return assetNames.Select(n => LoadAsset(n, typeof(Object))).ToArray(); }
-        public Object[] LoadAll(Type type) { return assetNames.Select(n => LoadAsset(n, type)).ToArray(); }
         public Object mainAsset { get { return assetNames.Count == 0 ? null : LoadAsset(assetNames[0], typeof(Object)); } }
         public void Unload(bool unloadAllLoadedObjects) { loaded.Remove(this); destroyed = true; }
     }

@@ -311,8 +311,8 @@ namespace UnityEngine
         public static float realtimeSinceStartup { get { return time; } }
     }
 
-    public enum KeyCode { None = 0, Backspace = 8, Return = 13, Escape = 27, Space = 32, Menu = 319, Mouse0 = 323 }
-    public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+    public enum KeyCode { Escape = 27, Mouse0 = 323 }
+    public enum TouchPhase { Began, Moved, Stationary }
     public struct Touch
     {
         public TouchPhase phase { get; set; }
@@ -322,28 +322,24 @@ namespace UnityEngine
     /// <summary>Keys and touches that the host's part sets; a key press lasts one frame.</summary>
     public static class Input
     {
-        static readonly HashSet<KeyCode> down = new HashSet<KeyCode>(), up = new HashSet<KeyCode>(), held = new HashSet<KeyCode>();
+        static readonly HashSet<KeyCode> down = new HashSet<KeyCode>(), up = new HashSet<KeyCode>();
         public static readonly List<Touch> touches = new List<Touch>();
         public static Vector3 mousePosition;
 
         /// <summary>Presses and releases a key within the next frame.</summary>
         public static void PressKey(KeyCode key) { down.Add(key); up.Add(key); }
-        public static void SetKey(KeyCode key, bool pressed)
-        {
-            if (pressed) { down.Add(key); held.Add(key); } else { up.Add(key); held.Remove(key); }
-        }
         public static bool GetKeyDown(KeyCode key) { return down.Contains(key); }
         public static bool GetKeyUp(KeyCode key) { return up.Contains(key); }
-        public static bool GetKey(KeyCode key) { return held.Contains(key) || down.Contains(key); }
+        public static bool GetKey(KeyCode key) { return down.Contains(key); }
         public static bool GetMouseButton(int button) { return GetKey(KeyCode.Mouse0 + button); }
         public static int touchCount { get { return touches.Count; } }
         public static Touch GetTouch(int index) { return touches[index]; }
         internal static void EndFrame() { down.Clear(); up.Clear(); }
-        internal static void Clear() { EndFrame(); held.Clear(); touches.Clear(); }
+        internal static void Clear() { EndFrame(); touches.Clear(); }
     }
 
-    public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13 }
-    public enum SystemLanguage { Japanese = 22, English = 10, Spanish = 34, Unknown = 42 }
+    public enum RuntimePlatform { Android = 11 }
+    public enum SystemLanguage { Japanese = 22, Spanish = 34 }
 
     /// <summary>The player application: Android, paths in a temp folder, opened URLs recorded.</summary>
     public static class Application
@@ -351,8 +347,6 @@ namespace UnityEngine
         static readonly string dataRoot = Path.Combine(Path.GetTempPath(), "GameStandIn");
         public static RuntimePlatform platform = RuntimePlatform.Android;
         public static bool isEditor { get { return false; } }
-        public static bool isPlaying { get { return true; } }
-        public static string version = "1.0.0";
         public static SystemLanguage systemLanguage = SystemLanguage.Japanese;
         public static readonly List<string> openedURLs = new List<string>();
         public static bool quitRequested;
@@ -387,14 +381,13 @@ namespace UnityEngine
         static readonly Dictionary<string, object> values = new Dictionary<string, object>();
         public static void SetString(string key, string value) { values[key] = value; }
         public static string GetString(string key, string defaultValue = "") { return values.TryGetValue(key, out object v) && v is string s ? s : defaultValue; }
-        public static int GetInt(string key, int defaultValue = 0) { return values.TryGetValue(key, out object v) && v is int i ? i : defaultValue; }
         public static bool HasKey(string key) { return values.ContainsKey(key); }
         public static void DeleteKey(string key) { values.Remove(key); }
         public static void DeleteAll() { values.Clear(); }
         public static void Save() { }
     }
 
-    public enum LogType { Error, Assert, Warning, Log, Exception }
+    public enum LogType { Exception = 4 }
 
     /// <summary>Writes to the console.</summary>
     public static class Debug
@@ -421,7 +414,7 @@ namespace UnityEngine.SceneManagement
     {
         public string name { get; internal set; }
     }
-    public enum LoadSceneMode { Single, Additive }
+    public enum LoadSceneMode { Single }
 
     /// <summary>Scenes are not written: a load destroys the objects not kept and leaves the named scene empty.</summary>
     public static class SceneManager
@@ -430,15 +423,11 @@ namespace UnityEngine.SceneManagement
         public static event Action<Scene, LoadSceneMode> sceneLoaded;
         public static Scene GetActiveScene() { return new Scene { name = activeName }; }
         public static void LoadScene(string name) { EngineLoop.pendingScene = name; }
-        public static void LoadScene(string name, LoadSceneMode mode) { EngineLoop.pendingScene = name; }
         /// <summary>Names the first scene, as the player does when it starts.</summary>
         public static void SetFirstScene(string name) { activeName = name; }
         internal static void RaiseLoaded(string name) { sceneLoaded?.Invoke(new Scene { name = name }, LoadSceneMode.Single); }
     }
 }
 
-namespace UnityEngine.Assertions
-{
-    /// <summary>Imported by scripts; no member is called.</summary>
-    public static class Assert { }
-}
+// Imported by scripts; no member is called.
+namespace UnityEngine.Assertions { }
