@@ -1,9 +1,10 @@
 // The start: stands for the Unity player. It builds the first scene's objects (the persistent
-// GameData, with the server stand-in behind WWW, the sound and the error modal controllers, the modal
-// controller with its dim background and the temporary parameter store), runs the frame loop and
-// reads typed lines for the player's input: tap <object path>, key <KeyCode>, open <view path> (a
-// modal goes through the modal stack as "Modal.Open"), wait <seconds>. After each line it prints
-// the active objects with their label texts.
+// GameData, with the server stand-in behind WWW, the sound and the error modal controllers and the
+// temporary parameter store) and each loaded scene's modal controller with its dim background, runs
+// the frame loop and reads typed lines for the player's input: tap <object path> (after the pending
+// Starts, as a frame's input comes), key <KeyCode>, open <view path> (a modal goes through the modal
+// stack as "Modal.Open"), wait <seconds>. After each line it prints the active objects with their
+// label texts.
 using System;
 using System.Linq;
 using System.Reflection;
@@ -26,13 +27,8 @@ static class Program
         GameObject errorModal = new GameObject("ErrorModalController");
         errorModal.AddComponent<Modal.ErrorModalController>();
         UnityEngine.Object.DontDestroyOnLoad(errorModal);
-        GameObject modal = new GameObject("ModalController");
-        modal.AddComponent<Modal.ModalController>();
-        GameObject dim = new GameObject("Background");
-        dim.transform.SetParent(modal.transform, false);
-        dim.SetActive(false);
-        typeof(Modal.ModalBackground).GetField("background", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(modal.AddComponent<Modal.ModalBackground>(), dim);
-        UnityEngine.Object.DontDestroyOnLoad(modal);
+        SceneModal();
+        SceneManager.sceneLoaded += (scene, mode) => SceneModal();
         UnityEngine.Object.DontDestroyOnLoad(new GameObject("TemporayParameterController").AddComponent<TemporayParameterController>().gameObject);
         UnityEngine.Object.DontDestroyOnLoad(new GameObject("ShopApiController").AddComponent<ShopApiController>().gameObject);
         new GameObject("DummyLoader").AddComponent<DummyLoader>();
@@ -47,11 +43,23 @@ static class Program
         }
     }
 
+    /// <summary>The modal controller with its dim background, which each scene holds.</summary>
+    static void SceneModal()
+    {
+        GameObject modal = new GameObject("ModalController");
+        modal.AddComponent<Modal.ModalController>();
+        GameObject dim = new GameObject("Background");
+        dim.transform.SetParent(modal.transform, false);
+        dim.SetActive(false);
+        typeof(Modal.ModalBackground).GetField("background", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(modal.AddComponent<Modal.ModalBackground>(), dim);
+    }
+
     static bool Act(string verb, string arg)
     {
         switch (verb)
         {
             case "tap":
+                EngineLoop.RunStarts();
                 GameObject target = GameObject.Find(arg);
                 if (target == null) { Console.WriteLine("no active object " + arg); return true; }
                 Tap(target);

@@ -43,14 +43,28 @@ public class AtlasTests : SceneTest
     }
 
     [Test]
+    public void AMissingBundleIsPassedOverAndTheLoadFinishesWithItsSweep()
+    {
+        LogIn();
+        server.bundles.Remove("supporter_1");
+        SceneManager.LoadScene("PreBattle");
+        EngineLoop.Step();
+        Make<PreBattleAtlasSettings>("AtlasSettings");
+        EngineLoop.Step(30);
+        Assert.That(server.bundlesServed.Select(b => b.name), Is.EqualTo(new[] { "cosplay_1" }));
+        Assert.That(AtlasLoaderBase.isFinishLoad && !AssetSweeper.isRunning);
+        Assert.That(EngineLoop.errors, Is.Empty);
+    }
+
+    [Test]
     public void ImageLoaderSetsTheBundlesSpriteAndAFailedLoadLeavesTheImage()
     {
         LogIn();
         Image image = Make<Image>("Banner");
         var loader = image.gameObject.AddComponent<GalmeNo.ImageLoader>();
-        loader.LoadAsync("cosplay_1", "cosplay_1_ico", "cosplay_1_ico");
+        loader.LoadAsync("cosplay_1", "cosplay_1_ico", "cosplay_ico_1001");
         EngineLoop.Step(3);
-        Assert.That(image.sprite.name, Is.EqualTo("cosplay_1_ico"));
+        Assert.That(image.sprite.name, Is.EqualTo("cosplay_ico_1001"));
         Assert.That(image.enabled);
         Assert.That(image.GetComponent<GalmeNo.ImageLoader>(), Is.Null);
 

@@ -95,6 +95,7 @@ public class GachaTests : SceneTest
 		Assert.That(row.Find("Name").GetComponent<Text>().text, Is.EqualTo("まっかなマント"));
 		Assert.That(row.Find("Level").GetComponent<Text>().text, Is.EqualTo("Lv.0 → Lv.1"));
 		Assert.That(row.Find("New").gameObject.activeSelf);
+		Assert.That(row.Find("Icon").GetComponent<Image>().sprite.name, Is.EqualTo("cosplay_ico_1003"));
 		Assert.That(row.parent.Find("1").gameObject.activeSelf, Is.False, "no row past the costumes");
 		Assert.That(EngineLoop.errors, Is.Empty);
 	}

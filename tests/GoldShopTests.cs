@@ -129,7 +129,7 @@ public class GoldShopTests : SceneTest
         confirm.OnClickButton1();
         EngineLoop.Run(0.2f);
         Tap(shop.transform.Find("button1").gameObject);
-        EngineLoop.Step(3);
+        EngineLoop.Step(4);
         Assert.That(Find(shop.gameObject, "AgeVerification"), Is.Null, "answered once, the check lets the player on");
         Assert.That(Find(shop.gameObject, "GoldBuyConfirm"), Is.Not.Null);
     }
@@ -143,7 +143,7 @@ public class GoldShopTests : SceneTest
         EngineLoop.Step(4);
 
         Assert.That(Text(panel.transform.Find("Common").gameObject, "Label"), Is.EqualTo(UtilLanguage.GetTextPurchaseFailed(PurchaseController.Unpaid)));
-        Assert.That(confirm == null);
+        Assert.That(panel.GetComponentsInChildren<GoldBuyConfirm>(), Is.Empty, "none left: the age check, answered as it opened, opened only one");
         Assert.That(panel.transform.Find("StoreTransactionBack"), Is.Null);
         Assert.That(GameData.userData.GetCoinFull(), Is.EqualTo(500));
     }

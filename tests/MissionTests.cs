@@ -91,6 +91,7 @@ public class MissionTests : SceneTest
         Assert.That(Text(grid, "ExtraRenderer10/Reward/RewardNum"), Is.EqualTo("5こ"));
         Assert.That(Text(grid, "ExtraRenderer10/LabelCleared"), Is.EqualTo("[573317][D71E1E]3[-]こクリア達成！[-]"));
         Assert.That(clear.Find("Badge").gameObject.activeSelf && !clear.Find("BadgeExtra").gameObject.activeSelf);
+        Assert.That(clear.Find("ScrollView").localPosition.y, Is.EqualTo(-20f), "the list keeps its shift for the extra reward");
     }
 
     [Test]

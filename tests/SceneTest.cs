@@ -38,6 +38,6 @@ public abstract class SceneTest
         return t.gameObject;
     }
 
-    /// <summary>A tap on an NGUI object.</summary>
-    protected static void Tap(GameObject go) { UIEventListener.Get(go).onClick(go); }
+    /// <summary>A tap on an NGUI object, after the pending Starts as in a frame.</summary>
+    protected static void Tap(GameObject go) { EngineLoop.RunStarts(); UIEventListener.Get(go).onClick(go); }
 }

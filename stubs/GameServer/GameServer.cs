@@ -2,7 +2,8 @@
 // for the configured API URL (Config "Url"/"Api" followed by the API's name), from its own small
 // state; the master tables, the new player's values and its word lists come from master.json
 // beside this file. It is the CDN too: an asset bundle download gets a bundle of placeholder assets
-// named as master.json's asset_bundles lists them. Nothing goes on the network.
+// named as master.json's asset_bundles lists them, each texture with its sprites. Nothing goes on
+// the network.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -32,6 +33,8 @@ public class GameServer : IWebHost
     public readonly List<Dictionary<string, object>> researchLogs = new List<Dictionary<string, object>>();
     /// <summary>The asset bundles the CDN handed out, in order.</summary>
     public readonly List<AssetBundle> bundlesServed = new List<AssetBundle>();
+    /// <summary>The CDN's bundles (master.json's asset_bundles: each asset with its sprites); a test may take one away.</summary>
+    public readonly Dictionary<string, object> bundles;
 
     static string dataText;
     readonly Dictionary<string, object> data;
@@ -49,6 +52,7 @@ public class GameServer : IWebHost
         data = Fresh();
         tvRelation = (Dictionary<string, object>)data["tv_relation"];
         gachas = ((List<object>)data["gacha"]).Cast<Dictionary<string, object>>().ToList();
+        bundles = (Dictionary<string, object>)data["asset_bundles"];
     }
 
     /// <summary>A new copy of master.json's content.</summary>
@@ -90,8 +94,10 @@ public class GameServer : IWebHost
     void Bundle(WWW request, string name)
     {
         object assets;
-        if (!((Dictionary<string, object>)data["asset_bundles"]).TryGetValue(name, out assets)) { request.error = "404 Not Found"; return; }
-        request.assetBundle = new AssetBundle(name, ((List<object>)assets).Select(a => a.ToString()).ToArray());
+        if (!bundles.TryGetValue(name, out assets)) { request.error = "404 Not Found"; return; }
+        var listed = (Dictionary<string, object>)assets;
+        request.assetBundle = new AssetBundle(name, listed.Keys.ToArray());
+        foreach (var asset in listed) request.assetBundle.sprites[Path.GetFileNameWithoutExtension(asset.Key)] = ((List<object>)asset.Value).Select(s => s.ToString()).ToArray();
         bundlesServed.Add(request.assetBundle);
     }
 

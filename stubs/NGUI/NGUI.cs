@@ -128,12 +128,13 @@ public class UIScrollView : MonoBehaviour
         }
     }
 
-    /// <summary>Scrolls back to the start.</summary>
+    /// <summary>Scrolls back to the start: undoes the scroll (the clip offset and the move that went with it), as NGUI does.</summary>
     public void ResetPosition()
     {
         UIPanel panel = GetComponent<UIPanel>();
-        if (panel != null) panel.clipOffset = Vector2.zero;
-        transform.localPosition = Vector3.zero;
+        if (panel == null) return;
+        transform.localPosition += new Vector3(panel.clipOffset.x, panel.clipOffset.y, 0f);
+        panel.clipOffset = Vector2.zero;
     }
 }
 

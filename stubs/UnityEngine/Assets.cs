@@ -167,6 +167,8 @@ namespace UnityEngine
     public class AssetBundle : Object
     {
         public readonly List<string> assetNames = new List<string>();
+        /// <summary>A texture's sprites by the texture's name; a texture with none is one sprite named after it.</summary>
+        public readonly Dictionary<string, string[]> sprites = new Dictionary<string, string[]>(StringComparer.OrdinalIgnoreCase);
         static readonly List<AssetBundle> loaded = new List<AssetBundle>();
 
         public AssetBundle() { }
@@ -188,7 +190,10 @@ namespace UnityEngine
         public AssetBundleRequest LoadAssetWithSubAssetsAsync<T>(string assetName) where T : Object
         {
             Object a = LoadAsset(assetName, typeof(T));
-            return new AssetBundleRequest { asset = a, allAssets = a == null ? new Object[0] : new[] { a } };
+            string[] names;
+            if (a == null || !sprites.TryGetValue(a.name, out names) || names.Length == 0) return new AssetBundleRequest { asset = a, allAssets = a == null ? new Object[0] : new[] { a } };
+            Object[] all = names.Select(n => { Object s = LoadAsset(assetName, typeof(T)); s.name = n; return s; }).ToArray();
+            return new AssetBundleRequest { asset = all[0], allAssets = all };
         }
         /// <summary>Unity 4's names.</summary>
         public Object Load(string assetName, Type type) { return LoadAsset(assetName, type); }

@@ -65,7 +65,8 @@ namespace UnityEngine
 
         static bool Runs(Component c) { return !c.destroyed && c.started && c is Behaviour b && b.isActiveAndEnabled; }
 
-        static void RunStarts()
+        /// <summary>Starts what came alive since the last frame, as a frame does before its input: the host's part calls it before a tap.</summary>
+        public static void RunStarts()
         {
             while (pendingStart.Count > 0)
             {

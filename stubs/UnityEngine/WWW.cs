@@ -1,5 +1,6 @@
 // Stand-in for the Unity engine's web request (UnityEngine.WWW). Nothing goes on the network: each
-// request is handed to the host set in WWW.host (the game server stand-in), or fails.
+// request is handed to the host set in WWW.host (the game server stand-in), or fails; the reply
+// counts as arrived from the next frame on, as a network reply would.
 using System;
 using System.Collections.Generic;
 using System.Text;
@@ -24,7 +25,8 @@ namespace UnityEngine
         public string error;
         public byte[] bytes = new byte[0];
         public AssetBundle assetBundle;
-        public bool isDone { get; private set; }
+        readonly int frame = Time.frameCount;
+        public bool isDone { get { return Time.frameCount > frame; } }
         public string text { get { return Encoding.UTF8.GetString(bytes); } set { bytes = Encoding.UTF8.GetBytes(value); } }
         public override bool keepWaiting { get { return !isDone; } }
 
@@ -39,7 +41,6 @@ namespace UnityEngine
                 try { host.Answer(this); }
                 catch (Exception e) { error = "500 Internal Server Error: " + e.Message; }
             }
-            isDone = true;
         }
 
         public static WWW LoadFromCacheOrDownload(string url, int version) { return new WWW(url); }
