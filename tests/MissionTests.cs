@@ -92,6 +92,7 @@ public class MissionTests : SceneTest
         Assert.That(Text(grid, "ExtraRenderer10/LabelCleared"), Is.EqualTo("[573317][D71E1E]3[-]こクリア達成！[-]"));
         Assert.That(clear.Find("Badge").gameObject.activeSelf && !clear.Find("BadgeExtra").gameObject.activeSelf);
         Assert.That(grid.GetComponent<BoxCollider>().size.y, Is.EqualTo(8 * 135f), "the drag collider covers every row");
+        Assert.That(clear.Find("ScrollView").localPosition.y, Is.EqualTo(-20f), "the list keeps its shift for the extra reward");
 
         Tap(clear.Find("button1").gameObject);
         EngineLoop.Step();

@@ -38,9 +38,10 @@ public abstract class SceneTest
         return t.gameObject;
     }
 
-    /// <summary>A tap on an NGUI object: its listener's onClick, else the OnClick message (a UIButtonMessage's).</summary>
+    /// <summary>A tap on an NGUI object, after the pending Starts as in a frame: its listener's onClick, else the OnClick message (a UIButtonMessage's).</summary>
     protected static void Tap(GameObject go)
     {
+        EngineLoop.RunStarts();
         UIEventListener listener = go.GetComponent<UIEventListener>();
         if (listener != null && listener.onClick != null) listener.onClick(go);
         else go.SendMessage("OnClick");
