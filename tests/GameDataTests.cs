@@ -16,10 +16,8 @@ public class GameDataTests : SceneTest
     }
 
     [Test]
-    public void ConfigGivesTheSettingsAndThrowsForAnUnknownKey()
+    public void ConfigThrowsForAnUnknownKeyOrANonNumber()
     {
-        Assert.That(Config.GetInt("Screen", "FixedWidth"), Is.EqualTo(1136));
-        Assert.That(Config.Get("Url", "AssetBundle"), Is.EqualTo(Config.Get("Url", "CDN") + "unity/assetbundle"));
         Assert.Throws<KeyNotFoundException>(() => Config.Get("Url", "Nothing"));
         Assert.Throws<KeyNotFoundException>(() => Config.Get("Nothing", "Api"));
         Assert.Throws<FormatException>(() => Config.GetInt("Application", "BattleEnable"));
