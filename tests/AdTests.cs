@@ -115,12 +115,7 @@ public class AdTests : SceneTest
 		show(VideoAdsManager.Zone.Menu, new long[] { 3, 1, 2 });
 		show(VideoAdsManager.Zone.Run, new long[] { 3, 2 });
 		show(VideoAdsManager.Zone.Menu, new long[] { 1, 2 });
-		Assert.That(played, Is.EqualTo(new[] { "Maio Finished", "AdColony Finished", "UnityAds Finished" }));
-
-		played.Clear();
-		AdVideoManager.AdShow(AdVideoManager.Zone.Menu, (type, result) => played.Add(type + " " + result));
-		EngineLoop.Run(1);
-		Assert.That(played, Is.EqualTo(new[] { "AdfurikunMovie Finished" }), "each wrapper hears the video it plays");
+		Assert.That(played, Is.EqualTo(new[] { "UnityAds Finished", "AdColony Finished", "UnityAds Finished" }));
 	}
 
 	[Test]

@@ -37,8 +37,6 @@ public class FriendTests : SceneTest
     {
         GameData gameData = Make<GameData>("GameData");
         Make<UIPanel>("PanelMenu");
-        MenuController menu = Make<MenuController>("MenuController");
-        menu.friendLabel = Make<UILabel>("FriendCount");
         long other = Register(gameData, "はなこ");
         Register(gameData, "たろう");
         gameData.ReLogin(true);
@@ -56,6 +54,10 @@ public class FriendTests : SceneTest
 
         gameData.ReLogin(false);
         EngineLoop.Step(4);
+        MenuController menu = Make<MenuController>("MenuController");
+        menu.friendLabel = Make<UILabel>("FriendCount");
+        EngineLoop.Step();
+        Assert.That(menu.friendLabel.text, Is.EqualTo("1"), "the menu shows its friends as it opens");
         bg = Search(other);
         Assert.That(Text(bg, "Label1"), Is.EqualTo("このユーザーとはもうともだちです。"));
         Assert.That(bg.Find("FriendList/FriendMark").gameObject.activeSelf);

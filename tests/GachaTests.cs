@@ -121,7 +121,7 @@ public class GachaTests : SceneTest
 		FailRequests();
 		OpenGachaScene(GachaMaster.GachaType.Medal);
 		RetryRecovered();
-		EngineLoop.Step(3);
+		EngineLoop.Step(4);
 
 		PressDraw<PartsButtonGachaMedal>(GachaController.GachaTypeExec.Once);
 		Assert.That(GameObject.Find("ModalGachaConfirmMedal"), Is.Not.Null);
@@ -183,6 +183,21 @@ public class GachaTests : SceneTest
 		Publisher.Publish("Modal.Open", "ModalGachaDetail");
 		EngineLoop.Step(3);
 		Assert.That(GameObject.Find("ModalGachaDetail"), Is.Null);
+		Assert.That(GameObject.Find("ModalGachaDataUpdate"), Is.Not.Null);
+		Assert.That(EngineLoop.errors, Is.Empty);
+	}
+
+	[Test]
+	public void DrawWithoutGachaDataOpensTheDataUpdate()
+	{
+		FailRequests();
+		OpenGachaScene(GachaMaster.GachaType.Medal);
+		((GameServer)WWW.host).failCode = 0;
+		Tap(GameObject.Find("ErrorApiFaild/" + DialogBase.childName + "/ButtonClose"));
+		EngineLoop.Step();
+
+		PressDraw<PartsButtonGachaMedal>(GachaController.GachaTypeExec.Once);
+		Assert.That(GameObject.Find("ModalGachaConfirmMedal"), Is.Null);
 		Assert.That(GameObject.Find("ModalGachaDataUpdate"), Is.Not.Null);
 		Assert.That(EngineLoop.errors, Is.Empty);
 	}

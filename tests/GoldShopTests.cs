@@ -9,6 +9,7 @@ using UnityEngine.SceneManagement;
 public class GoldShopTests : SceneTest
 {
     GameObject panel;
+    GameData gameData;
 
     static string Text(GameObject dialog, string path)
     {
@@ -20,7 +21,7 @@ public class GoldShopTests : SceneTest
     public void LogIn()
     {
         SceneManager.SetFirstScene("Menu");
-        GameData gameData = Make<GameData>("GameData");
+        gameData = Make<GameData>("GameData");
         gameData.ReLogin(true);
         EngineLoop.Step(4);
         Assert.That(gameData.loginSuccess);
@@ -182,6 +183,23 @@ public class GoldShopTests : SceneTest
         Assert.That(AndroidJavaObject.calls.Any(c => c.Contains("CallAlertViewWithTitle") && c.EndsWith(text["title"] + ", " + text["body"] + ")")));
         Assert.That(confirm == null);
         Assert.That(panel.transform.Find("StoreTransactionBack"), Is.Null);
+    }
+
+    [Test]
+    public void PaidPackGivesItsBonusWhileTheBonusRunsAndTheShopHidesTheBonusAfterItsLimit()
+    {
+        GoldBuyConfirm confirm = BuyPack(OpenShop(), 4);
+        PurchaseController.SucceedNextPurchase("order-1");
+        Tap(confirm.transform.Find("button2").gameObject);
+        EngineLoop.Step(6);
+        Assert.That(GameData.userData.GetCoinFull(), Is.EqualTo(500 + 500 + 50));
+
+        ((GameServer)WWW.host).clockAhead = 3 * 24 * 3600;
+        gameData.ReLogin(false);
+        EngineLoop.Step(4);
+        GoldShop shop = OpenShop();
+        Assert.That(shop.transform.Find("Remaintime").gameObject.activeSelf, Is.False);
+        Assert.That(shop.transform.Find("button4/addition").gameObject.activeSelf, Is.False);
     }
 
     [Test]

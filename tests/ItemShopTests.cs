@@ -56,6 +56,7 @@ public class ItemShopTests : SceneTest
         Assert.That(shop.transform.Find("ButtonFreeItemGet").gameObject.activeSelf, Is.False, "the wall is off in adData");
         Assert.That(Text("ModalItemShop/ShopCoin/Button1/TextBuyCount"), Is.EqualTo("きんのたま 10こ"));
         Assert.That(Text("ModalItemShop/ShopCoin/Button3/ImageBuyPriceBackground/TextPrice"), Is.EqualTo("¥1,200"));
+        Assert.That(Text("ModalItemShop/ShopCoin/Button5/TextBuyCount"), Is.EqualTo("きんのたま 1000こ"));
         Assert.That(shop.transform.Find("ShopCoin/Mainte").gameObject.activeSelf, Is.False);
 
         Press("ModalItemShop/ButtonClose");

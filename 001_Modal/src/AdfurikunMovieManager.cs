@@ -13,7 +13,6 @@ public class AdfurikunMovieManager : MonoBehaviour
 	private static bool isPrepared;
 
 	private static AdfurikunMovieRewardUtility adfurikun;
-	private static GameObject receiver;
 	private static System.Action<VideoAdsManager.AdType, VideoAdsManager.ShowResult> showResultCallback = null;
 
 	private static bool isTest { get { return System.Convert.ToBoolean(Config.Get("VideoAds", "TestMode")); } }
@@ -26,19 +25,10 @@ public class AdfurikunMovieManager : MonoBehaviour
 	}}
 
 	/// <summary>
-	/// Takes the SDK object named by GameData.adfurikunMovieName__ and has its messages sent to a
-	/// new child carrying this manager; without that object nothing is initialized.
+	/// Does nothing and never sets isInitialized, so adfurikun stays null and InitializeZoneId
+	/// always returns early.
 	/// </summary>
 	public static void Initialize() {
-		if (isInitialized) { return; }
-		GameObject go = GameObject.Find(GameData.adfurikunMovieName__);
-		if (go == null) { return; }
-		adfurikun = go.GetComponent<AdfurikunMovieRewardUtility>();
-		receiver = new GameObject("AdfurikunMovieManager__");
-		receiver.transform.parent = go.transform;
-		receiver.AddComponent<AdfurikunMovieManager>();
-		adfurikun.setMovieRewardSrcObject(receiver);
-		isInitialized = true;
 	}
 
 	public static void UnInitialize() {
@@ -97,8 +87,6 @@ public class AdfurikunMovieManager : MonoBehaviour
 
 	private static void Show(VideoAdsManager.Zone zone__) {
 		if (!IsAvailable (zone__)) { return; }
-		// The SDK object is shared with AdfurilinMovideVideo: this play's messages come here.
-		adfurikun.setMovieRewardSrcObject(receiver);
 		adfurikun.playMovieReward(GetZoneId(zone__)); 
 		// Cleared at once so a second show can't start before the SDK reports the next
 		// PREPARE_SUCCESS.

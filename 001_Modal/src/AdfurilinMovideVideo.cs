@@ -198,8 +198,6 @@ public class AdfurilinMovideVideo : IAdVideo
             return;
         }
         
-        // The SDK object is shared with AdfurikunMovieManager: this play's messages come here.
-        adfurikun.setMovieRewardSrcObject (manager__);
         adfurikun.playMovieReward (AdZoneId (zone));
     }
     

@@ -73,10 +73,10 @@ public class GachaController : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Out-of-date gacha data opens the data update instead of the confirm.
+	/// Missing or out-of-date gacha data opens the data update instead of the confirm.
 	/// </summary>
 	void OpenConfirm(GachaTypeExec exec, ButtonModalOpen.Modal modal) {
-		if (!gachaUserData.IsDateEnable()) {
+		if (gachaUserData == null || !gachaUserData.IsDateEnable()) {
 			this.Publish("Modal.CloseAll");
 			this.Publish<string>("Modal.Open", ButtonModalOpen.Modal.ModalGachaDataUpdate.ToString());
 			return;

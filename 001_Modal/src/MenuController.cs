@@ -35,6 +35,15 @@ public class MenuController : MonoBehaviour
 	public int dialogStatus;
 
 	/// <summary>
+	/// Fills the labels as the menu opens.
+	/// </summary>
+	void Start()
+	{
+		StartCoroutine(PreUpdate());
+		FriendInfoReload();
+	}
+
+	/// <summary>
 	/// Shows the coins and medals the user data holds now.
 	/// </summary>
 	public void UserInfoUpdate()

@@ -228,7 +228,11 @@ public class PreBtlOtomolevel : DialogBase {
 			// Called with tabNo still 0, so the guard does not return and the battle tab, or the
 			// solo tab when battle is off, becomes the opening tab; the tab flags above must be set
 			// before this call because SetTabPosition reads them.
-			if (GameData.battle_enable) OnClickTabBattle(gameObject); else OnClickTabAlone(gameObject);
+			if (GameData.battle_enable) {
+				OnClickTabBattle(gameObject);
+			} else {
+				OnClickTabAlone(gameObject);
+			}
 		}
 
 		if (viewLevelUp == true) {

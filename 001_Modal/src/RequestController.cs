@@ -113,7 +113,7 @@ public class RequestController : MonoBehaviour
         yield return new WaitWhile(() => error && errorDialog != null && !retry);
         if (retry)
         {
-            yield return SendRequest();
+            yield return StartCoroutine(SendRequest());
         }
         Destroy(gameObject);
     }

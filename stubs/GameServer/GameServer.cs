@@ -35,6 +35,8 @@ public class GameServer : IWebHost
     public readonly List<AssetBundle> bundlesServed = new List<AssetBundle>();
     /// <summary>The CDN's bundles (master.json's asset_bundles: each asset with its sprites); a test may take one away.</summary>
     public readonly Dictionary<string, object> bundles;
+    /// <summary>Seconds the server's clock runs ahead of the machine's; a test may move it past a limit.</summary>
+    public long clockAhead;
 
     static string dataText;
     readonly Dictionary<string, object> data;
@@ -128,7 +130,7 @@ public class GameServer : IWebHost
                 researchLogs.Add(param);
                 return new Dictionary<string, object>();
             case RequestApi.ItemBuy:
-                return ItemBuy(param, User(player));
+                return ItemBuy(param, player);
             case RequestApi.ConsumeCoin:
                 return ConsumeCoin(param, User(player));
             case RequestApi.FriendSearch:
@@ -197,16 +199,30 @@ public class GameServer : IWebHost
         player["relate_level"] = 0L;
         player["ralbenor_id"] = string.Empty;
         // The coin bonus of master.json runs three days from the player's start.
-        ((Dictionary<string, object>)player["additional"])["CoinAdditionLimit"] = DateTimeOffset.UtcNow.ToUnixTimeSeconds() + 3 * 24 * 3600;
+        ((Dictionary<string, object>)player["additional"])["CoinAdditionLimit"] = Now() + 3 * 24 * 3600;
         players[id] = player;
         return player;
     }
 
-    static Dictionary<string, object> LoginReply(Dictionary<string, object> player)
+    /// <summary>The login's reply; its isCoinAddition is whether the player's coin bonus runs now.</summary>
+    Dictionary<string, object> LoginReply(Dictionary<string, object> player)
     {
         var reply = new Dictionary<string, object>();
-        foreach (string key in new[] { "player_id", "user_id", "ralbenor_id", "user", "additional", "event_mission", "ad" }) reply[key] = player[key];
+        foreach (string key in new[] { "player_id", "user_id", "ralbenor_id", "user", "event_mission", "ad" }) reply[key] = player[key];
+        reply["additional"] = new Dictionary<string, object>((Dictionary<string, object>)player["additional"]) { ["isCoinAddition"] = CoinAdditionRuns(player) };
         return reply;
+    }
+
+    long Now()
+    {
+        return DateTimeOffset.UtcNow.ToUnixTimeSeconds() + clockAhead;
+    }
+
+    /// <summary>Whether the player's coin bonus runs: it is on and its CoinAdditionLimit has not passed.</summary>
+    bool CoinAdditionRuns(Dictionary<string, object> player)
+    {
+        var additional = (Dictionary<string, object>)player["additional"];
+        return Convert.ToBoolean(additional["isCoinAddition"]) && Now() < Convert.ToInt64(additional["CoinAdditionLimit"]);
     }
 
     bool HasNgWord(string text)
@@ -235,10 +251,12 @@ public class GameServer : IWebHost
 
     /// <summary>
     /// A receipt is the store's purchase data ({"productId", "orderId"}); its hash must be the MD5
-    /// of the receipt and the salt, and each order is granted once.
+    /// of the receipt and the salt, and each order is granted once. While the coin bonus runs, a
+    /// pack in CoinAdditionAmount gives its amount too.
     /// </summary>
-    Dictionary<string, object> ItemBuy(Dictionary<string, object> param, Dictionary<string, object> user)
+    Dictionary<string, object> ItemBuy(Dictionary<string, object> param, Dictionary<string, object> player)
     {
+        var user = User(player);
         string receipt = Text(param, "receipt_data");
         string hash = string.Concat(MD5.HashData(Encoding.UTF8.GetBytes(receipt + ".RECEIPT_HASH_SALT")).Select(b => b.ToString("x2")));
         var purchase = Json.Decode(receipt) as Dictionary<string, object>;
@@ -247,6 +265,11 @@ public class GameServer : IWebHost
         if (pack == null) return Fail(ErrorCode.ReceiptItemBuyNotFound);
         if (!usedOrders.Add(Text(purchase, "orderId"))) return Fail(ErrorCode.ReceiptItemBuyRepugnant);
         Add(user, Key.CoinPurchase, Convert.ToInt64(pack["coin_num"]));
+        if (CoinAdditionRuns(player))
+        {
+            Add(user, Key.CoinGive, ((List<object>)((Dictionary<string, object>)player["additional"])["CoinAdditionAmount"]).Cast<Dictionary<string, object>>()
+                .Where(a => a["payment_coin_id"].ToString() == pack["id"].ToString()).Sum(a => Convert.ToInt64(a["amount"])));
+        }
         return Coins(user);
     }
 
