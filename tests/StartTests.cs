@@ -125,6 +125,17 @@ public class AnimationTests : SceneTest
 	}
 
 	[Test]
+	public void TweenOnAnEndlessLoopMovesAgainOnEachPass()
+	{
+		Transform t = new GameObject("Moved").transform;
+		var tween = new Tween();
+		tween.MoveTo(t, Tween.InfinityLoop, new Tween.Property<Vector3>(new Vector3(4, 0, 0), 1f));
+		tween.Update(1.5f);
+		Assert.That(t.localPosition.x, Is.EqualTo(2).Within(0.001), "each pass starts again where the first began");
+		Assert.That(tween.isFinished, Is.False);
+	}
+
+	[Test]
 	public void TextRectAdjustSizesTheRectToTheText()
 	{
 		GameObject go = new GameObject("Label");

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 
 
 // String と数値の暗黙的キャストをやめる
@@ -54,9 +55,8 @@ public static class ObjectExtends
 	}
 	public static float ToFloat(object self)
 	{
-		// float.Parse follows the current culture, so a decimal comma or a decimal point can parse
-		// differently depending on the device.
-		return float.Parse(self.ToString());
+		// Written and parsed in the invariant culture, so a decimal point reads the same on every device.
+		return float.Parse(Convert.ToString(self, CultureInfo.InvariantCulture), CultureInfo.InvariantCulture);
 	}
 }
 
@@ -72,6 +72,6 @@ public static class StringExtends
 	}
 	public static float ToFloat(string self)
 	{
-		return float.Parse(self);
+		return float.Parse(self, CultureInfo.InvariantCulture);
 	}
 }

@@ -198,6 +198,8 @@ public class Tween
 
 		// トゥイーン開始地点
 		protected TValue start { get; set; }
+		// 生成時の開始地点。ループのたびにここから始める
+		protected TValue origin { get; set; }
 		// 経過時間
 		protected float elapsed { get; set; }
 		// どのプロパティを使用しているか
@@ -243,8 +245,9 @@ public class Tween
 						return;
 					}
 
-					// On a repeat, the first segment starts from the last segment's end, not from
-					// the value captured at construction.
+					// On a repeat, the first segment starts again from the value captured at
+					// construction.
+					start = origin;
 					currentIndex = 0;
 				}
 
@@ -271,13 +274,13 @@ public class Tween
 			: base(transform, 1, properties)
 		{
 			// The start is captured here, not when Update first runs.
-			start = transform.localPosition;
+			origin = start = transform.localPosition;
 		}
 
 		public MoveTween(Transform transform, int loopCount, List<Property<Vector3>> properties)
 			: base(transform, loopCount, properties)
 		{
-			start = transform.localPosition;
+			origin = start = transform.localPosition;
 		}
 
 		protected override void Apply()
@@ -294,13 +297,13 @@ public class Tween
 		public ScaleTween(Transform transform, List<Property<Vector3>> properties)
 			: base(transform, 1, properties)
 		{
-			start = transform.localScale;
+			origin = start = transform.localScale;
 		}
 
 		public ScaleTween(Transform transform, int loopCount, List<Property<Vector3>> properties)
 			: base(transform, loopCount, properties)
 		{
-			start = transform.localScale;
+			origin = start = transform.localScale;
 		}
 
 		protected override void Apply()
@@ -317,13 +320,13 @@ public class Tween
 		public RotateTween(Transform transform, List<Property<Quaternion>> properties)
 			: base(transform, 1, properties)
 		{
-			start = transform.localRotation;
+			origin = start = transform.localRotation;
 		}
 
 		public RotateTween(Transform transform, int loopCount, List<Property<Quaternion>> properties)
 			: base(transform, loopCount, properties)
 		{
-			start = transform.localRotation;
+			origin = start = transform.localRotation;
 		}
 
 		protected override void Apply()
@@ -341,13 +344,13 @@ public class Tween
 			: base(renderer, 1, properties)
 		{
 			// In Unity, reading renderer.material gives this renderer its own material instance.
-			start = renderer.material.color;
+			origin = start = renderer.material.color;
 		}
 
 		public ColorTween(Renderer renderer, int loopCount, List<Property<Color>> properties)
 			: base(renderer, loopCount, properties)
 		{
-			start = renderer.material.color;
+			origin = start = renderer.material.color;
 		}
 
 		protected override void Apply()
