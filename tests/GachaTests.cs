@@ -222,6 +222,15 @@ public class GachaTests : SceneTest
 		Assert.That(list.Find("3").GetComponent<PartGachaDetailListIn>().prizeName.text, Is.Null.Or.Empty, "no prize past the list");
 		Assert.That(list.Find("3/New").gameObject.activeSelf, Is.False);
 		Assert.That(GameObject.Find("ModalGachaDetail/UpdateDate").GetComponent<Text>().text, Is.EqualTo("2020/01/01 更新"));
+
+		// Scrolled a row on and back, the first row loads its prize's icon once.
+		int loads = 0;
+		new GameObject("Probe").Subscribe(GalmeNo.Topic.AssetLoader.LoadAsync.Succeed("cosplay_1"), () => loads++);
+		((RectTransform)list).anchoredPosition = new Vector2(0, 130);
+		EngineLoop.Step();
+		((RectTransform)list).anchoredPosition = Vector2.zero;
+		EngineLoop.Step(3);
+		Assert.That(loads, Is.EqualTo(1));
 		Assert.That(EngineLoop.errors, Is.Empty);
 	}
 

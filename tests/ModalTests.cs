@@ -16,12 +16,11 @@ public class ModalTests : SceneTest
 
 	GameObject dim;
 
-	/// <summary>The modal controller kept across scenes, with its dim background hidden at first.</summary>
+	/// <summary>The modal controller that each scene holds, with its dim background hidden at first.</summary>
 	[SetUp]
 	public void MakeModalController()
 	{
 		GameObject controller = Make<ModalController>("ModalController").gameObject;
-		Object.DontDestroyOnLoad(controller);
 		dim = new GameObject("Background");
 		dim.transform.SetParent(controller.transform, false);
 		dim.SetActive(false);
@@ -79,6 +78,8 @@ public class ModalTests : SceneTest
 		PressEscape();
 		Assert.That(SceneManager.GetActiveScene().name, Is.EqualTo("Menu"));
 
+		MakeModalController();
+		PressEscape();
 		Publisher.Publish("Modal.Open", "ModalDefault");
 		Assert.That(Top() != null);
 		PressEscape();

@@ -17,10 +17,14 @@ public class PartGachaDetailListIn : MonoBehaviour {
 	public Sprite backgroundImageBlue;
 	public Sprite backgroundImageRed;
 
+	private string topic;
+
 	public void OnUpdateItem(int index, GameObject gameObject) {
 		// Each row subscribes to its own index topic, then asks for the item. The list answers
-		// right away, so the order matters; a reused row adds a new subscription each time.
-		this.Subscribe<RewardByItemId>(string.Format("Topic.Temp.Result.GachaDetailListIn.{0}", index), (reward) => {
+		// right away, so the order matters; a reused row first drops its old index's subscription.
+		if (topic != null) this.Unsubscribe(topic);
+		topic = string.Format("Topic.Temp.Result.GachaDetailListIn.{0}", index);
+		this.Subscribe<RewardByItemId>(topic, (reward) => {
 			SetView(reward);
 		});
 		this.Publish<int>("Topic.Temp.Result.GachaDetailListIn", index);

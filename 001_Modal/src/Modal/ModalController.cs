@@ -124,9 +124,9 @@ namespace Modal{
 				isEscapeKeyEnable = true;
 			}else {
 				// With no modal open, the back key returns to Menu, and does nothing when already
-				// on Menu.
+				// on Menu. The flag stays off while Menu loads.
 				EscapeKeyExecutionLast ();
-				isEscapeKeyEnable = true;
+				return;
 			}
 
 		}
@@ -134,6 +134,7 @@ namespace Modal{
 		private void EscapeKeyExecutionLast()
 		{
 			if(SceneManager.GetActiveScene().name.Equals(SceneChanger.Scene.Menu.ToString())){
+				isEscapeKeyEnable = true;
 				return;
 			}else{
 				SceneLoader.LoadLevel

@@ -66,7 +66,7 @@ namespace GalmeNo.API{
 		public const long GachaMedalNumIncorrect           =     31303;          //     メダルが不足のためガチャを実行できませんでした。
 
 		public const long HistoryCoinMinus                 =     31401;          //     コインが不足のため、歴史アイテムを解放できませんでした。
-		public const long HistoryMedalMinus                =     31601;          //     メダルが不足のため、歴史アイテムを解放できませんでした。
+		public const long HistoryMedalMinus                =     31501;          //     メダルが不足のため、歴史アイテムを解放できませんでした。
 
 		public const long GaraponCouponMinus               =     31701;          //     ガラポンの抽選回数が足りません
 		public const long GaraponCouponComplete            =     31702;          //     ガラポンの回数が最大数に達して抽選ができませんでした
@@ -84,7 +84,7 @@ namespace GalmeNo.API{
 		public const long InviteCodeCpPresentNotFound      =     31824;          //     プレゼント失効（400）
 		public const long InviteCodeCpOverLimit            =     31825;          //     上限に達してしまいました（400）
 		
-		public const long InviteCodeSerialNotFound         =     31801;          //     シリアルコードが存在しない（404）
+		public const long InviteCodeSerialNotFound         =     31831;          //     シリアルコードが存在しない（404）
 		public const long InviteCodeSerialAlwaysUse        =     31832;          //     招待コード利用済み（402）
 		public const long InviteCodeSerialTimeLimit        =     31833;          //     有効時間外（409）
 		public const long InviteCodeSerialPresentNotFound  =     31834;          //     プレゼント失効（400）
