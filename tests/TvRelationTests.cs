@@ -96,6 +96,29 @@ public class TvRelationTests : SceneTest
     }
 
     [Test]
+    public void AMatchWithoutTheAnimationBundleRaisesTheLevelToTheMaxAndEndsThePlugin()
+    {
+        var server = (GameServer)WWW.host;
+        server.bundles.Remove("tvrelation_1");
+        server.tvRelation["max_relate_level"] = 2;
+        EventAt(DateTime.Now.AddHours(-1), DateTime.Now.AddHours(1));
+        AndroidJavaObject.Answer(Recorder + ".StartRecording", true);
+        AndroidJavaObject.Answer(Analyzer + ".SoundRecognition", "1_tv01_a.tprz");
+        MakeScene();
+
+        EngineLoop.Run(14.5f);
+        Assert.That(EngineLoop.errors, Is.Empty);
+        Assert.That(Shown("Matching"));
+        Assert.That(Calls(Recorder + ".recordingFinalize"), Is.EqualTo(1), "the max level ends the session's plugin");
+        EngineLoop.Run(3.5f);
+        Assert.That(Shown("TvRelation/Lv2"));
+
+        GameObject.Find("TVRelationSceneController").SendMessage("OnClickBack");
+        EngineLoop.Step();
+        Assert.That(Calls(Recorder + ".recordingFinalize"), Is.EqualTo(1));
+    }
+
+    [Test]
     public void AfterTheEventTheSceneGoesBackToMenuAndBackBeforeSetUpLeavesThePluginAlone()
     {
         EventAt(DateTime.Now.AddHours(-2), DateTime.Now.AddHours(-1));
@@ -126,6 +149,7 @@ public class TvRelationTests : SceneTest
         Tap(error.Find("DialogChild/ButtonRetry").gameObject);
         EngineLoop.Step();
         Assert.That(Scene(), Is.EqualTo("Menu"));
+        Assert.That(Calls(Recorder + ".recordingFinalize"), Is.EqualTo(1), "the plugin set up before the failure is ended");
         Assert.That(EngineLoop.errors, Is.Empty);
     }
 

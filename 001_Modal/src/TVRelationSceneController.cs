@@ -316,7 +316,7 @@ public class TVRelationSceneController : MonoBehaviour
     /// </summary>
     public void OnClickInquiryButton()
     {
-        Application.OpenURL(Config.Get("Url", "Inquiry"));
+        Application.OpenURL(string.IsNullOrEmpty(inquiryUrl) ? Config.Get("Url", "Inquiry") : inquiryUrl);
     }        
 
     /// <summary>
@@ -416,6 +416,7 @@ public class TVRelationSceneController : MonoBehaviour
             DialogController.Open( obj, "TvRelation/TvRelationError" );
             // 停止状態に切り替え
             relationStatus = RelationState.RelationStop;
+            exec = true;
         }
     }
 
@@ -453,6 +454,7 @@ public class TVRelationSceneController : MonoBehaviour
             DialogController.Open( obj, "TvRelation/TvRelationError" );
             // 停止状態に切り替え
             relationStatus = RelationState.RelationStop;
+            exec = true;
         }
     }
 
@@ -751,6 +753,7 @@ public class TVRelationSceneController : MonoBehaviour
                                   },
                                   delegate(string errorMessage)
                                   {
+                                      this.animationAssets = new object[0];
                                       ChangeView((int)ViewMode.Loading);
                                       loadingViewStartAt = Time.time;
                                       Debug.Log("LoadAsync Falied");
@@ -802,6 +805,7 @@ public class TVRelationSceneController : MonoBehaviour
         if (relateLevel >= maxRelateLevel)
         {
             relationStatus = RelationState.RelationStop;
+            exec = true;
         }
         else
         {

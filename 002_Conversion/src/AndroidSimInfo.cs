@@ -66,6 +66,7 @@ public class AndroidSimInfo
 		dictionary[SimInfoKey.MacAddress] = instance.Call<string>("GetMacAddress");
 		dictionary[SimInfoKey.Locale] = instance.Call<string>("GetLocale");
 		dictionary[SimInfoKey.TimeZone] = instance.Call<string>("GetTimeZone");
+		instance.Dispose();
 
 		return dictionary;
 	}

@@ -56,9 +56,12 @@ public class BundleVersion
 	{
 		get
 		{
-			// Android is queried on every platform, since nothing here branches on platform.
+			// Only Android has a query here; elsewhere the version stays empty and the error
+			// version is returned.
 			string version = string.Empty;
+#if UNITY_ANDROID
 			version = GetBundleVersionAndroid();
+#endif
 			
 			// バージョン番号が取得できていなかったら ERROR表記 あり得ない番号
 			if (string.IsNullOrEmpty(version))

@@ -9,11 +9,15 @@ public class CARPoint : CARWall {
 	public static void addPoint(string val) {
 #if UNITY_IPHONE && !UNITY_EDITOR
 		addPointWall(val);
-#endif
+#else
 		AndroidJavaClass activity = new AndroidJavaClass ("com.unity3d.player.UnityPlayer");
 		AndroidJavaObject c = activity.GetStatic < AndroidJavaObject > ("currentActivity");
 		AndroidJavaClass jc =  new AndroidJavaClass (ANDROID_CARCONTROLLER);
 		jc.CallStatic("addPoint", c, val);
+		jc.Dispose();
+		c.Dispose();
+		activity.Dispose();
+#endif
 	}
 	/// <summary>
 	/// ポイント付与/確認完了時のコールバックを送るゲームオブジェクト名 
@@ -22,8 +26,9 @@ public class CARPoint : CARWall {
 	public static void setCallback(string val) {
 #if UNITY_IPHONE && !UNITY_EDITOR
 		setCallbackWall(val);
-#endif
+#else
 		setString(ANDROID_PARAM, "setGameObject", val);
+#endif
 	}
 	/// <summary>
 	/// ポイント付与完了確認処理（androidのみ）
@@ -31,6 +36,7 @@ public class CARPoint : CARWall {
 	public static void proceedUserPointTransaction() {
 		AndroidJavaClass jc =  new AndroidJavaClass(ANDROID_CARCONTROLLER);
 		jc.CallStatic("proceedUserPointTransaction");
+		jc.Dispose();
 	}
 	/// <summary>
 	/// ポイント付与を受け取ったことを登録して サーバーサイドと同期させます
@@ -38,11 +44,15 @@ public class CARPoint : CARWall {
 	public static void commitUserPointTransaction() {
 #if UNITY_IPHONE && !UNITY_EDITOR
 		commitUserPointTransactionWall();
-#endif
+#else
 		AndroidJavaClass activity = new AndroidJavaClass ("com.unity3d.player.UnityPlayer");
 		AndroidJavaObject c = activity.GetStatic < AndroidJavaObject > ("currentActivity");
 		AndroidJavaClass jc =  new AndroidJavaClass(ANDROID_CARCONTROLLER);
 		jc.CallStatic("commitUserPointTransaction", c);
+		jc.Dispose();
+		c.Dispose();
+		activity.Dispose();
+#endif
 	}
 	/// <summary>
 	/// ポイント付与キャンセル処理（適切なタイミングでコールすることで 課金詐欺を防げます）
@@ -50,11 +60,15 @@ public class CARPoint : CARWall {
 	public static void rollbackUserPointTransaction() {
 #if UNITY_IPHONE && !UNITY_EDITOR
 		rollbackUserPointTransactionWall();
-#endif
+#else
 		AndroidJavaClass activity = new AndroidJavaClass ("com.unity3d.player.UnityPlayer");
 		AndroidJavaObject c = activity.GetStatic < AndroidJavaObject > ("currentActivity");
 		AndroidJavaClass jc =  new AndroidJavaClass(ANDROID_CARCONTROLLER);
 		jc.CallStatic("rollbackUserPointTransaction", c);
+		jc.Dispose();
+		c.Dispose();
+		activity.Dispose();
+#endif
 	}
 	/// <summary>
 	/// ニックネーム設定 
@@ -63,8 +77,9 @@ public class CARPoint : CARWall {
 	public static void setUserNickName(string val) {
 #if UNITY_IPHONE && !UNITY_EDITOR
 		setUserNickNameWall(val);
-#endif
+#else
 		setString(ANDROID_CARCONTROLLER, "setUserNickName", val);
+#endif
 	}
 	/// <summary>
 	/// ユーザー識別文字列設定
@@ -73,8 +88,9 @@ public class CARPoint : CARWall {
 	public static void setMediaAccessToken(string val) {
 #if UNITY_IPHONE && !UNITY_EDITOR
 		setMediaAccessTokenWall(val);
-#endif
+#else
 		setString(ANDROID_CARCONTROLLER, "setMediaAccessToken", val);
+#endif
 	}
 	/// <summary>
 	/// ポイント管理開始処理（適切なタイミングで 定期的にコールすることで 課金詐欺を防げます）
@@ -82,10 +98,14 @@ public class CARPoint : CARWall {
 	public static void startUserPointManager() {
 #if UNITY_IPHONE && !UNITY_EDITOR
 		startUserPointManagerWall();
-#endif
+#else
 		AndroidJavaClass activity = new AndroidJavaClass ("com.unity3d.player.UnityPlayer");
 		AndroidJavaObject c = activity.GetStatic < AndroidJavaObject > ("currentActivity");
 		AndroidJavaClass jc =  new AndroidJavaClass ("jp.co.careward.point.UnityBridge");
 		jc.CallStatic<bool>("startUserPointManager", c);
+		jc.Dispose();
+		c.Dispose();
+		activity.Dispose();
+#endif
 	}
 }

@@ -101,6 +101,9 @@ public class CARWall : MonoBehaviour {
 		// The boolean returned by the Java side is discarded, so a failed launch gives no signal
 		// here.
 		cls.CallStatic<bool>("execute", new object[] {jo} );
+		cls.Dispose();
+		jo.Dispose();
+		jc.Dispose();
 	}
 	
 	// -------------------------------------------
@@ -112,6 +115,7 @@ public class CARWall : MonoBehaviour {
 		// The Java method must be static, take one String and return boolean, or the lookup fails
 		// at call time.
 		cls.CallStatic<bool>(func, new object[] {val} );
+		cls.Dispose();
 	}
 	
 }

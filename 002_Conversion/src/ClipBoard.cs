@@ -12,6 +12,9 @@ public class ClipBoard  {
 		AndroidJavaObject currentActivity_ = player_.GetStatic<AndroidJavaObject>("currentActivity");
 		
 		clazz_.CallStatic("SendTextToClipBoard", new object[] {currentActivity_ ,text});
+		currentActivity_.Dispose();
+		player_.Dispose();
+		clazz_.Dispose();
 		
 	}
 }

@@ -81,6 +81,12 @@ public class RalbenorSDK
 			plugin.CallStatic("CallSetCustomerInfo", unityActivity, playerId, appliVersion, playerName);
 		}
 	}
+#else
+	private static void Native_RalbenorLogin(string option) {}
+	private static void Native_RequestRalbenorId() {}
+	private static void Native_RalbenorDashboard() {}
+	private static void Native_RalbenorCustomerInfo() {}
+	private static void Native_SetCustomerInfo(string playerId, string appliVersion, string playerName) {}
 #endif
 	
 	public static void Login(string option)
