@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using NUnit.Framework;
 using UnityEngine;
@@ -100,6 +101,23 @@ public class CostumeTests : SceneTest
     }
 
     [Test]
+    public void CostumeDetailMakesTheEquippedCostumeTheTransformOneWhenNoneIsSet()
+    {
+        LogIn();
+        GameData.userData.Set(Api.Key.MutateCardID, 0);
+        PreBtlCosplayDetail detail = Dialog<PreBtlCosplayDetail>(Make<UIPanel>("PanelMain").gameObject, "PreBattle/PreBtlCosplayDetail");
+        detail.SetCosplayID(1000);
+        EngineLoop.Step();
+
+        Tap(detail.transform.Find("BG/ButtonCosplay/ButtonMutate").gameObject);
+        Assert.That(GameData.userData.Get<int>(Api.Key.MutateCardID), Is.EqualTo(1000));
+        Assert.That(GameData.userData.Get<int>(Api.Key.EquipCardID), Is.EqualTo(1000));
+        Tap(detail.transform.Find("BG/ButtonMutateDetail").gameObject);
+        Assert.That(detail.transform.Find("MutateDetail"), Is.Not.Null);
+        Assert.That(EngineLoop.errors, Is.Empty);
+    }
+
+    [Test]
     public void EffectTabsShowSoloEffectsAndBattleEffectsOnlyWhenBattleIsEnabled()
     {
         LogIn();
@@ -125,6 +143,18 @@ public class CostumeTests : SceneTest
         solo.Draw();
         Assert.That(Shown(solo, "EffectTab/TabBattle") || Shown(solo, "EffectTab/BodyBattle"), Is.False);
         Assert.That(Shown(solo, "EffectTab/BodyAlone"));
+        Assert.That(EngineLoop.errors, Is.Empty);
+    }
+
+    [Test]
+    public void EffectTabsKeepTheNoEffectTextWhenACostumeWithoutBattleEffectsIsDrawnAgain()
+    {
+        LogIn();
+        PreBtlCosplayBoxEffect effects = View<PreBtlCosplayBoxEffect>("PreBattle/PreBtlCosplayBoxEffect");
+        effects.SetCosplayBase(Costume(1000));
+        effects.Draw();
+        effects.Draw();
+        Assert.That(Shown(effects, "EffectTab/BodyBattle/NoEffectText"));
         Assert.That(EngineLoop.errors, Is.Empty);
     }
 
@@ -186,6 +216,27 @@ public class CostumeTests : SceneTest
         EngineLoop.Step();
         Assert.That(reloaded);
         Assert.That(panel.transform.childCount, Is.EqualTo(0));
+        Assert.That(EngineLoop.errors, Is.Empty);
+    }
+
+    [Test]
+    public void SupporterLevelDialogDrawnAgainAfterTheUnlockDropsTheUnlockTab()
+    {
+        LogIn();
+        PreBtlOtomolevel level = Dialog<PreBtlOtomolevel>(Make<UIPanel>("PanelMain").gameObject, "PreBattle/PreBtlOtomolevel");
+        level.supporterBase = Supporter(2);
+        level.DrawStart();
+        EngineLoop.Step(3);
+        Assert.That(Shown(level, "BG/EffectTab/TabMedalGet"));
+
+        List<object> owned = GameData.userData.GetList(Api.Key.Character).Cast<object>().ToList();
+        owned.Add(new Dictionary<string, object> { { "id", 2 }, { "lv", 1 } });
+        GameData.userData.Set(Api.Key.Character, owned);
+        level.DrawStart();
+        EngineLoop.Step(3);
+        Assert.That(Shown(level, "BG/EffectTab/TabMedalGet"), Is.False);
+        Assert.That(level.transform.Find("BG/EffectTab/TabAlone").localPosition.x, Is.EqualTo(-140f));
+        Assert.That(Shown(level, "BG/EffectTab/BodyBattle"));
         Assert.That(EngineLoop.errors, Is.Empty);
     }
 

@@ -161,10 +161,12 @@ public class PreBtlCosplayBoxEffect : MonoBehaviour
             // show the LabelTranse marker.
             if(ceBase.Value.effect_id == EffectBase.Type.Starting_Rocket) isTrance = true;
         }
+        // Slots left over from an earlier, longer draw are hidden.
+        for(int i = putCounter; i <= 3; i++) parentEffect.transform.FindChild("Effect"+i).gameObject.SetActive(false);
         if(parentEffect.name.Equals("BodyBattle", System.StringComparison.Ordinal)){
             GameObject noEffectText = parentEffect.transform.FindChild("NoEffectText").gameObject;
             // The counter still being 1 means no slot was filled, so the no-effect text is shown.
-            if(putCounter==1 && noEffectText.activeSelf == false){
+            if(putCounter==1){
                 noEffectText.SetActive(true);
             }else{
                 noEffectText.SetActive(false);
@@ -174,6 +176,10 @@ public class PreBtlCosplayBoxEffect : MonoBehaviour
         if( isViewTrans && GameData.userData.Get<int>(Api.Key.Mutated) > 0 && isTrance)
         {
             parentEffect.transform.FindChild("LabelTranse").gameObject.SetActive(true);
+        }
+        else
+        {
+            parentEffect.transform.FindChild("LabelTranse").gameObject.SetActive(false);
         }
 	}
 

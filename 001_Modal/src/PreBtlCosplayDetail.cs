@@ -236,7 +236,7 @@ public class PreBtlCosplayDetail : DialogBase
 	        GameData.userData.Set( Api.Key.MutateCardLevel, displayCosplay["lv"]);
 	        
 	        // 表示中のコスプレが整備しているコスプレの場合
-	        if( cosplayId == equipCosplayId )
+	        if( cosplayId == equipCosplayId && mutateCosplay != null )
 	        {
 	            GameData.userData.Set( Api.Key.EquipCardID , mutateCosplay["id"]);
 	            GameData.userData.Set( Api.Key.EquipCardLevel, mutateCosplay["lv"]);

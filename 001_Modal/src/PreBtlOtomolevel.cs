@@ -216,6 +216,10 @@ public class PreBtlOtomolevel : DialogBase {
 			}
 
 			//Tabのポジション変更処理
+			// A repeat DrawStart lays the tabs out anew from this display's state.
+			isTabBattle = false;
+			isTabRelease = false;
+			tabNo = 0;
 			isTabAlone = true;
 			if (GameData.battle_enable) {
 				isTabBattle = true;
