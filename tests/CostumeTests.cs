@@ -202,4 +202,49 @@ public class CostumeTests : SceneTest
         Assert.That(Shown(level, "BG/EffectTab/BodyAlone") && !Shown(level, "BG/EffectTab/BodyBattle"));
         Assert.That(EngineLoop.errors, Is.Empty);
     }
+
+    [Test]
+    public void UnownedCostumeCardDrawsLockedWithEachEffectView()
+    {
+        LogIn();
+        CosplayStatus card = View<CosplayStatus>("PreBattle/CosplayStatus");
+        card.anotherEffectDiff = true;
+        card.SetCosplayEquip(1002);
+        Assert.That(Text(card, "Name") + " " + Shown(card, "LevelBG"), Is.EqualTo("きらきら王子さま False"));
+        card.anotherEffectDiff = false;
+        card.viewEffect = true;
+        card.SetCosplayBaseRecord(Costume(1003));
+        Assert.That(Text(card, "NameLast") + " " + Shown(card, "Effect1"), Is.EqualTo("マント False"));
+        card.viewEffectDiff = true;
+        card.SetCosplayBaseRecord(Costume(1002));
+        Assert.That(Text(card, "NameLast") + " " + Shown(card, "EffectDiff1"), Is.EqualTo("王子さま False"));
+
+        PreBtlCosplayStatus equip = View<PreBtlCosplayStatus>("PreBattle/PreBtlCosplayStatus");
+        equip.anotherEffectDiff = true;
+        equip.SetCosplayEquip(1002);
+        Assert.That(Text(equip, "Name") + " " + Shown(equip, "LevelBG"), Is.EqualTo("きらきら王子さま False"));
+
+        PreBtlCosplayStatus listed = View<PreBtlCosplayStatus>("PreBattle/PreBtlCosplayStatus");
+        listed.viewEffect = true;
+        listed.SetCosplayBaseRecord(Costume(1002));
+        Assert.That(Text(listed, "NameLast") + " " + Shown(listed, "CosplayImage"), Is.EqualTo("王子さま True"));
+        listed.viewEffect = false;
+        listed.viewEffectDiff = true;
+        listed.SetCosplayBaseRecord(Costume(1001));
+        listed.SetCosplayBaseRecord(Costume(1003));
+        Assert.That(Text(listed, "NameLast") + " " + Shown(listed, "EffectDiff1"), Is.EqualTo("マント False"));
+        Assert.That(EngineLoop.errors, Is.Empty);
+    }
+
+    [Test]
+    public void CostumeCardReusedForAnOwnedCostumeShowsItsLevelAgain()
+    {
+        LogIn();
+        PreBtlCosplayStatus card = View<PreBtlCosplayStatus>("PreBattle/PreBtlCosplayStatus");
+        card.SetCosplayBaseRecord(Costume(1002));
+        card.SetCosplayBaseRecord(Costume(1001));
+        Assert.That(Shown(card, "LevelBG"));
+        Assert.That(Sprite(card, "LevelBG/Level1"), Is.EqualTo("score_num_5"));
+        Assert.That(EngineLoop.errors, Is.Empty);
+    }
 }

@@ -204,7 +204,7 @@ public class CosplayStatus : MonoBehaviour
 			if (userCosplayStatus == null && !anotherEffectDiff) {
 				return;
 			}
-			if (haveCosplay || !comeCosplayDetail) {
+			if (userCosplayStatus != null && (haveCosplay || !comeCosplayDetail)) {
 				SetEquipCosplay(userCosplayStatus);
 			}
 		}
@@ -228,8 +228,8 @@ public class CosplayStatus : MonoBehaviour
 		}
 		else if(viewEffectDiff)
 		{
-			// ViewEffectDiffList and ViewEffectList read "lv" and "id" from the status without a
-			// null check, so these flags must only be set for owned cards.
+			// ViewEffectDiffList and ViewEffectList read "lv" and "id" from the status; for an
+			// unowned card (null status) they only hide their slots.
 			ViewEffectDiffList(userCosplayStatus);
 		}
 		else if(viewEffect)
@@ -247,6 +247,7 @@ public class CosplayStatus : MonoBehaviour
 			levelBG.SetActive(false);
 		} else {
 			AtlasChangeCosplay.Draw(cosplayImage, cosplayBase, AtlasChangeCosplay.TYPE.Enable);
+			levelBG.SetActive(true);
 			// The tens digit is hidden first so that a card redrawn from level 12 to level 5 does
 			// not keep its old "1".
 			level10Obj.SetActive(false);
@@ -280,9 +281,7 @@ public class CosplayStatus : MonoBehaviour
 		rarityImage.SetActive(true);
 
 		// New表記
-		if (cosplayBase.new_flg > 0) {
-			newFlg.SetActive(true);
-		}
+		newFlg.SetActive(cosplayBase.new_flg > 0);
 
 		SetBackground();
     }
@@ -381,6 +380,9 @@ public class CosplayStatus : MonoBehaviour
 		foreach(KeyValuePair<int, GameObject> obj in dictEffectObj) {
 			obj.Value.SetActive(false);
 		}
+		if (userCosplayStatus == null) {
+			return;
+		}
 
 		string cosplayId = userCosplayStatus["id"].ToString();
 
@@ -455,6 +457,9 @@ public class CosplayStatus : MonoBehaviour
 		GameObject effectObj;
 		EffectBase effectBase;
 
+		if (userCosplayStatus == null) {
+			return;
+		}
 		int lv = int.Parse(userCosplayStatus["lv"].ToString());
 		foreach (CosplayEffect ce in listCosplayEffect) {
 			if (ce.card_id != int.Parse(userCosplayStatus["id"].ToString())) {
@@ -479,6 +484,8 @@ public class CosplayStatus : MonoBehaviour
 				effectObj.transform.FindChild("Before").gameObject.SetActive(false);
 				effectObj.transform.FindChild("Arrow").gameObject.SetActive(false);
 			} else {
+				effectObj.transform.FindChild("Before").gameObject.SetActive(true);
+				effectObj.transform.FindChild("Arrow").gameObject.SetActive(true);
 				effectObj.transform.FindChild("Before").GetComponent<UILabel>().text = (before > 0 ? "" + before : "") + effectBase.unit;
 			}
 			effectObj.transform.FindChild("After").GetComponent<UILabel>().text = (after > 0 ? "" + after : "") + effectBase.unit;
@@ -542,8 +549,12 @@ public class CosplayStatus : MonoBehaviour
 				effectObj.transform.FindChild("Arrow").gameObject.SetActive(false);
 				effectObj.transform.FindChild("value").gameObject.SetActive(false);
 				effectObj.transform.FindChild("Max_or_Min_Value").gameObject.SetActive(true);
+				effectObj.transform.FindChild("AfterValue").gameObject.SetActive(false);
 				effectObj.transform.FindChild("Max_or_Min_Value").GetComponent<UILabel>().text = (before > 0 ? "" + before : "" ) + effectBase.unit;
 			} else {
+				effectObj.transform.FindChild("Arrow").gameObject.SetActive(true);
+				effectObj.transform.FindChild("value").gameObject.SetActive(true);
+				effectObj.transform.FindChild("Max_or_Min_Value").gameObject.SetActive(false);
 				effectObj.transform.FindChild("AfterValue").gameObject.SetActive(true);
 				effectObj.transform.FindChild("value").GetComponent<UILabel>().text = (before > 0 ? "" + before : "" ) + effectBase.unit;
 				effectObj.transform.FindChild("AfterValue").GetComponent<UILabel>().text = (after > 0 ? "" + after : "" ) + effectBase.unit;
@@ -595,6 +606,7 @@ public class CosplayStatus : MonoBehaviour
 			effectObj.transform.FindChild("Arrow").gameObject.SetActive(false);
 			effectObj.transform.FindChild("value").gameObject.SetActive(false);
 			effectObj.transform.FindChild("Max_or_Min_Value").gameObject.SetActive(true);
+			effectObj.transform.FindChild("AfterValue").gameObject.SetActive(false);
 			effectObj.transform.FindChild("Max_or_Min_Value").GetComponent<UILabel>().text = (before > 0 ? "" + before : "" ) + effectBase.unit;
 			effectObj.transform.FindChild("Image").GetComponent<UISprite>().spriteName = effectBase.sprite;
 			effectObj.transform.FindChild("effect").GetComponent<UILabel>().text = effectBase.explain;

@@ -87,7 +87,7 @@ public class PreBtlCosplayStatus : MonoBehaviour
             // On the equip path an unowned card stops here, before any drawing, unless the
             // another-effect view is on.
             if (userCosplayStatus == null && !anotherEffectDiff) { return; }
-            if( haveCosplay || !comeCosplayDetail )
+            if( userCosplayStatus != null && (haveCosplay || !comeCosplayDetail) )
             {
                 SetEquipCosplay(userCosplayStatus);
             }
@@ -134,6 +134,7 @@ public class PreBtlCosplayStatus : MonoBehaviour
         else
         {
             AtlasChangeCosplay.Draw(cosplayImage, cosplayBase, AtlasChangeCosplay.TYPE.Enable);
+            levelBG.SetActive(true);
             // The tens digit is hidden first so a one-digit level never keeps a tens digit from an
             // earlier card.
             level10Obj.SetActive(false);
@@ -169,10 +170,7 @@ public class PreBtlCosplayStatus : MonoBehaviour
         cosplayImage.SetActive(true);
         rarityImage.SetActive(true);
 
-        if (cosplayBase.new_flg > 0)
-        {
-            newFlg.SetActive(true);
-        }
+        newFlg.SetActive(cosplayBase.new_flg > 0);
 
         SetBackground();
     }
@@ -238,6 +236,8 @@ public class PreBtlCosplayStatus : MonoBehaviour
         {
             keyValue.Value.SetActive(false);
         }
+        // An unowned card (null user entry) has no level, so its slots stay hidden.
+        if (userCosplayStatus == null) { return; }
 
         var cosplayId = userCosplayStatus["id"].ToString();
 
@@ -303,6 +303,7 @@ public class PreBtlCosplayStatus : MonoBehaviour
         GameObject effectObj;
         EffectBase effectdata;
 
+        if (userCosplayStatus == null) { return; }
         var level = int.Parse(userCosplayStatus["lv"].ToString());
 
         foreach (CosplayEffect ce in dataEffects)
@@ -329,6 +330,8 @@ public class PreBtlCosplayStatus : MonoBehaviour
             }
             else
             {
+                effectObj.transform.FindChild("Before").gameObject.SetActive(true);
+                effectObj.transform.FindChild("Arrow").gameObject.SetActive(true);
                 effectObj.transform.FindChild("Before").GetComponent<UILabel>().text = (ValueBefore > 0 ? "+" + ValueBefore : string.Empty) + effectdata.unit;
             }
 
@@ -390,10 +393,14 @@ public class PreBtlCosplayStatus : MonoBehaviour
                 effectObj.transform.FindChild("Arrow").gameObject.SetActive(false);
                 effectObj.transform.FindChild("value").gameObject.SetActive(false);
                 effectObj.transform.FindChild("Max_or_Min_Value").gameObject.SetActive(true);
+                effectObj.transform.FindChild("AfterValue").gameObject.SetActive(false);
                 effectObj.transform.FindChild("Max_or_Min_Value").GetComponent<UILabel>().text = (ValueBefore > 0 ? "+" + ValueBefore : string.Empty) + effectdata.unit;
             }
             else
             {
+                effectObj.transform.FindChild("Arrow").gameObject.SetActive(true);
+                effectObj.transform.FindChild("value").gameObject.SetActive(true);
+                effectObj.transform.FindChild("Max_or_Min_Value").gameObject.SetActive(false);
                 effectObj.transform.FindChild("AfterValue").gameObject.SetActive(true);
                 effectObj.transform.FindChild("value").GetComponent<UILabel>().text = (ValueBefore > 0 ? "+" + ValueBefore : string.Empty) + effectdata.unit;
                 effectObj.transform.FindChild("AfterValue").GetComponent<UILabel>().text = (ValueAfter > 0 ? "+" + ValueAfter : string.Empty) + effectdata.unit;
@@ -443,6 +450,7 @@ public class PreBtlCosplayStatus : MonoBehaviour
             effectObj.transform.FindChild("Arrow").gameObject.SetActive(false);
             effectObj.transform.FindChild("value").gameObject.SetActive(false);
             effectObj.transform.FindChild("Max_or_Min_Value").gameObject.SetActive(true);
+            effectObj.transform.FindChild("AfterValue").gameObject.SetActive(false);
             effectObj.transform.FindChild("Max_or_Min_Value").GetComponent<UILabel>().text = (ValueBefore > 0 ? "+" + ValueBefore : string.Empty) + effectdata.unit;
 
             effectObj.transform.FindChild("Image").GetComponent<UISprite>().spriteName = effectdata.sprite;
