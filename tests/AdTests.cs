@@ -154,6 +154,29 @@ public class AdTests : SceneTest
 	}
 
 	[Test]
+	public void FiveAdsOfEachFormatPlayToTheirClose()
+	{
+		GameData.adData = new GameData.AdData { result_inters = true };
+		var ends = new List<string>();
+		AdFive.ShowInters(() => ends.Add("interstitial closed"), () => ends.Add("interstitial failed"));
+		EngineLoop.Step(2);
+		AdFive.ShowW320H180(() => ends.Add("320x180 closed"), () => ends.Add("320x180 failed"));
+		EngineLoop.Step(2);
+		Assert.That(ends, Is.EqualTo(new[] { "interstitial closed", "320x180 closed" }));
+	}
+
+	[Test]
+	public void FoxControllerStartedAgainInTheFrameItStoppedStillShowsAds()
+	{
+		FoxController.Initialize();
+		FoxController.UnInitialize();
+		FoxController.Initialize();
+		EngineLoop.Step(1);
+		FoxController.ShowInterstitial();
+		Assert.That(AndroidJavaObject.calls, Has.Some.EqualTo("co.cyberz.dahlia.wrapper.unity.Interstitial.show(YOUR_FOX_ANDROID_INTERSTITIAL_PLACEMENT_ID)"));
+	}
+
+	[Test]
 	public void OfferWallsPointsAndAnalyticsMakeTheirCalls()
 	{
 		GameData.acountData = new GameData.AcountData { userId = 100001 };

@@ -619,9 +619,10 @@ public class FiveInterstitial : IAdInterstitial
 		if (! adIsInitialized) { return false; }
 		
 		FiveAdBase ads;
-		// Each availability check builds and loads a new ad object and replaces the stored one.
-		// The state is read right after LoadAd, so this returns true only when the load has
-		// already finished by then.
+		// An in-feed ad that an earlier check started and that has loaded since is kept for the
+		// show. Otherwise the check builds and loads a new ad object and replaces the stored one;
+		// as the state is read right after LoadAd, the new ad counts now only if its load has
+		// already finished, else at a later check once it has.
 		var listener = new FiveListner();
 		listener.CallBackMethod = AdCallbackEnd;
 		listener.CallBackFailedMethod = AdCallbackEndFaield;
@@ -629,6 +630,10 @@ public class FiveInterstitial : IAdInterstitial
 		switch (loadFiveType(zone))
 		{
 			case AdFiveType.InFeed:
+				if (fiveAdInFeed != null && fiveAdInFeed.GetState() == FiveAdState.FIVE_AD_STATE_LOAD_FINISHED)
+				{
+					return true;
+				}
 				// The size is 80% of the shorter screen side: on a 1080x1920 screen, min(864,
 				// 1536) = 864.
 				ads = new FiveAdInFeed(adSlotIDInFeed, Mathf.Min(Mathf.FloorToInt(Screen.width * 0.8f), Mathf.FloorToInt(Screen.height * 0.8f)));

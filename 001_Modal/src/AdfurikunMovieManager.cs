@@ -135,8 +135,10 @@ public class AdfurikunMovieManager : MonoBehaviour
 			case AdfurikunMovieRewardUtility.ADF_MovieStatus.PLAY_COMPLETE:
 				break;
 			case AdfurikunMovieRewardUtility.ADF_MovieStatus.PLAY_SKIPPED:
-				// A skip is reported as Failed, not Skipped.
+				// A skip is reported as Failed, not Skipped, and drops the callback, so the hide that
+				// follows reports nothing.
 				AdsEnd(VideoAdsManager.ShowResult.Failed);
+				showResultCallback = null;
 				break;
 			default:
 				return;
@@ -146,8 +148,8 @@ public class AdfurikunMovieManager : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Hiding the ad counts as finished, even after a skip was already reported, so a skipped ad
-	/// can trigger the callback twice.
+	/// Hiding the ad counts as finished; after a skip the callback is already dropped, so a skipped
+	/// ad is reported once, as Failed.
 	/// </summary>
 	private void MovieRewardCallbackAdsDidHide(string statusName) {
 		AdsEnd(VideoAdsManager.ShowResult.Finished);

@@ -10,6 +10,7 @@ public class FiveController : MonoBehaviour, FiveAdListener
 	private static FiveController fiveController;
     private static bool isInitialize = false;
 
+	private static FiveAdInterstitial interstitial;
 	private static FiveAdInFeed inFeed;
     private static FiveAdW320H180 w320h180;
 
@@ -216,8 +217,10 @@ public class FiveController : MonoBehaviour, FiveAdListener
 		}
 
 		FiveAdConfig config = new FiveAdConfig(AppID);
-		// Only the in-feed format is enabled in the config.
+		// Each format that a Show method shows is enabled in the config.
+		config.formats.Add(FiveAdFormat.FIVE_AD_FORMAT_INTERSTITIAL);
 		config.formats.Add(FiveAdFormat.InFeed);
+		config.formats.Add(FiveAdFormat.FIVE_AD_FORMAT_W320_H180);
         config.isTest = false;
 		FiveAd.Initialize(config, self);
 		FiveAd.EnableLoading(true);
@@ -227,6 +230,14 @@ public class FiveController : MonoBehaviour, FiveAdListener
         inFeed.SetListener(fiveController);
 		// Loaded up front so that ShowInFeed can find it ready.
 		inFeed.LoadAd();
+		// The interstitial and the 320x180 view are loaded up front too, for their Show methods.
+		interstitial = new FiveAdInterstitial(SlotIDInterstitial);
+        interstitial.SetListener(fiveController);
+		interstitial.EnableSound(true);
+        interstitial.LoadAd();
+		w320h180 = new FiveAdW320H180(SlotIDW320H180, Mathf.Min(Screen.width, Screen.height));
+        w320h180.SetListener(fiveController);
+        w320h180.LoadAd();
 
         isInitialize = true;
     }
@@ -271,23 +282,21 @@ public class FiveController : MonoBehaviour, FiveAdListener
 
     #region ShowAd
     /// <summary>
-    /// If the ad is not Loaded, the failure handler runs now; an expired ad triggers a fresh load
-    /// first.
+    /// Shows the ad loaded up front. If it is not Loaded, the failure handler runs now; an expired
+    /// ad triggers a fresh load first, for the next call.
     /// </summary>
     public static void ShowInterstitial()
     {
         if (isInitialize == false) { return; }
 		fiveController.loadAdType = AdType.Interstitial;
-		FiveAdInterstitial interstitial = new FiveAdInterstitial(SlotIDInterstitial);
-        interstitial.SetListener(fiveController);
-		interstitial.EnableSound(true);
-        interstitial.LoadAd();
 
 		if (interstitial.GetState () == FiveAdState.Loaded) {
 			interstitial.Show ();
 		} else {
 			if (interstitial.GetState () == FiveAdState.Expired) {
 				interstitial = new FiveAdInterstitial(SlotIDInterstitial);
+				interstitial.SetListener(fiveController);
+				interstitial.EnableSound(true);
 				interstitial.LoadAd();
 			}
 			if (fiveController.interstitialFailed != null) {

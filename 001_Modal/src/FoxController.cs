@@ -93,8 +93,8 @@ public class FoxController : MonoBehaviour {
         if (self != null)
         {
             // Destroy is deferred to the end of the frame, but the static fields are cleared right
-            // away. OnDestroy then calls this method again, and that second pass only resets
-            // fields that are already null.
+            // away. OnDestroy then sees they no longer name this controller and leaves them, so a
+            // controller made again in the same frame keeps working.
             GameObject.Destroy(self);
         }
 
@@ -217,7 +217,10 @@ public class FoxController : MonoBehaviour {
     void OnDestroy()
     {
         // This clears the static state if the GameObject is destroyed by something else, such as a
-        // scene change.
-        UnInitialize();
+        // scene change; a controller already replaced leaves its successor alone.
+        if (foxController == this)
+        {
+            UnInitialize();
+        }
     }
 }
