@@ -281,7 +281,11 @@ public class CosplayStatus : MonoBehaviour
 		rarityImage.SetActive(true);
 
 		// New表記
-		newFlg.SetActive(cosplayBase.new_flg > 0);
+		if (cosplayBase.new_flg > 0) {
+			newFlg.SetActive(true);
+		} else {
+			newFlg.SetActive(false);
+		}
 
 		SetBackground();
     }

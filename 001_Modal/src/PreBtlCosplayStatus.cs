@@ -170,7 +170,14 @@ public class PreBtlCosplayStatus : MonoBehaviour
         cosplayImage.SetActive(true);
         rarityImage.SetActive(true);
 
-        newFlg.SetActive(cosplayBase.new_flg > 0);
+        if (cosplayBase.new_flg > 0)
+        {
+            newFlg.SetActive(true);
+        }
+        else
+        {
+            newFlg.SetActive(false);
+        }
 
         SetBackground();
     }
