@@ -9,10 +9,8 @@ public class LinePlugin{
 
 	public static bool LineStart(string message){
 
-		string lineUrl = lineURL;
-
 		// Escaping is needed because the message is placed in the URL path.
-		string buildMessage = string.Format(lineUrl, WWW.EscapeURL(message));
+		string buildMessage = string.Format(lineURL, WWW.EscapeURL(message));
 
 		Application.OpenURL(buildMessage);
 

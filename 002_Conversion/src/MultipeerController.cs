@@ -17,7 +17,7 @@ public class MultipeerController : MonoBehaviour
     public static bool initialized
     {
         // Unity's overloaded == makes a destroyed but not yet cleared object count as null.
-        get { return (GameObject)self != (GameObject)null; }
+        get { return self != null; }
     }
 
     public static string BeginSession(bool asServer, string displayName, string serviceTag, IMultipeerDelegater delegater)
@@ -145,8 +145,8 @@ public class MultipeerController : MonoBehaviour
         // here.
         var data = (Dictionary<string, object>)Conversion.Json.Decode(jsonString);
         var peerId = (string)data["peerID"];
-        var deco = Convert.FromBase64String((string)data["data"]);
-        delegater.OnReceiveData(peerId, deco);
+        var decoded = Convert.FromBase64String((string)data["data"]);
+        delegater.OnReceiveData(peerId, decoded);
     }
 
     private void OnReceiveRequest(string peerID)

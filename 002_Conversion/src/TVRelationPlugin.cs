@@ -109,7 +109,7 @@ public class TVRelationPlugin
 	private static float GetInputLevel ()
 	{
 		// 録音レベルを取得
-		return (float)audioRecorder.Call<float> ("GetInputLevel");
+		return audioRecorder.Call<float> ("GetInputLevel");
 	}
 
 	private static string StartAnalyze ()
