@@ -14,11 +14,11 @@ public class Binding
 #if UNITY_ANDROID && !UNITY_EDITOR
 		using ( AndroidJavaClass jc = new AndroidJavaClass( "jp.co.rendarel.crayonsolvonorrun.lib.CallAlertView" ) )
 		{
-			using (AndroidJavaClass plugin = new AndroidJavaClass("com.unity3d.player.UnityPlayer"))
+			using (AndroidJavaClass unityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer"))
 			{
-				using (AndroidJavaObject cl = plugin.GetStatic<AndroidJavaObject>("currentActivity"))
+				using (AndroidJavaObject unityActivity = unityPlayer.GetStatic<AndroidJavaObject>("currentActivity"))
 				{
-					jc.CallStatic("CallAlertViewWithTitle", cl, title, message);
+					jc.CallStatic("CallAlertViewWithTitle", unityActivity, title, message);
 				}
 			}
 		}

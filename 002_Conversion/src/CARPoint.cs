@@ -10,13 +10,13 @@ public class CARPoint : CARWall {
 #if UNITY_IPHONE && !UNITY_EDITOR
 		addPointWall(val);
 #else
-		AndroidJavaClass activity = new AndroidJavaClass ("com.unity3d.player.UnityPlayer");
-		AndroidJavaObject c = activity.GetStatic < AndroidJavaObject > ("currentActivity");
+		AndroidJavaClass unityPlayer = new AndroidJavaClass ("com.unity3d.player.UnityPlayer");
+		AndroidJavaObject unityActivity = unityPlayer.GetStatic < AndroidJavaObject > ("currentActivity");
 		AndroidJavaClass jc =  new AndroidJavaClass (ANDROID_CARCONTROLLER);
-		jc.CallStatic("addPoint", c, val);
+		jc.CallStatic("addPoint", unityActivity, val);
 		jc.Dispose();
-		c.Dispose();
-		activity.Dispose();
+		unityActivity.Dispose();
+		unityPlayer.Dispose();
 #endif
 	}
 	/// <summary>
@@ -45,13 +45,13 @@ public class CARPoint : CARWall {
 #if UNITY_IPHONE && !UNITY_EDITOR
 		commitUserPointTransactionWall();
 #else
-		AndroidJavaClass activity = new AndroidJavaClass ("com.unity3d.player.UnityPlayer");
-		AndroidJavaObject c = activity.GetStatic < AndroidJavaObject > ("currentActivity");
+		AndroidJavaClass unityPlayer = new AndroidJavaClass ("com.unity3d.player.UnityPlayer");
+		AndroidJavaObject unityActivity = unityPlayer.GetStatic < AndroidJavaObject > ("currentActivity");
 		AndroidJavaClass jc =  new AndroidJavaClass(ANDROID_CARCONTROLLER);
-		jc.CallStatic("commitUserPointTransaction", c);
+		jc.CallStatic("commitUserPointTransaction", unityActivity);
 		jc.Dispose();
-		c.Dispose();
-		activity.Dispose();
+		unityActivity.Dispose();
+		unityPlayer.Dispose();
 #endif
 	}
 	/// <summary>
@@ -61,13 +61,13 @@ public class CARPoint : CARWall {
 #if UNITY_IPHONE && !UNITY_EDITOR
 		rollbackUserPointTransactionWall();
 #else
-		AndroidJavaClass activity = new AndroidJavaClass ("com.unity3d.player.UnityPlayer");
-		AndroidJavaObject c = activity.GetStatic < AndroidJavaObject > ("currentActivity");
+		AndroidJavaClass unityPlayer = new AndroidJavaClass ("com.unity3d.player.UnityPlayer");
+		AndroidJavaObject unityActivity = unityPlayer.GetStatic < AndroidJavaObject > ("currentActivity");
 		AndroidJavaClass jc =  new AndroidJavaClass(ANDROID_CARCONTROLLER);
-		jc.CallStatic("rollbackUserPointTransaction", c);
+		jc.CallStatic("rollbackUserPointTransaction", unityActivity);
 		jc.Dispose();
-		c.Dispose();
-		activity.Dispose();
+		unityActivity.Dispose();
+		unityPlayer.Dispose();
 #endif
 	}
 	/// <summary>
@@ -99,13 +99,13 @@ public class CARPoint : CARWall {
 #if UNITY_IPHONE && !UNITY_EDITOR
 		startUserPointManagerWall();
 #else
-		AndroidJavaClass activity = new AndroidJavaClass ("com.unity3d.player.UnityPlayer");
-		AndroidJavaObject c = activity.GetStatic < AndroidJavaObject > ("currentActivity");
+		AndroidJavaClass unityPlayer = new AndroidJavaClass ("com.unity3d.player.UnityPlayer");
+		AndroidJavaObject unityActivity = unityPlayer.GetStatic < AndroidJavaObject > ("currentActivity");
 		AndroidJavaClass jc =  new AndroidJavaClass ("jp.co.careward.point.UnityBridge");
-		jc.CallStatic<bool>("startUserPointManager", c);
+		jc.CallStatic<bool>("startUserPointManager", unityActivity);
 		jc.Dispose();
-		c.Dispose();
-		activity.Dispose();
+		unityActivity.Dispose();
+		unityPlayer.Dispose();
 #endif
 	}
 }

@@ -16,13 +16,13 @@ public class MultipeerANDROID : IMultipeer
         // A second Bind is ignored while a session exists, even with different arguments.
         if (session != null)
             return;
-        var obj = new AndroidJavaClass("jp.co.rendarel.bluetooth.MultipeerManager");
-        if (obj == null)
+        var managerClass = new AndroidJavaClass("jp.co.rendarel.bluetooth.MultipeerManager");
+        if (managerClass == null)
             return;
-        session = obj.CallStatic<AndroidJavaObject>("getInstance");
+        session = managerClass.CallStatic<AndroidJavaObject>("getInstance");
         // Only the class handle is released; the returned singleton stays held in session until
         // Unbind.
-        obj.Dispose();
+        managerClass.Dispose();
         if (session == null)
             return;
         session.Call("bind", asServer, displayName, serviceTag);
