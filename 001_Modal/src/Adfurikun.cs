@@ -39,10 +39,10 @@ public class Adfurikun : MonoBehaviour {
         if (GameData.adData.result_inters) {
             utility__ = utility__ ?? GetUtility();
             if (utility__) {
-                var obj = new GameObject("AdfurikunInterstitial__");
-                obj.transform.parent = RefCache.Get<GameObject>("UI Root").transform;
+                var go = new GameObject("AdfurikunInterstitial__");
+                go.transform.parent = RefCache.Get<GameObject>("UI Root").transform;
 
-                var adfurikun = obj.AddComponent<Adfurikun>();
+                var adfurikun = go.AddComponent<Adfurikun>();
                 adfurikun.intersNo__ = intersNo;
                 adfurikun.StartShowIntersAd();
                 return;
@@ -99,8 +99,8 @@ public class Adfurikun : MonoBehaviour {
     }
 
     private static AdfurikunUtility GetUtility() {
-        var script = GameObject.Find("GameData/AdfurikunUtility");
-        if (script) return script.GetComponent<AdfurikunUtility>();
+        var go = GameObject.Find("GameData/AdfurikunUtility");
+        if (go) return go.GetComponent<AdfurikunUtility>();
         return null;
     }
 }
