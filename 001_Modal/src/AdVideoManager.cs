@@ -90,9 +90,9 @@ public class AdVideoManager
     /// </summary>
     public static void InitializeAd (AdType adType)
     {
-        IAdVideo ay = GetAdClass (adType);
-        if (ay != null) {
-            ay.Initialize ();
+        IAdVideo adVideo = GetAdClass (adType);
+        if (adVideo != null) {
+            adVideo.Initialize ();
         }
     }
         
@@ -118,9 +118,9 @@ public class AdVideoManager
     /// <param name="zone">ゾーン</param>
     public static void InitializeAdZone (AdType adType, Zone zone)
     {
-        IAdVideo ay = GetAdClass (adType);
-        if (ay != null) {
-            ay.InitializeZone (zone);
+        IAdVideo adVideo = GetAdClass (adType);
+        if (adVideo != null) {
+            adVideo.InitializeZone (zone);
         }
     }
     
@@ -147,8 +147,8 @@ public class AdVideoManager
         // True as soon as any provider in the zone's order has an ad ready; an empty list gives
         // false.
         foreach (AdType ad in adTypes[zone]) {
-            IAdVideo ay = GetAdClass (ad);
-            if (ay != null && ay.IsAvailable (zone)) {
+            IAdVideo adVideo = GetAdClass (ad);
+            if (adVideo != null && adVideo.IsAvailable (zone)) {
                 return true;
             }
         }
@@ -187,11 +187,11 @@ public class AdVideoManager
     /// </summary>
     public static void Close (AdType adType, Zone zone)
     {
-        IAdVideo ay = GetAdClass (adType);
-        if (ay == null) {
+        IAdVideo adVideo = GetAdClass (adType);
+        if (adVideo == null) {
             return;
         }
-        ay.Close (zone);
+        adVideo.Close (zone);
     }
 
     /// <summary>
@@ -201,9 +201,9 @@ public class AdVideoManager
     {
         // Uses the provider from the last result; before any result it is None and nothing
         // happens.
-        IAdVideo ay = GetAdClass (currentAdType);
-        if (ay != null) {
-            ay.Close (zone);
+        IAdVideo adVideo = GetAdClass (currentAdType);
+        if (adVideo != null) {
+            adVideo.Close (zone);
         }
     }
     
@@ -212,9 +212,9 @@ public class AdVideoManager
     /// </summary>
     public static bool IsClose (Zone zone)
     {
-        IAdVideo ay = GetAdClass (currentAdType);
-        if (ay != null) {
-            return ay.IsClose (zone);
+        IAdVideo adVideo = GetAdClass (currentAdType);
+        if (adVideo != null) {
+            return adVideo.IsClose (zone);
         }
         return false;
     }
@@ -225,18 +225,18 @@ public class AdVideoManager
     /// <param name="adType">広告プロバイダ</param>
     public static void Cancel (AdType adType, Zone zone)
     {
-        IAdVideo ay = GetAdClass (adType);
-        if (ay == null) {
+        IAdVideo adVideo = GetAdClass (adType);
+        if (adVideo == null) {
             return;
         }
-        ay.Cancel (zone);
+        adVideo.Cancel (zone);
     }
 
     public static void Cancel (Zone zone)
     {
-        IAdVideo ay = GetAdClass (currentAdType);
-        if (ay != null) {
-            ay.Cancel (zone);
+        IAdVideo adVideo = GetAdClass (currentAdType);
+        if (adVideo != null) {
+            adVideo.Cancel (zone);
         }
     }
 
@@ -303,13 +303,13 @@ public class AdVideoManager
             foreach (AdType adType in adTypes) {
                     
                 //個別広告再生
-                IAdVideo ay = GetAdClass (adType);
-                if (ay == null) {
+                IAdVideo adVideo = GetAdClass (adType);
+                if (adVideo == null) {
                     continue;
                 }
                 
                 //広告準備チェック
-                if (!ay.IsAvailable (loadZone)) {
+                if (!adVideo.IsAvailable (loadZone)) {
                     continue;
                 }
                 
@@ -320,7 +320,7 @@ public class AdVideoManager
                 isAdFailed = false;
                 
                 //広告再生
-                ay.Show (loadZone, AdResultCallback);
+                adVideo.Show (loadZone, AdResultCallback);
                 
                 //終了チェック
                 while (isAdOpened) {
@@ -328,7 +328,7 @@ public class AdVideoManager
                 }
                 
                 //終了処理
-                ay.Close (loadZone);
+                adVideo.Close (loadZone);
                 
                 // A skip or failure moves on to the next provider after a short pause.
                 if (isAdFailed) {
