@@ -15,7 +15,7 @@ public abstract class AtlasLoaderBase : MonoBehaviour
 
 	public int waitFrames;
 
-	private string baseURL { get { return (string)Config.Get("Url", "AssetBundle"); } }
+	private string baseURL { get { return Config.Get("Url", "AssetBundle"); } }
 	private Queue<AssetBundleVersion> queue { get; set; }
 	private List<AssetBundleVersion> list { get; set; }
 
