@@ -416,21 +416,21 @@ public class AudioController : MonoBehaviour
 				if (AssetLoader.Cached(filePath, version))
 					continue;
 
-				bool flag = false;
+				bool done = false;
 				AssetLoader.LoadAsync(baseURL, filePath, version,
 					(AssetBundle bundle) => {
 						// The main asset is taken here, whereas CachingAudio loads by file path.
 						audioCache[sheet.name][param.name] = (AudioClip)bundle.mainAsset;
-						flag = true;
+						done = true;
 					},
 					(string errorMessage) => {
 						Debug.LogError(errorMessage);
 						// Errors also end the wait so one failed download does not stall the whole
 						// preload.
-						flag = true;
+						done = true;
 					}
 				);
-				while (!flag) {
+				while (!done) {
 					yield return new WaitForSeconds(PollingIntervalSeconds);
 				}
 			}
