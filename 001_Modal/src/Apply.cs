@@ -68,12 +68,12 @@ public class Apply : DialogBase
 		List<Dictionary<string, object>> userFriends = GameData.userData.GetFriendList(Api.Key.Friend);
 		// A player already on the local friend list is drawn straight away; anyone else is looked
 		// up on the server on the next Update.
-		Dictionary<string, object> friend = userFriends.FirstOrDefault(d => d["player_id"].ToString() == playerId.ToString());
+		Dictionary<string, object> friendRecord = userFriends.FirstOrDefault(d => d["player_id"].ToString() == playerId.ToString());
 
 		// フレンドを検索する
-		if (friend != null) {
+		if (friendRecord != null) {
 			ViewResult = ResultStatus.Friend;
-			SetFriendDetailRecord(friend);
+			SetFriendDetailRecord(friendRecord);
 		} else {
 			UserSearch = true;
 		}
