@@ -551,7 +551,7 @@ public class AudioUtil : MonoBehaviour
 	private static string GetRandomVoiceName(Words word)
 	{
 		// Each call makes a new independent pick, so the same variant can repeat back to back.
-		string[] array = wordsMap[word];
-		return array[Random.Range(0, array.Length)];
+		string[] voiceNames = wordsMap[word];
+		return voiceNames[Random.Range(0, voiceNames.Length)];
 	}
 }
