@@ -24,8 +24,8 @@ public abstract class ButtonBase : MonoBehaviour {
             gameObject.AddComponent<ButtonPressScaling>();
         }
         button.onClick.AddListener(OnClick);
-        this.Subscribe<bool>("Button.SetEnabled", (bool flag) => { button.enabled = flag; });
-        this.Subscribe<bool>("Button.SetInteractable", (bool flag) => { button.interactable = flag; });
+        this.Subscribe<bool>("Button.SetEnabled", (bool isEnabled) => { button.enabled = isEnabled; });
+        this.Subscribe<bool>("Button.SetInteractable", (bool isInteractable) => { button.interactable = isInteractable; });
     }
 
     protected virtual void OnClick() {

@@ -8,27 +8,27 @@ public class ButtonController : MonoBehaviour
     /// 各ボタンの有効・無効切り替え
     /// Buttonコンポーネントが無効（grayボタン化）
     /// </summary>
-    /// <param name="flag"></param>
-    public void AllButtonChangeStatus(bool flag)
+    /// <param name="isEnabled"></param>
+    public void AllButtonChangeStatus(bool isEnabled)
     {
-        this.Publish("Button.SetEnabled", flag);
-        this.Publish("Button.SetInteractable", flag);
+        this.Publish("Button.SetEnabled", isEnabled);
+        this.Publish("Button.SetInteractable", isEnabled);
     }
     /// <summary>
     /// 各ボタンの有効・無効切り替え
     /// Buttonコンポーネントが無効（grayボタン化）
     /// </summary>
-    /// <param name="flag"></param>
-    public void AllButtonChangeEnabled (bool flag)
+    /// <param name="isEnabled"></param>
+    public void AllButtonChangeEnabled (bool isEnabled)
     {
-        this.Publish("Button.SetEnabled", flag);
+        this.Publish("Button.SetEnabled", isEnabled);
     }
     /// <summary>
     /// 各ボタンの有効・無効切り替え.
     /// grayボタン化しない.
     /// </summary>
-    public void AllButtonChangeInteractable (bool flag)
+    public void AllButtonChangeInteractable (bool isInteractable)
     {
-        this.Publish("Button.SetInteractable", flag);
+        this.Publish("Button.SetInteractable", isInteractable);
     }
 }
