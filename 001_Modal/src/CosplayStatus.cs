@@ -381,8 +381,8 @@ public class CosplayStatus : MonoBehaviour
 		// fewer effects does not keep the slots of the previous card.
 		dictEffectObj[2] = this.transform.FindChild("Effect2").gameObject;
 		dictEffectObj[3] = this.transform.FindChild("Effect3").gameObject;
-		foreach(KeyValuePair<int, GameObject> obj in dictEffectObj) {
-			obj.Value.SetActive(false);
+		foreach(KeyValuePair<int, GameObject> pair in dictEffectObj) {
+			pair.Value.SetActive(false);
 		}
 		if (userCosplayStatus == null) {
 			return;
@@ -448,8 +448,8 @@ public class CosplayStatus : MonoBehaviour
 		dictEffectDiffObj[1] = this.transform.FindChild("EffectDiff1").gameObject;
 		dictEffectDiffObj[2] = this.transform.FindChild("EffectDiff2").gameObject;
 		dictEffectDiffObj[3] = this.transform.FindChild("EffectDiff3").gameObject;
-		foreach(KeyValuePair<int, GameObject> obj in dictEffectDiffObj) {
-			obj.Value.SetActive(false);
+		foreach(KeyValuePair<int, GameObject> pair in dictEffectDiffObj) {
+			pair.Value.SetActive(false);
 		}
 
 		// マスターデータ
@@ -514,8 +514,8 @@ public class CosplayStatus : MonoBehaviour
 		dictEffectDiffObj[1] = this.transform.FindChild("EffectDiff1").gameObject;
 		dictEffectDiffObj[2] = this.transform.FindChild("EffectDiff2").gameObject;
 		dictEffectDiffObj[3] = this.transform.FindChild("EffectDiff3").gameObject;
-		foreach(KeyValuePair<int, GameObject> obj in dictEffectDiffObj) {
-			obj.Value.SetActive(false);
+		foreach(KeyValuePair<int, GameObject> pair in dictEffectDiffObj) {
+			pair.Value.SetActive(false);
 		}
 
 		// マスターデータ
@@ -583,8 +583,8 @@ public class CosplayStatus : MonoBehaviour
 		dictEffectDiffObj[1] = this.transform.FindChild("EffectDiff1").gameObject;
 		dictEffectDiffObj[2] = this.transform.FindChild("EffectDiff2").gameObject;
 		dictEffectDiffObj[3] = this.transform.FindChild("EffectDiff3").gameObject;
-		foreach(KeyValuePair<int, GameObject> obj in dictEffectDiffObj) {
-			obj.Value.SetActive(false);
+		foreach(KeyValuePair<int, GameObject> pair in dictEffectDiffObj) {
+			pair.Value.SetActive(false);
 		}
 
 		// マスターデータ
