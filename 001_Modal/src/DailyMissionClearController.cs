@@ -95,20 +95,18 @@ public class DailyMissionClearController : MonoBehaviour {
     }
 
     private void InitializeSheet(Dictionary<string, object> data) {
-        var parent = transform;
+        GameObject sheetObj = Instantiate(missionSheetPrefab);
+        sheetObj.transform.parent = transform;
+        sheetObj.transform.localPosition = new Vector3(0.0f, -5.0f, 0.0f);
+        sheetObj.transform.localRotation = Quaternion.identity;
+        sheetObj.transform.localScale = new Vector3(0.9f, 0.9f, 0.0f);
 
-        GameObject obj = Instantiate(missionSheetPrefab) as GameObject;
-        obj.transform.parent = parent;
-        obj.transform.localPosition = new Vector3(0.0f, -5.0f, 0.0f);
-        obj.transform.localRotation = Quaternion.identity;
-        obj.transform.localScale = new Vector3(0.9f, 0.9f, 0.0f);
-
-        TweenScale tweenScale = obj.transform.FindChild("Sheet").GetComponent<TweenScale>();
+        TweenScale tweenScale = sheetObj.transform.FindChild("Sheet").GetComponent<TweenScale>();
         tweenScale.enabled = true;
-        GameObject get = obj.transform.FindChild("Sheet/Get").gameObject;
+        GameObject get = sheetObj.transform.FindChild("Sheet/Get").gameObject;
         get.SetActive(true);
 
-        DailyMissionSheet sheet = obj.GetComponent<DailyMissionSheet>();
+        DailyMissionSheet sheet = sheetObj.GetComponent<DailyMissionSheet>();
         sheet.SetMissionSheet(data);
     }
 
