@@ -12,7 +12,7 @@ public class DialogController
     public static GameObject Open(GameObject parent, string prefabPath, bool depthUp = true)
     {
         GameObject prefab = Resources.Load(prefabPath) as GameObject;
-        GameObject dialog = (GameObject)Object.Instantiate(prefab, parent == null ? null : parent.transform);
+        GameObject dialog = Object.Instantiate(prefab, parent == null ? null : parent.transform);
         dialog.name = prefab.name;
         UIPanel below = depthUp && parent != null ? parent.GetComponentInParent<UIPanel>() : null;
         if (below != null)
