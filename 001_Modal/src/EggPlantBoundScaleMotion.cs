@@ -176,10 +176,10 @@ public class EggPlantBoundScaleMotion : MonoBehaviour
     void MoveUpdate()
     {
         // 移動
-        Vector3 pos = this.transform.localScale;
+        Vector3 scale = this.transform.localScale;
         // Only y is changed; x and z keep the current local scale.
-        pos.y = Easing.Apply(minScaleY, maxScaleY, Mathf.PingPong(Time.time - start, period) / period, Easing.Type.OutCubic);
-        this.transform.localScale = pos;
+        scale.y = Easing.Apply(minScaleY, maxScaleY, Mathf.PingPong(Time.time - start, period) / period, Easing.Type.OutCubic);
+        this.transform.localScale = scale;
     }
 
     //====================================================

@@ -79,13 +79,13 @@ public class EnemyOneBoundScaleMotion : MonoBehaviour
     void ScaleUpUpdate()
     {
         // 移動
-        Vector3 pos = this.transform.localScale;
+        Vector3 scale = this.transform.localScale;
         // The progress value is capped at 1, so the scale reaches minScaleY exactly and the check
         // below can pass.
-        pos.y = Easing.Apply(maxScaleY, minScaleY, Mathf.Min((Time.time - start) / period, 1.0f), Easing.Type.Linear);
-        this.transform.localScale = pos;
+        scale.y = Easing.Apply(maxScaleY, minScaleY, Mathf.Min((Time.time - start) / period, 1.0f), Easing.Type.Linear);
+        this.transform.localScale = scale;
 
-        if (pos.y > minScaleY)
+        if (scale.y > minScaleY)
         {
             return;
         }
@@ -103,11 +103,11 @@ public class EnemyOneBoundScaleMotion : MonoBehaviour
     void ScaleDownUpdate()
     {
         // 移動
-        Vector3 pos = this.transform.localScale;
-        pos.y = Easing.Apply(minScaleY, maxScaleY, Mathf.Min((Time.time - start) / period, 1.0f), Easing.Type.Linear);
-        this.transform.localScale = pos;
+        Vector3 scale = this.transform.localScale;
+        scale.y = Easing.Apply(minScaleY, maxScaleY, Mathf.Min((Time.time - start) / period, 1.0f), Easing.Type.Linear);
+        this.transform.localScale = scale;
 
-        if (pos.y < maxScaleY)
+        if (scale.y < maxScaleY)
         {
             return;
         }
