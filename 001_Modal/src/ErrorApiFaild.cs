@@ -45,8 +45,8 @@ public class ErrorApiFaild : ErrorBase
         var errCode = this.transform.FindChild("ErrorCode");
         // The ErrorCode label is optional; without it, View does nothing.
         if (errCode) {
-            var input = errCode.GetComponent<UILabel>();
-            input.text = this.errorCode;
+            var label = errCode.GetComponent<UILabel>();
+            label.text = this.errorCode;
         }
     }
 }

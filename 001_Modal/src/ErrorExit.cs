@@ -17,7 +17,7 @@ public class ErrorExit : ErrorApiFaild
         this.transform.FindChild("ErrorCodeTitle").GetComponent<UILabel>().text = this.textErrorTitle();
         this.transform.FindChild("ErrorString").GetComponent<UILabel>().text = this.textErrorString();
 
-        GameObject goButtonRetry = this.transform.FindChild("ButtonClose").gameObject;
-        UIEventListener.Get(goButtonRetry).onClick = OnClickClose;
+        GameObject goButtonClose = this.transform.FindChild("ButtonClose").gameObject;
+        UIEventListener.Get(goButtonClose).onClick = OnClickClose;
     }
 }

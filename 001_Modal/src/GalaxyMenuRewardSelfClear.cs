@@ -35,8 +35,8 @@ public class GalaxyMenuRewardSelfClear : DialogBase
             return;
         }
 
-        GameObject objB = transform.FindChild("BG/Parts/next_l").gameObject;
-        UIEventListener.Get(objB).onClick = OnClickClose;
+        GameObject buttonNext = transform.FindChild("BG/Parts/next_l").gameObject;
+        UIEventListener.Get(buttonNext).onClick = OnClickClose;
 
         // 報酬が1つ以上あるかチェック
         if (clearedAchieveNo > 0)
