@@ -105,8 +105,7 @@ public class EventMissionClearController : MonoBehaviour {
     // private.
 
     private void InitializeHideBG() {
-        GameObject obj = RefCache.Get<GameObject>("runResultIntersBG");
-        obj.SetActive(false);
+        RefCache.Get<GameObject>("runResultIntersBG").SetActive(false);
     }
 
     private void InitializeBadge() {
@@ -174,18 +173,18 @@ public class EventMissionClearController : MonoBehaviour {
             }
 
             // ビンゴ状態描画
-            EventMissionList missionList1 =
+            EventMissionList missionRow =
                 CreateRenderer<EventMissionList>(
                     missionListPrefab,
                     resourceName,
                     parent
                 );
-            Util.ChangeLayersRecursively(missionList1.transform, "NGUIPanel");
-            missionList1.isGetIcon = true;
-            missionList1.isViewCategoryChara = true;
-            missionList1.isBingo    = isBingo;
-            missionList1.isComp     = isComp;
-            missionList1.Draw(missionList, missionCategory);
+            Util.ChangeLayersRecursively(missionRow.transform, "NGUIPanel");
+            missionRow.isGetIcon = true;
+            missionRow.isViewCategoryChara = true;
+            missionRow.isBingo    = isBingo;
+            missionRow.isComp     = isComp;
+            missionRow.Draw(missionList, missionCategory);
             ++lineListCount;
         }
 
@@ -222,13 +221,13 @@ public class EventMissionClearController : MonoBehaviour {
                     (Dictionary<string, object>)eventMissionCategory[pair.Key]
                 );
 
-            EventMissionCategoryList missionList = CreateRenderer<EventMissionCategoryList>(
+            EventMissionCategoryList categoryRow = CreateRenderer<EventMissionCategoryList>(
                 missionCategoryPrefab,
                 string.Format("MissionList_{0}", ++numbering),
                 parent
             );
-            Util.ChangeLayersRecursively(missionList.transform, "NGUIPanel");
-            missionList.Draw(missionCategory);
+            Util.ChangeLayersRecursively(categoryRow.transform, "NGUIPanel");
+            categoryRow.Draw(missionCategory);
 
             Dictionary<string, object> missionClear = (Dictionary<string, object>)pair.Value;
             foreach (var pair2 in missionClear) {
@@ -287,9 +286,9 @@ public class EventMissionClearController : MonoBehaviour {
 
         // 追加報酬表示
         if (extra.IsMatch("stepped_reward_clear", (v) => { return v.ToString().Equals("1"); } )) {
-            GameObject obj = Instantiate(missionListExtraSteppedPrefab) as GameObject;
+            GameObject steppedRow = Instantiate(missionListExtraSteppedPrefab) as GameObject;
 
-            Transform t = obj.transform;
+            Transform t = steppedRow.transform;
             t.name          = "ExtraRenderer10";
             t.parent        = parent;
             t.localPosition = defaultPosition;
@@ -356,10 +355,10 @@ public class EventMissionClearController : MonoBehaviour {
 
     // 要素生成
     private T CreateRenderer<T>(GameObject prefab, string name, Transform parent) where T : MonoBehaviour {
-        GameObject obj = Instantiate(prefab) as GameObject;
-        obj.name = name;
+        GameObject row = Instantiate(prefab) as GameObject;
+        row.name = name;
 
-        Transform t = obj.transform;
+        Transform t = row.transform;
         t.parent        = parent;
         t.localPosition = defaultPosition;
         t.localRotation = defaultRotation;

@@ -71,9 +71,9 @@ public class EventMissionScoreController : DialogBase {
         // Rows alternate between two backgrounds, starting with list_bg_1. Each key names the icon
         // sprite, for example "mission_3_jp".
         foreach (var pair in currentScore) {
-            GameObject obj = Instantiate(missionScorePrefab) as GameObject;
+            GameObject row = Instantiate(missionScorePrefab) as GameObject;
 
-            Transform t = obj.transform;
+            Transform t = row.transform;
             t.parent        = grid.transform;
             t.localPosition = defaultPosition;
             t.localRotation = defaultRotation;
