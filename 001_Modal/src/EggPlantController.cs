@@ -48,9 +48,7 @@ public class EggPlantController : EnemyController
         else
         {
             // This is always true in this branch, since the grounded case was handled above.
-            bool over = !player.isGrounded;
-
-            if (over)
+            if (!player.isGrounded)
             {
                 player.Hop(hoppingForce);
                 InstantiateStampEffect();

@@ -47,13 +47,11 @@ public class GalaxyAchieveExtraSelf : RecordBase<GalaxyAchieveExtraSelf> {
     }
 
     public Dictionary<string, int> GetReward(int clearCount) {
-        var ret = new Dictionary<string, int>(){
+        return new Dictionary<string, int>(){
             {"itemId", itemId},
             {"kind", kind},
             {"itemNum", itemNum + additionalItemNum * clearCount}
         };
-
-        return ret;
     }
 
     /// <summary>
@@ -75,13 +73,11 @@ public class GalaxyAchieveExtraSelf : RecordBase<GalaxyAchieveExtraSelf> {
     }
 
     public Dictionary<string, int> GetSteppedReward(int clearCount) {
-        var ret = new Dictionary<string, int>(){
+        return new Dictionary<string, int>(){
             {"itemId", steppedItemId},
             {"kind", steppedKind},
             {"itemNum", steppedItemNum + steppedAdditionalItemNum*Mathf.FloorToInt((clearCount-1)/steppedLoopCount)}
         };
-
-        return ret;
     }
 
     public long LastPoint(int clearCurrent, long currentPoint) {
