@@ -40,12 +40,12 @@ namespace GalmeNo{
 			AssetBundleVersion abv = GameData.masterData.GetAssetBundleVersion(assetBundleName);
 			var succeedTopic = GalmeNo.Topic.AssetLoader.LoadAsync.Succeed(this.assetBundleName);
 			var failedTopic = GalmeNo.Topic.AssetLoader.LoadAsync.Failed(this.assetBundleName);
-			var sub0 = this.SubscribeAndStartCoroutine<AssetBundle,bool>(succeedTopic, OnSucceed);
+			var succeedSubscription = this.SubscribeAndStartCoroutine<AssetBundle,bool>(succeedTopic, OnSucceed);
 			// Each subscription fires at most once, so a later load of the same bundle by another
 			// loader does not call back into this one.
-			SubscribeEventOnce.Once(sub0);
-			var sub1 = this.Subscribe<string>(failedTopic, OnFailed);
-			SubscribeEventOnce.Once(sub1);
+			SubscribeEventOnce.Once(succeedSubscription);
+			var failedSubscription = this.Subscribe<string>(failedTopic, OnFailed);
+			SubscribeEventOnce.Once(failedSubscription);
 			// Loading starts after a short delay, so both subscriptions above are in place before
 			// a result can be published.
 			StartCoroutine(Util.DelayProcedure(0.015625f, ()=>{
