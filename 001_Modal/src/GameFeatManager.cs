@@ -13,9 +13,9 @@ public class GameFeatManager
     {
         // Android only: these Java classes exist only in the Android player, and the offer wall is
         // shown over the current activity.
-        AndroidJavaObject obj = new AndroidJavaObject ("jp.basicinc.gamefeat.android.sdk.controller.GameFeatAppController");
-        AndroidJavaClass jc = new AndroidJavaClass ("com.unity3d.player.UnityPlayer");
-        AndroidJavaObject objActivity = jc.GetStatic<AndroidJavaObject> ("currentActivity");
-        obj.Call ("show", objActivity);
+        AndroidJavaObject appController = new AndroidJavaObject ("jp.basicinc.gamefeat.android.sdk.controller.GameFeatAppController");
+        AndroidJavaClass unityPlayer = new AndroidJavaClass ("com.unity3d.player.UnityPlayer");
+        AndroidJavaObject objActivity = unityPlayer.GetStatic<AndroidJavaObject> ("currentActivity");
+        appController.Call ("show", objActivity);
     }
 }
