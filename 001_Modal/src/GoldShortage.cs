@@ -77,10 +77,10 @@ public class GoldShortage : DialogBase
 			GameObject child = DialogController.Open(modalParent, "Gold/GoldShop", false);
 			Util.ChangeLayersRecursively(child.transform, "NGUIPanel");
 
-			GoldShop script = child.transform.FindChild(DialogBase.childName).GetComponent<GoldShop>();
-			script.isMutated = true;
-			script.isButtonView = false;
-			script.clickCloseEvent = this.clickCloseEvent;
+			GoldShop goldShop = child.transform.FindChild(DialogBase.childName).GetComponent<GoldShop>();
+			goldShop.isMutated = true;
+			goldShop.isButtonView = false;
+			goldShop.clickCloseEvent = this.clickCloseEvent;
 		}
 		else
 		{

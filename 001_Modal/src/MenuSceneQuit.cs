@@ -70,8 +70,8 @@ public class MenuSceneQuit : MonoBehaviour {
             if(menuController == null) {
                 // Calling .gameObject on a missing object throws, so this scene requires a
                 // "MenuController" object to exist.
-                GameObject obj = GameObject.Find("MenuController").gameObject;
-                menuController = obj.GetComponent<MenuController>();
+                GameObject menuControllerObject = GameObject.Find("MenuController").gameObject;
+                menuController = menuControllerObject.GetComponent<MenuController>();
             }
 
             // 表示に不具合があるため、たまに強制終了してしまっているのを回避する
