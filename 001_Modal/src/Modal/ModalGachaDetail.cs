@@ -76,16 +76,16 @@ namespace Modal {
 
 			// Expects a "prize" list of dictionaries, each with itemId, kind, itemNum and
 			// recommend.
-			List<object> list = param["prize"] as List<object>;
-			foreach (object obj in list) {
-				Dictionary<string, object> dictionary = (Dictionary<string, object>)obj;
+			List<object> prizeList = param["prize"] as List<object>;
+			foreach (object prizeObject in prizeList) {
+				Dictionary<string, object> prize = (Dictionary<string, object>)prizeObject;
 
 				Parts.RewardByItemId prizeDetail
 					= Parts.RewardByItemId.GetInstatnce(
-						ObjectExtensions.ToInt(dictionary["itemId"]),
-						ObjectExtensions.ToInt(dictionary["kind"]),
-						ObjectExtensions.ToInt(dictionary["itemNum"]),
-						ObjectExtensions.ToInt(dictionary["recommend"])
+						ObjectExtensions.ToInt(prize["itemId"]),
+						ObjectExtensions.ToInt(prize["kind"]),
+						ObjectExtensions.ToInt(prize["itemNum"]),
+						ObjectExtensions.ToInt(prize["recommend"])
 				);
 
 				// Items are appended, so a second response adds duplicates to the list.
