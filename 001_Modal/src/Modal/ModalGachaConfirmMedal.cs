@@ -37,12 +37,10 @@ namespace Modal {
 		protected override void SetView () {		
 			switch (gachaTypeExec) {
 			case GachaController.GachaTypeExec.Once:
-				ModalGachaConfirmMedalOnce modalGachaConfirmMedalOnce = gameObject.AddComponent<ModalGachaConfirmMedalOnce>();
-				modalGachaConfirmMedalOnce.SetView(gachaUserData);
+				gameObject.AddComponent<ModalGachaConfirmMedalOnce>().SetView(gachaUserData);
 				break;
 			case GachaController.GachaTypeExec.Many:
-				ModalGachaConfirmMedalMany modalGachaConfirmMedalMany = gameObject.AddComponent<ModalGachaConfirmMedalMany>();
-				modalGachaConfirmMedalMany.SetView(gachaUserData);
+				gameObject.AddComponent<ModalGachaConfirmMedalMany>().SetView(gachaUserData);
 				break;
 			}
 
