@@ -149,8 +149,8 @@ namespace Modal{
 				isEscapeKeyEnable = true;
 			});
 			// Lets a dialog turn the back key on or off.
-			this.Subscribe<bool> ("Modal.OnClickEscapeKey", (bool flag) => {
-				isEscapeKeyEnable = flag;
+			this.Subscribe<bool> ("Modal.OnClickEscapeKey", (bool enable) => {
+				isEscapeKeyEnable = enable;
 			});
 		}
 	}
