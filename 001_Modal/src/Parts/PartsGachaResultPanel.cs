@@ -26,10 +26,10 @@ namespace Parts
         
 
 		// モーダルイニシャライズ
-		public void SetParam (GachaResultData gachaResultPanelTmp)
+		public void SetParam (GachaResultData gachaResultData)
 		{
 			//	表示データ初期化
-			this.gachaResultData = gachaResultPanelTmp;
+			this.gachaResultData = gachaResultData;
             this.imageChangerCardBack.SetRare(this.gachaResultData.rare);
 		}
 

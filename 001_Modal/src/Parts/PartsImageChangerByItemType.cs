@@ -45,8 +45,8 @@ namespace Parts{
 		/// Takes the raw integer kind, for example from server data; it is cast without a range
 		/// check.
 		/// </summary>
-		public void SetItemType(int rare){
-			SetItemType ((ItemType.Kind)rare);
+		public void SetItemType(int itemKind){
+			SetItemType ((ItemType.Kind)itemKind);
 		}
 	}
 }
