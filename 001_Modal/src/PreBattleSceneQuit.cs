@@ -28,9 +28,9 @@ public class PreBattleSceneQuit : QuitBase {
     /// With no SessionController in the scene there is nothing to protect, so quitting is allowed.
     /// </summary>
     private bool CheckSession() {
-        GameObject obj = GameObject.Find("SessionController");
-        if (obj) {
-            SessionController controller = obj.GetComponent<SessionController>();
+        GameObject sessionControllerObj = GameObject.Find("SessionController");
+        if (sessionControllerObj) {
+            SessionController controller = sessionControllerObj.GetComponent<SessionController>();
             return (controller.status != SessionStatus.InRound);
         }
         return true;
@@ -38,8 +38,8 @@ public class PreBattleSceneQuit : QuitBase {
 
     protected override void QuitFinal() {
         // Creates a fresh host object so the disconnect can end the battle.
-        GameObject obj = new GameObject("SessionDisConnect");
-        SessionDisConnect sessionDisConnect = obj.AddComponent<SessionDisConnect>();
+        GameObject sessionDisConnectObj = new GameObject("SessionDisConnect");
+        SessionDisConnect sessionDisConnect = sessionDisConnectObj.AddComponent<SessionDisConnect>();
         sessionDisConnect.EndBattle();
     }
 }

@@ -17,8 +17,8 @@ namespace Modal
         protected override void OnAwake()
         {
             gameObject.Publish("Topic.Temp.Set", "ModalItemShop", shopType);
-            var obj = Instantiate(itemShopBase);
-            obj.transform.SetParent(gameObject.transform, false);
+            var itemShop = Instantiate(itemShopBase);
+            itemShop.transform.SetParent(gameObject.transform, false);
         }
     }
 }
