@@ -56,7 +56,7 @@ public class PreBtlCosplayDetail : DialogBase
 		detailBG.SetActive(false);	// 非表示から始める
 
         // cosplay box 初期化
-		GameObject newCosplayBox      = (GameObject)Instantiate(cosplayBoxPrefab);
+		GameObject newCosplayBox      = Instantiate(cosplayBoxPrefab);
 		newCosplayBox.transform.parent =  detailBG.transform;
 		newCosplayBox.transform.localPosition = cosplayBoxPosition;
 		newCosplayBox.transform.localRotation = Quaternion.identity;
@@ -68,7 +68,7 @@ public class PreBtlCosplayDetail : DialogBase
 		cosplayBox.Draw(true);
 
         // cosplayBox Effect 初期化
-		GameObject newCosplayBoxEffect      = (GameObject)Instantiate(cosplayBoxEffectPrefab);
+		GameObject newCosplayBoxEffect      = Instantiate(cosplayBoxEffectPrefab);
 		newCosplayBoxEffect.transform.parent =  detailBG.transform;
 		newCosplayBoxEffect.transform.localPosition = cosplayBoxEffectPosition;
 		newCosplayBoxEffect.transform.localRotation = Quaternion.identity;
