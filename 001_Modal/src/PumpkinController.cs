@@ -54,9 +54,7 @@ public class PumpkinController : EnemyController
         }
         else
         {
-            bool over = !player.isGrounded;
-
-            if (over)
+            if (!player.isGrounded)
             {
                 player.Hop(hoppingForce);
                 InstantiateStampEffect();
