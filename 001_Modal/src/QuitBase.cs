@@ -49,8 +49,8 @@ public abstract class QuitBase : MonoBehaviour {
     }
 
     protected bool CheckRequest() {
-        GameObject obj = GameObject.Find("RequestController");
-        if (obj != null) {
+        GameObject requestController = GameObject.Find("RequestController");
+        if (requestController != null) {
             return false;
         }
         return true;

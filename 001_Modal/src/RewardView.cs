@@ -22,8 +22,8 @@ public class RewardView {
     /// <summary>
     /// The sprite is named by image type, kind and item id, for example "icon_1_1001".
     /// </summary>
-    public void SetImage(GameObject obj, ImageType type) {
-        obj.GetComponent<UISprite>().spriteName = string.Format("{0}_{1}_{2}", type.ToString().ToLower(), kind, itemId);
+    public void SetImage(GameObject image, ImageType type) {
+        image.GetComponent<UISprite>().spriteName = string.Format("{0}_{1}_{2}", type.ToString().ToLower(), kind, itemId);
     }
 
     public void SetRewardNum(UILabel label) {

@@ -27,10 +27,10 @@ public class SessionSceneQuit : QuitBase {
     /// directly.
     /// </summary>
     protected override void QuitFinal() {
-        GameObject obj = GameObject.Find("SessionSceneController");
-        if (obj != null) {
+        GameObject controllerObject = GameObject.Find("SessionSceneController");
+        if (controllerObject != null) {
             // 画面切り替え処理を終了してから戻る
-            SessionSceneController controller = obj.GetComponent<SessionSceneController>();
+            SessionSceneController controller = controllerObject.GetComponent<SessionSceneController>();
             controller.pushBackBtn();
         } else {
             // 強制的にメニューに遷移する(原因不明で繋がらないことがあるので)
@@ -39,9 +39,9 @@ public class SessionSceneQuit : QuitBase {
     }
 
     private bool CheckTutorial() {
-        BattleTutorialController obj = transform.GetComponentInChildren<BattleTutorialController>();
+        BattleTutorialController tutorial = transform.GetComponentInChildren<BattleTutorialController>();
         // The tutorial blocks quitting only while its object is active.
-        if (obj != null && obj.gameObject.activeSelf) {
+        if (tutorial != null && tutorial.gameObject.activeSelf) {
             return false;
         }
         return true;

@@ -306,8 +306,8 @@ public class TVRelationSceneController : MonoBehaviour
     /// </summary>
     public void OnClickHelpButton()
     {
-        GameObject obj = GameObject.Find( "PanelMenu" ).gameObject;
-        GameObject dialog = DialogController.Open( obj, "TvRelation/TvRelationHelp" );
+        GameObject panelMenu = GameObject.Find( "PanelMenu" ).gameObject;
+        GameObject dialog = DialogController.Open( panelMenu, "TvRelation/TvRelationHelp" );
         dialog.transform.Find("DialogChild/ButtonRun").gameObject.SetActive( false );
     }
 
@@ -412,8 +412,8 @@ public class TVRelationSceneController : MonoBehaviour
         // 録音開始に失敗
         if (!result)
         {
-            GameObject obj = GameObject.Find( "PanelMenu" ).gameObject;
-            DialogController.Open( obj, "TvRelation/TvRelationError" );
+            GameObject panelMenu = GameObject.Find( "PanelMenu" ).gameObject;
+            DialogController.Open( panelMenu, "TvRelation/TvRelationError" );
             // 停止状態に切り替え
             relationStatus = RelationState.RelationStop;
             exec = true;
@@ -450,8 +450,8 @@ public class TVRelationSceneController : MonoBehaviour
         // 録音開始に失敗
         if (!result)
         {
-            GameObject obj = GameObject.Find( "PanelMenu" ).gameObject;
-            DialogController.Open( obj, "TvRelation/TvRelationError" );
+            GameObject panelMenu = GameObject.Find( "PanelMenu" ).gameObject;
+            DialogController.Open( panelMenu, "TvRelation/TvRelationError" );
             // 停止状態に切り替え
             relationStatus = RelationState.RelationStop;
             exec = true;
