@@ -116,15 +116,15 @@ public class TVRelationSceneController : MonoBehaviour
         view[(int) ViewMode.TvRelation]  = GameObject.Find("UI Root/TvRelation").gameObject;
         view[(int) ViewMode.Matching]    = GameObject.Find("UI Root/Matching").gameObject;
         view[(int) ViewMode.Preview]     = GameObject.Find("UI Root/Preview").gameObject;
-        relateLevelView[(int)1]          = view[(int) ViewMode.TvRelation].transform.Find("Lv1").gameObject;
-        relateLevelView[(int)2]          = view[(int) ViewMode.TvRelation].transform.Find("Lv2").gameObject;
-        relateLevelView[(int)3]          = view[(int) ViewMode.TvRelation].transform.Find("Lv3").gameObject;
-        inputLevelGauge[(int)1]          = view[(int) ViewMode.TvRelation].transform.FindChild("volume/volume_01").gameObject;
-        inputLevelGauge[(int)2]          = view[(int) ViewMode.TvRelation].transform.FindChild("volume/volume_02").gameObject;
-        inputLevelGauge[(int)3]          = view[(int) ViewMode.TvRelation].transform.FindChild("volume/volume_03").gameObject;
-        inputLevelGauge[(int)4]          = view[(int) ViewMode.TvRelation].transform.FindChild("volume/volume_04").gameObject;
-        inputLevelGauge[(int)5]          = view[(int) ViewMode.TvRelation].transform.FindChild("volume/volume_05").gameObject;
-        inputLevelGauge[(int)6]          = view[(int) ViewMode.TvRelation].transform.FindChild("volume/volume_06").gameObject;
+        relateLevelView[1]               = view[(int) ViewMode.TvRelation].transform.Find("Lv1").gameObject;
+        relateLevelView[2]               = view[(int) ViewMode.TvRelation].transform.Find("Lv2").gameObject;
+        relateLevelView[3]               = view[(int) ViewMode.TvRelation].transform.Find("Lv3").gameObject;
+        inputLevelGauge[1]               = view[(int) ViewMode.TvRelation].transform.FindChild("volume/volume_01").gameObject;
+        inputLevelGauge[2]               = view[(int) ViewMode.TvRelation].transform.FindChild("volume/volume_02").gameObject;
+        inputLevelGauge[3]               = view[(int) ViewMode.TvRelation].transform.FindChild("volume/volume_03").gameObject;
+        inputLevelGauge[4]               = view[(int) ViewMode.TvRelation].transform.FindChild("volume/volume_04").gameObject;
+        inputLevelGauge[5]               = view[(int) ViewMode.TvRelation].transform.FindChild("volume/volume_05").gameObject;
+        inputLevelGauge[6]               = view[(int) ViewMode.TvRelation].transform.FindChild("volume/volume_06").gameObject;
         wordLabel                        = view[(int) ViewMode.TvRelation].transform.Find("Window/WordLabel").gameObject;
 
         // Everything else waits on this coroutine: it sets relationStatus and exec, and it starts
