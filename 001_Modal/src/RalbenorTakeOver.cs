@@ -65,8 +65,7 @@ public class RalbenorTakeOver : DialogBase
         string os = SystemInfo.operatingSystem;
         string device = GetDevice();
         // Example: user 123 on model X running OS Y gives "123 [X] (Y)".
-        string value = string.Format("{0} [{1}] ({2})", userId, device, os);
-        return value;
+        return string.Format("{0} [{1}] ({2})", userId, device, os);
     }
 
     private string GetDevice()
