@@ -6,17 +6,17 @@ using UnityEngine;
 public class ScrollViewController : MonoBehaviour {
     public static bool scrollEnd;
     private UIPanel uiPanel;
-    private UIScrollView uIScrollView;
+    private UIScrollView scrollView;
 
     private void Awake() {
         uiPanel = GetComponent<UIPanel>();
-        uIScrollView = GetComponent<UIScrollView>();
+        scrollView = GetComponent<UIScrollView>();
         // Checked only when a drag finishes, so scrolling by other means never sets the flag.
-        uIScrollView.onDragFinished = new UIScrollView.OnDragFinished(OnScrollEnd);
+        scrollView.onDragFinished = new UIScrollView.OnDragFinished(OnScrollEnd);
     }
 
     public void OnScrollEnd() {
-        Bounds bounds = uIScrollView.bounds;
+        Bounds bounds = scrollView.bounds;
         Vector3 offset = uiPanel.CalculateConstrainOffset(bounds.min, bounds.max);
         // A negative y constrain offset means the content is pulled past its lower edge; the 0.1
         // margins ignore rounding jitter.
