@@ -14,8 +14,8 @@ public class TouchAI_DEFAULT : ITouch {
     private readonly int GROUND_LAYER = LayerMask.GetMask("Ground");
     private readonly int CLOUD_LAYER = LayerMask.GetMask("PlayerCloud");
     private readonly int WAIT = 3;
-    private readonly float PARAM1 = 0.21f;
-    private readonly float PARAM2 = 0.32f;
+    private readonly float OBSTACLE_LOOKAHEAD = 0.21f;
+    private readonly float GROUND_LOOKAHEAD = 0.32f;
 
     private RaycastHit2D[] hits = new RaycastHit2D[4];
 
@@ -33,8 +33,8 @@ public class TouchAI_DEFAULT : ITouch {
         Vector3 origin = player.transform.position;
         playerZ = origin.z;
         float speed = Mathf.Max(ground.velocityX, 1.0f);
-        if (IsHitBox(origin, Vector2.right, speed * PARAM1, METEO_LAYER | ENEMY_LAYER)) return true;
-        Vector2 ahead = new Vector2(origin.x + speed * PARAM2, origin.y);
+        if (IsHitBox(origin, Vector2.right, speed * OBSTACLE_LOOKAHEAD, METEO_LAYER | ENEMY_LAYER)) return true;
+        Vector2 ahead = new Vector2(origin.x + speed * GROUND_LOOKAHEAD, origin.y);
         return player.isGrounded && !IsHitBox(ahead, Vector2.down, BOX.y, GROUND_LAYER | CLOUD_LAYER);
     }
 
