@@ -494,9 +494,9 @@ public class TVRelationSceneController : MonoBehaviour
             string file = sb.Replace((tvRelationId + "_"), string.Empty, 0, (tvRelationId + "_").Length).ToString();
 
             string animationName = string.Empty;
-            foreach (KeyValuePair<string, object> _audioData in audioData)
+            foreach (KeyValuePair<string, object> entry in audioData)
             {
-                Dictionary<string, object> data = (Dictionary<string, object>) _audioData.Value;
+                Dictionary<string, object> data = (Dictionary<string, object>) entry.Value;
                 // When no entry matches, animationName stays empty and animationDuration keeps its
                 // previous value.
                 if (data["reference_filename"].ToString().Equals(file))
@@ -824,9 +824,9 @@ public class TVRelationSceneController : MonoBehaviour
         // The array is sized from audioData, so audioData must be final before this point. Its
         // order follows the dictionary's enumeration order.
         refFilePaths = new string[audioData.Count];
-        foreach (KeyValuePair<string, object> _audioData in audioData)
+        foreach (KeyValuePair<string, object> entry in audioData)
         {
-            Dictionary<string, object> data = (Dictionary<string, object>) _audioData.Value;
+            Dictionary<string, object> data = (Dictionary<string, object>) entry.Value;
             string path = string.Format("{0}/{1}_{2}",
                                         Application.persistentDataPath,
                                         tvRelationId,
