@@ -116,15 +116,15 @@ public class TVRelationSceneController : MonoBehaviour
         view[(int) ViewMode.TvRelation]  = GameObject.Find("UI Root/TvRelation").gameObject;
         view[(int) ViewMode.Matching]    = GameObject.Find("UI Root/Matching").gameObject;
         view[(int) ViewMode.Preview]     = GameObject.Find("UI Root/Preview").gameObject;
-        relateLevelView[(int)1]          = view[(int) ViewMode.TvRelation].transform.Find("Lv1").gameObject;
-        relateLevelView[(int)2]          = view[(int) ViewMode.TvRelation].transform.Find("Lv2").gameObject;
-        relateLevelView[(int)3]          = view[(int) ViewMode.TvRelation].transform.Find("Lv3").gameObject;
-        inputLevelGauge[(int)1]          = view[(int) ViewMode.TvRelation].transform.FindChild("volume/volume_01").gameObject;
-        inputLevelGauge[(int)2]          = view[(int) ViewMode.TvRelation].transform.FindChild("volume/volume_02").gameObject;
-        inputLevelGauge[(int)3]          = view[(int) ViewMode.TvRelation].transform.FindChild("volume/volume_03").gameObject;
-        inputLevelGauge[(int)4]          = view[(int) ViewMode.TvRelation].transform.FindChild("volume/volume_04").gameObject;
-        inputLevelGauge[(int)5]          = view[(int) ViewMode.TvRelation].transform.FindChild("volume/volume_05").gameObject;
-        inputLevelGauge[(int)6]          = view[(int) ViewMode.TvRelation].transform.FindChild("volume/volume_06").gameObject;
+        relateLevelView[1]               = view[(int) ViewMode.TvRelation].transform.Find("Lv1").gameObject;
+        relateLevelView[2]               = view[(int) ViewMode.TvRelation].transform.Find("Lv2").gameObject;
+        relateLevelView[3]               = view[(int) ViewMode.TvRelation].transform.Find("Lv3").gameObject;
+        inputLevelGauge[1]               = view[(int) ViewMode.TvRelation].transform.FindChild("volume/volume_01").gameObject;
+        inputLevelGauge[2]               = view[(int) ViewMode.TvRelation].transform.FindChild("volume/volume_02").gameObject;
+        inputLevelGauge[3]               = view[(int) ViewMode.TvRelation].transform.FindChild("volume/volume_03").gameObject;
+        inputLevelGauge[4]               = view[(int) ViewMode.TvRelation].transform.FindChild("volume/volume_04").gameObject;
+        inputLevelGauge[5]               = view[(int) ViewMode.TvRelation].transform.FindChild("volume/volume_05").gameObject;
+        inputLevelGauge[6]               = view[(int) ViewMode.TvRelation].transform.FindChild("volume/volume_06").gameObject;
         wordLabel                        = view[(int) ViewMode.TvRelation].transform.Find("Window/WordLabel").gameObject;
 
         // Everything else waits on this coroutine: it sets relationStatus and exec, and it starts
@@ -306,8 +306,8 @@ public class TVRelationSceneController : MonoBehaviour
     /// </summary>
     public void OnClickHelpButton()
     {
-        GameObject obj = GameObject.Find( "PanelMenu" ).gameObject;
-        GameObject dialog = DialogController.Open( obj, "TvRelation/TvRelationHelp" );
+        GameObject panelMenu = GameObject.Find( "PanelMenu" ).gameObject;
+        GameObject dialog = DialogController.Open( panelMenu, "TvRelation/TvRelationHelp" );
         dialog.transform.Find("DialogChild/ButtonRun").gameObject.SetActive( false );
     }
 
@@ -412,8 +412,8 @@ public class TVRelationSceneController : MonoBehaviour
         // 録音開始に失敗
         if (!result)
         {
-            GameObject obj = GameObject.Find( "PanelMenu" ).gameObject;
-            DialogController.Open( obj, "TvRelation/TvRelationError" );
+            GameObject panelMenu = GameObject.Find( "PanelMenu" ).gameObject;
+            DialogController.Open( panelMenu, "TvRelation/TvRelationError" );
             // 停止状態に切り替え
             relationStatus = RelationState.RelationStop;
             exec = true;
@@ -450,8 +450,8 @@ public class TVRelationSceneController : MonoBehaviour
         // 録音開始に失敗
         if (!result)
         {
-            GameObject obj = GameObject.Find( "PanelMenu" ).gameObject;
-            DialogController.Open( obj, "TvRelation/TvRelationError" );
+            GameObject panelMenu = GameObject.Find( "PanelMenu" ).gameObject;
+            DialogController.Open( panelMenu, "TvRelation/TvRelationError" );
             // 停止状態に切り替え
             relationStatus = RelationState.RelationStop;
             exec = true;
@@ -494,9 +494,9 @@ public class TVRelationSceneController : MonoBehaviour
             string file = sb.Replace((tvRelationId + "_"), string.Empty, 0, (tvRelationId + "_").Length).ToString();
 
             string animationName = string.Empty;
-            foreach (KeyValuePair<string, object> _audioData in audioData)
+            foreach (KeyValuePair<string, object> entry in audioData)
             {
-                Dictionary<string, object> data = (Dictionary<string, object>) _audioData.Value;
+                Dictionary<string, object> data = (Dictionary<string, object>) entry.Value;
                 // When no entry matches, animationName stays empty and animationDuration keeps its
                 // previous value.
                 if (data["reference_filename"].ToString().Equals(file))
@@ -824,9 +824,9 @@ public class TVRelationSceneController : MonoBehaviour
         // The array is sized from audioData, so audioData must be final before this point. Its
         // order follows the dictionary's enumeration order.
         refFilePaths = new string[audioData.Count];
-        foreach (KeyValuePair<string, object> _audioData in audioData)
+        foreach (KeyValuePair<string, object> entry in audioData)
         {
-            Dictionary<string, object> data = (Dictionary<string, object>) _audioData.Value;
+            Dictionary<string, object> data = (Dictionary<string, object>) entry.Value;
             string path = string.Format("{0}/{1}_{2}",
                                         Application.persistentDataPath,
                                         tvRelationId,
