@@ -44,9 +44,9 @@ public class AdFive : MonoBehaviour
 		{
 			return;
 		}
-		GameObject	go = new GameObject ("AdFive__");
-		go.AddComponent<AdFive> ();
-		adFive = go.GetComponent<AdFive> ();
+		GameObject	obj = new GameObject ("AdFive__");
+		obj.AddComponent<AdFive> ();
+		adFive = obj.GetComponent<AdFive> ();
 		adFive.AdInitialize ();
 		
 		isInitialized = true;		

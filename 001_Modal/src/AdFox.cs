@@ -39,9 +39,9 @@ public class AdFox : MonoBehaviour
 		{
 			return;
 		}
-		GameObject	go = new GameObject ("AdFox__");
-		go.AddComponent<AdFox> ();
-		adFox = go.GetComponent<AdFox> ();
+		GameObject	obj = new GameObject ("AdFox__");
+		obj.AddComponent<AdFox> ();
+		adFox = obj.GetComponent<AdFox> ();
 		adFox.AdInitialize ();
 		
 		isInitialized = true;		

@@ -39,10 +39,10 @@ public class Adfurikun : MonoBehaviour {
         if (GameData.adData.result_inters) {
             utility__ = utility__ ?? GetUtility();
             if (utility__) {
-                var go = new GameObject("AdfurikunInterstitial__");
-                go.transform.parent = RefCache.Get<GameObject>("UI Root").transform;
+                var obj = new GameObject("AdfurikunInterstitial__");
+                obj.transform.parent = RefCache.Get<GameObject>("UI Root").transform;
 
-                var adfurikun = go.AddComponent<Adfurikun>();
+                var adfurikun = obj.AddComponent<Adfurikun>();
                 adfurikun.intersNo__ = intersNo;
                 adfurikun.StartShowIntersAd();
                 return;

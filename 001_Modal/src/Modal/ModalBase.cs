@@ -44,11 +44,11 @@ namespace Modal{
 					Close();
 				}
 			});
-			DisableEscapeKey ();
+			SetAnima ();
 			OnAwake ();
 		}
 
-		void DisableEscapeKey()
+		void SetAnima()
 		{
 			// The flag stays off until a Modal.Close is published, which turns it back on.
 			this.Publish ("Modal.OnClickEscapeKey",false);

@@ -81,7 +81,7 @@ namespace Modal
             // not wiped out.
             isCheckMainteStatus = false;
             gameObject.Publish("Shop.Api.Request.MaintenanceStatus",
-                    new Dictionary<string, object> {{"pattern", ((int)GameData.MaintePattern.Purchase).ToString()}});
+                    new Dictionary<string, object> {{"pattern", 1.ToString()}});
         }
     }
 }
