@@ -73,7 +73,7 @@ public class AdVideoManager
         // Only AdfurikunMovie has a class; every other type yields null and callers skip it.
         switch (adType) {
         case AdType.AdfurikunMovie:
-            return AdfurilinMovideVideo.getVideo ();
+            return AdfurikunMovieVideo.getVideo ();
         default:
             break;
         }

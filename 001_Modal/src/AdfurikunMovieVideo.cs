@@ -3,7 +3,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 
-public class AdfurilinMovideVideo : IAdVideo
+public class AdfurikunMovieVideo : IAdVideo
 {
     private static IAdVideo video__ = null;
     private static GameObject manager__ = null;
@@ -12,7 +12,7 @@ public class AdfurilinMovideVideo : IAdVideo
     public static IAdVideo getVideo ()
     {
         if (video__ == null) {
-            video__ = new AdfurilinMovideVideo();
+            video__ = new AdfurikunMovieVideo();
         }
         return video__;
     }
@@ -123,7 +123,7 @@ public class AdfurilinMovideVideo : IAdVideo
             manager__ = new GameObject(gameObjectName);
             manager__.transform.parent = go.transform;
             
-            AdfurilinMovideVideo.AdCallback callback = manager__.AddComponent<AdfurilinMovideVideo.AdCallback>();
+            AdfurikunMovieVideo.AdCallback callback = manager__.AddComponent<AdfurikunMovieVideo.AdCallback>();
             callback.CallBackMethod = AdCallbackEnd;
             
             UnityEngine.Object.DontDestroyOnLoad(manager__);
