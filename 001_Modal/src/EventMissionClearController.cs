@@ -286,7 +286,7 @@ public class EventMissionClearController : MonoBehaviour {
 
         // 追加報酬表示
         if (extra.IsMatch("stepped_reward_clear", (v) => { return v.ToString().Equals("1"); } )) {
-            GameObject steppedRow = Instantiate(missionListExtraSteppedPrefab) as GameObject;
+            GameObject steppedRow = Instantiate(missionListExtraSteppedPrefab);
 
             Transform t = steppedRow.transform;
             t.name          = "ExtraRenderer10";
@@ -355,7 +355,7 @@ public class EventMissionClearController : MonoBehaviour {
 
     // 要素生成
     private T CreateRenderer<T>(GameObject prefab, string name, Transform parent) where T : MonoBehaviour {
-        GameObject row = Instantiate(prefab) as GameObject;
+        GameObject row = Instantiate(prefab);
         row.name = name;
 
         Transform t = row.transform;

@@ -71,7 +71,7 @@ public class EventMissionScoreController : DialogBase {
         // Rows alternate between two backgrounds, starting with list_bg_1. Each key names the icon
         // sprite, for example "mission_3_jp".
         foreach (var pair in currentScore) {
-            GameObject row = Instantiate(missionScorePrefab) as GameObject;
+            GameObject row = Instantiate(missionScorePrefab);
 
             Transform t = row.transform;
             t.parent        = grid.transform;

@@ -67,7 +67,7 @@ public class GalaxyMenuExtraSelfClear : DialogBase {
             if (i == this.clearedAchieveNoFirst) {continue;}
             var cleardCount = i-1;
 
-            GameObject viewList = Instantiate(prefabList2) as GameObject;
+            GameObject viewList = Instantiate(prefabList2);
             viewList.transform.parent        = grid.gameObject.transform;
             viewList.transform.localPosition = pos;
             viewList.transform.localRotation = qi;
@@ -81,7 +81,7 @@ public class GalaxyMenuExtraSelfClear : DialogBase {
 
             // A stepped clear adds a second row for the extra reward of the same clear.
             if (((GalaxyAchieveExtraSelf)achieve).IsSteppedClear(i)) {
-                GameObject viewList2 = Instantiate(prefabList2) as GameObject;
+                GameObject viewList2 = Instantiate(prefabList2);
                 viewList2.transform.parent        = grid.gameObject.transform;
                 viewList2.transform.localPosition = pos;
                 viewList2.transform.localRotation = qi;

@@ -45,7 +45,7 @@ public class GalaxyMenuExtraSelfNext : DialogBase {
 		Quaternion qi     = Quaternion.identity;
 		Vector3    pos    = new Vector3(0, 54, 0);
 
-		GameObject viewLab = Instantiate(prefabList2) as GameObject;
+		GameObject viewLab = Instantiate(prefabList2);
 		viewLab.transform.parent        = transform.FindChild("BG").gameObject.transform;
 		viewLab.transform.localPosition = posLab;
 		viewLab.transform.localRotation = qi;
@@ -54,7 +54,7 @@ public class GalaxyMenuExtraSelfNext : DialogBase {
 		rewardListLab.ShowExtraNextReward((GalaxyAchieveExtraSelf)achieve, this.extraClearCount, false);
 
 		if(isSteppedClear){
-			GameObject viewList2 = Instantiate(prefabList2) as GameObject;
+			GameObject viewList2 = Instantiate(prefabList2);
 			viewList2.transform.parent        = transform.FindChild("BG").gameObject.transform;
 			viewList2.transform.localPosition = pos;
 			viewList2.transform.localRotation = qi;

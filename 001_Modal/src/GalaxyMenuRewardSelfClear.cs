@@ -91,7 +91,7 @@ public class GalaxyMenuRewardSelfClear : DialogBase
                 continue;
             }
 
-            GameObject viewList = Instantiate(prefabList2) as GameObject;
+            GameObject viewList = Instantiate(prefabList2);
             viewList.transform.parent = grid.gameObject.transform;
             viewList.transform.localPosition = pos;
             viewList.transform.localRotation = qi;

@@ -34,7 +34,7 @@ public class GalaxyReward : DialogBase {
 	}
 
 	private GalaxyRewardList2 AddRow(GameObject prefab, Transform grid){
-		GameObject row = Instantiate(prefab) as GameObject;
+		GameObject row = Instantiate(prefab);
 		row.transform.parent = grid;
 		row.transform.localPosition = Vector3.zero;
 		row.transform.localScale = Vector3.one;
